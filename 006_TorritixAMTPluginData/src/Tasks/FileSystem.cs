@@ -1,0 +1,23 @@
+namespace Torritix.AMTPlugin.Data.Tasks
+{
+    /// <summary>
+    /// Enumeration class  for the File system for the HashExport.
+    /// </summary>
+    public enum FileSystem
+    {
+        /// <summary>
+        /// Unknown
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Fat16
+        /// </summary>
+        Fat16= 1,
+
+        /// <summary>
+        /// Fat32
+        /// </summary>
+        Fat32,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Torritix.SccmPlugin.AMTPlugin.Business.Enums
+{
+    public enum TaskMode
+    {
+        Create = 0,
+        Update = 1,
+        Clone = 2
+    }
+}

@@ -1,0 +1,47 @@
+namespace Torritix.SccmPlugin.AMTPlugin.Business.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "9.0.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("When attempting to create a task, the data store returned a zero as the task\'s " +
+            "id.")]
+        public string Err_TaskRetZero {
+            get {
+                return ((string)(this["Err_TaskRetZero"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Database Access Error")]
+        public string Caption_DBNotFound {
+            get {
+                return ((string)(this["Caption_DBNotFound"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("The database is not configured properly or inaccessible.  If the database connec" +
+            "tion has changed, launch again and change it in Application Preferences, DB and " +
+            "Passwords.  See AMTPlugin.log for futher details or check DBConnString in Program" +
+            "Settings.xml.")]
+        public string Err_DBNotFound {
+            get {
+                return ((string)(this["Err_DBNotFound"]));
+            }
+        }
+    }
+}

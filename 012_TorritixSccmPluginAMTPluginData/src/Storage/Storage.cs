@@ -1,0 +1,614 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Torritix.SccmPlugin.AMTPlugin.Utils;
+using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
+using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
+using Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory;
+using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
+
+namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
+{
+    /// <remarks>
+    /// Storage class for Torritix Out-of-Band Plugin Data
+    /// </remarks>
+    public partial class Storage : IStorage
+    {
+        #region DB Table and View Scripts
+        /// <summary>
+        /// SQL tp check whether the database has been intialized by this plugin
+        /// </summary>
+        private const string CheckDatabaseVersionSql =
+            "SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'TORRITIX_OOB_VERSION'";
+        /// <summary>
+        /// Emulation for a database version number.  A row will exist in the TORRITIX_OOB_VERSION table
+        /// for every active version of the database schema
+        /// </summary>
+        private const string CreateVersionTableSql =
+            "CREATE TABLE TORRITIX_OOB_VERSION ( version int NOT NULL )";
+        /// <summary>
+        /// Inserts a row to represent this current database schema version 1
+        /// </summary>
+        private const string SetVersionRow =
+            "INSERT INTO TORRITIX_OOB_VERSION values (1)";
+        /// <summary>
+        /// SQL to create the active SCCM systems view
+        /// </summary>
+        private const string CreateSCCMSystemsViewSql =
+            "CREATE VIEW [dbo].[v_TORRITIX_AMT_GS_COMPUTER_SYSTEM] " +
+            "AS " +
+            "SELECT " +
+            "cs.Domain0 as DomainName, " +
+            "cs.Model0 as Model, " +
+            "cs.Name0 as HostName, " +
+            "ed.SerialNumber00 as ServiceTag, " +
+            "sd.Operating_System_Name_and0 as OSName " +
+            "FROM [Computer_System_DATA] cs " +
+            "INNER JOIN [System_Enclosure_DATA] ed on cs.MachineID = ed.MachineID and cs.InstanceKey = ed.InstanceKey " +
+            "INNER JOIN [system_DISC] sd on cs.MachineId = sd.ItemKey WHERE " +
+            "sd.amtstatus0 = 3 " +
+            "AND sd.Active0 = 1 " +
+            "AND cs.Manufacturer00 LIKE 'Torritix%' " +
+            "AND ed.Tag00 = 'System Enclosure 0'";
+        /// <summary>
+        /// SQL to create the systems index on the Computer System SCCM table
+        /// </summary>
+        private const string CreateSCCMSystemTableIndexes =
+            "CREATE NONCLUSTERED INDEX TORRITIX_OOB_COMPUTER_SYSTEM_DATA ON dbo.Computer_System_DATA " +
+            "([Manufacturer00]) INCLUDE ([MachineID],[InstanceKey],[Domain0],[Model0],[Name0])";
+        #endregion
+
+        #region bulk initialization script
+        private const string InitDatabaseScript = @"
+        IF OBJECT_ID('Torritix_OOBConnections', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBConnections
+        --- Description:	Network connection parameters.
+        ---
+        CREATE TABLE Torritix_OOBConnections (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        username			varchar(64),
+	        password			varchar(512),
+	        win_username        varchar(64),
+	        win_password		varchar(512)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBTasks', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBTasks
+        --- Description:	Out-of-band management tasks.
+        ---
+        CREATE TABLE Torritix_OOBTasks (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        type				tinyint			NOT NULL,
+	        description			varchar(64)		NOT NULL,
+	        client_name         varchar(64),
+	        scheduled_time		datetime		NOT NULL,
+            run_now             tinyint,
+	        execution_time		int,
+	        status				tinyint			NOT NULL,
+        	
+	        CHECK (type >= 1 and type <= 11),
+            CHECK (run_now >= 0 and run_now <= 1)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBSystems', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBSystems
+        --- Description:	Intel AMT enabled systems (Torritix client machines).
+        ---
+        CREATE TABLE Torritix_OOBSystems (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        network_address		varchar(256)	NOT NULL,
+	        last_updated		datetime        NOT NULL,
+            initialized         tinyint,
+	        service_tag			varchar(32),
+	        asset_tag			varchar(64),
+	        host				varchar(32),
+	        domain				varchar(64),
+	        fw_version			varchar(32),
+	        bios_version		varchar(32),
+	        machine_model		varchar(64),
+	        machine_type		tinyint,
+        	
+	        CHECK (initialized >= 0 and initialized <= 1),
+	        CHECK (machine_type >= 0 and machine_type <= 4)
+        );
+
+        CREATE UNIQUE NONCLUSTERED INDEX Torritix_OOBSystems_network_address ON Torritix_OOBSystems( network_address )
+
+        END
+
+        IF OBJECT_ID('Torritix_OOBClients', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBClients
+        --- Description:	Clients targeted by a specific task.
+        ---
+        CREATE TABLE Torritix_OOBClients (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_task_id			int				NOT NULL  REFERENCES Torritix_OOBTasks(pk_id),
+	        fk_system_id		int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        result_code			int				NOT NULL,
+	        result_description	varchar(256)    NULL,
+            result_unavailable_attributes varchar(256) NULL,
+        	
+	        CHECK (result_code >= 0 and result_code <= 8)
+        );
+
+        CREATE UNIQUE NONCLUSTERED INDEX Torritix_OOBClients_task_id_system_id ON Torritix_OOBClients( fk_task_id, fk_system_id )
+
+        END
+
+        IF OBJECT_ID('Torritix_OOBIntelManageabilityConfigs', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBIntelManageabilityConfigs
+        --- Description:	Management Engine BIOS Extension (MEBx) configurations.
+        ---
+        CREATE TABLE Torritix_OOBIntelManageabilityConfigs (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_task_id			int				NOT NULL  REFERENCES Torritix_OOBTasks(pk_id),
+	        desktop_power_pkg	tinyint,
+	        mobile_power_pkg	tinyint,
+
+	        CHECK (desktop_power_pkg >= 0 and desktop_power_pkg <= 7),
+	        CHECK (mobile_power_pkg >= 0 and mobile_power_pkg <= 5)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBBootConfigs', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBBootConfigs
+        --- Description:	Boot order configurations.
+        ---
+        CREATE TABLE Torritix_OOBBootConfigs (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_task_id			int				NOT NULL  REFERENCES Torritix_OOBTasks(pk_id),
+	        persistence			tinyint			NOT NULL,
+	        continue_on_error	tinyint			NOT NULL,
+	        reboot				tinyint			NOT NULL,
+        	
+	        CHECK (persistence >= 1 and persistence <= 2),	
+	        CHECK (continue_on_error >= 0 and continue_on_error <= 1),
+	        CHECK (reboot >= 0 and reboot <= 1)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBBootDevices', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBBootDevices
+        --- Description:	Available boot devices (boot sources).
+        ---
+        CREATE TABLE Torritix_OOBBootDevices (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_boot_config_id	int				NOT NULL  REFERENCES Torritix_OOBBootConfigs(pk_id),
+	        boot_device			tinyint			NOT NULL,
+	        boot_order			tinyint			NOT NULL,
+        	
+	        CHECK (boot_device >= 1 and boot_device <= 5),
+	        CHECK (boot_order >= 0)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBBIOSConfigs', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBBIOSConfigs
+        --- Description:	BIOS configurations.
+        ---
+        CREATE TABLE Torritix_OOBBIOSConfigs (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_task_id			int				NOT NULL  REFERENCES Torritix_OOBTasks(pk_id),
+	        continue_on_error	tinyint			NOT NULL,
+            continue_on_unavailable_bios_attribute tinyint NOT NULL,
+	        reboot				tinyint			NOT NULL,
+        	
+	        CHECK (continue_on_error >= 0 and continue_on_error <= 1),
+            CHECK (continue_on_unavailable_bios_attribute BETWEEN 0 and 1),
+	        CHECK (reboot >= 0 and reboot <= 1)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBBIOSAttributes', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBBIOSAttributes
+        --- Description:	BIOS attributes to be changed via Torritix_OOBBIOSConfigs.
+        ---
+        CREATE TABLE Torritix_OOBBIOSAttributes (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_bios_config_id	int				NOT NULL  REFERENCES Torritix_OOBBIOSConfigs(pk_id),
+	        attribute_name		varchar(64)		NOT NULL,
+	        attribute_value		varchar(64)		NOT NULL
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBBIOSConfigPasswords', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBBIOSConfigPasswords
+        --- Description:	BIOS password configurations.
+        ---
+        CREATE TABLE Torritix_OOBBIOSConfigPasswords (
+	        pk_id				        int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_task_id			        int				NOT NULL  REFERENCES Torritix_OOBTasks(pk_id),
+            admin_password_set          tinyint         NOT NULL,
+	        admin_password		        varchar(512),
+            admin_password_length_set   tinyint         NOT NULL,
+	        admin_password_min          tinyint,
+	        admin_password_max      	tinyint,
+            admin_password_clear        tinyint,
+            system_password_set         tinyint         NOT NULL,
+	        system_password		        varchar(512),
+            system_password_length_set  tinyint         NOT NULL,
+	        system_password_min         tinyint,
+	        system_password_max	        tinyint,
+            system_password_clear       tinyint,
+	        continue_on_error	        tinyint			NOT NULL,
+	        reboot				        tinyint			NOT NULL,
+        	
+	        CHECK (admin_password_set >= 0 and admin_password_set <= 1),
+	        CHECK (admin_password_length_set >= 0 and admin_password_length_set <= 1),
+	        CHECK (admin_password_min >= 0 and admin_password_min <= 32),
+	        CHECK (admin_password_max >= 0 and admin_password_max <= 32),
+	        CHECK (admin_password_max >= admin_password_min),
+            CHECK (admin_password_clear BETWEEN 0 and 1),
+	        CHECK (system_password_set >= 0 and system_password_set <= 1),
+	        CHECK (system_password_length_set >= 0 and system_password_length_set <= 1),
+	        CHECK (system_password_min >= 0 and system_password_min <= 32),
+	        CHECK (system_password_max >= 0 and system_password_max <= 32),
+	        CHECK (system_password_max >= system_password_min),
+            CHECK (system_password_clear BETWEEN 0 and 1),
+	        CHECK (continue_on_error >= 0 and continue_on_error <= 1),
+	        CHECK (reboot >= 0 and reboot <= 1)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBPowerCommands', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBPowerCommands
+        --- Description:	Power management commands.
+        ---
+        CREATE TABLE Torritix_OOBPowerCommands (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_task_id			int				NOT NULL  REFERENCES Torritix_OOBTasks(pk_id),
+	        power_command		tinyint			NOT NULL,
+        	
+	        CHECK (power_command >= 1 and power_command <= 4)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBKvmSettings', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBKvmSettings
+        --- Description:	Remote KVM session settings.
+        ---
+        CREATE TABLE Torritix_OOBKvmSettings (
+	        pk_id					int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        default_video_screen	tinyint			NOT NULL,
+	        user_consent        	tinyint 		NOT NULL,
+	        user_consent_timeout	smallint		NOT NULL,
+	        session_timeout			smallint		NOT NULL,
+        	
+	        CHECK (default_video_screen >= 0 and default_video_screen <= 1),
+	        CHECK (user_consent >= 0 and user_consent <= 1),
+	        CHECK (user_consent_timeout >= 0 and user_consent_timeout <= 4095),
+	        CHECK (session_timeout >= 0 and session_timeout <= 255)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBIntelManageabilityReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBIntelManageabilityReports
+        --- Description:	Management Engine BIOS Extension (MEBx) reports.
+        ---
+        CREATE TABLE Torritix_OOBIntelManageabilityReports (
+	        pk_id					int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id			int				NOT NULL  UNIQUE  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated			datetime		NOT NULL,
+            management_type         tinyint         NOT NULL,
+	        user_consent			tinyint			NOT NULL,
+	        user_consent_timeout	smallint		NOT NULL,
+	        kvm_enabled				tinyint			NOT NULL,
+	        sol_enabled				tinyint			NOT NULL,
+	        ider_enabled			tinyint			NOT NULL,
+	        power_package			tinyint			NOT NULL,
+        	
+	        CHECK (management_type >= 0 and management_type <= 2),
+	        CHECK (user_consent >= 0 and user_consent <= 2),
+	        CHECK (user_consent_timeout >= 0 and user_consent_timeout <= 4095),
+	        CHECK (kvm_enabled >= 0 and kvm_enabled <= 1),
+	        CHECK (sol_enabled >= 0 and sol_enabled <= 1),
+	        CHECK (ider_enabled >= 0 and ider_enabled <= 1),
+	        CHECK (power_package >= 0 and power_package <= 7)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBProvisioningReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBProvisioningReports
+        --- Description:	Provisioning report.
+        ---
+        CREATE TABLE Torritix_OOBProvisioningReports (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id		int				NOT NULL  UNIQUE  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated		datetime		NOT NULL,
+	        mode				tinyint,
+	        ip_address			varchar(64),
+	        fqdn				varchar(256),
+	        prov_date			datetime,
+	        dns					tinyint,
+	        host_initiated		tinyint,
+	        hash_data			varchar(256),
+	        hash_algorithm		tinyint,
+	        is_default			tinyint,
+	        ca_serial_number	varchar(256),
+	        time_validity_pass	tinyint,
+        	
+	        CHECK (mode >=0 and mode <= 5),
+	        CHECK (dns >= 0 and dns <= 1),
+	        CHECK (host_initiated >= 0 and host_initiated <= 1),
+	        CHECK (hash_algorithm >= 0 and hash_algorithm <= 3),
+	        CHECK (is_default >= 0 and is_default <= 1),
+	        CHECK (time_validity_pass >= 0 and time_validity_pass <= 1)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBBatteryReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBBatteryReports
+        --- Description:	Battery health reports.
+        ---
+        CREATE TABLE Torritix_OOBBatteryReports (
+	        pk_id					int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id			int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated			datetime		NOT NULL,
+	        device_ID				varchar(32)		NOT NULL,
+	        element_name			varchar(32),
+	        chemistry				tinyint			NOT NULL,
+	        design_capacity			int				NOT NULL,
+	        full_charge_capacity	int				NOT NULL,
+	        op_status				tinyint			NOT NULL,
+	        health_state			tinyint			NOT NULL,
+	        enabled_state			tinyint			NOT NULL,
+	        requested_state			tinyint			NOT NULL,
+	        battery_status			tinyint			NOT NULL,
+	        charging_status			tinyint			NOT NULL,
+	        charge_remaining		tinyint			NOT NULL,
+        	
+	        CHECK (chemistry >= 1 and chemistry <= 8),
+	        CHECK (op_status >= 0 and op_status <= 18),
+	        CHECK (health_state >= 0 and health_state <= 30),
+	        CHECK (enabled_state >= 0 and enabled_state <= 10),
+	        CHECK (requested_state >= 0 and requested_state <= 12),
+	        CHECK (battery_status >= 1 and battery_status <= 11),
+	        CHECK (charging_status >= 0 and charging_status <= 4),
+	        CHECK (charge_remaining >= 0 and charge_remaining <= 100)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBHwProcessorReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBHwProcessorReports
+        --- Description:	Processor information for hardware inventory reports.
+        ---
+        CREATE TABLE Torritix_OOBHwProcessorReports (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id		int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated		datetime		NOT NULL,
+	        processor_type		smallint		NOT NULL,
+	        processor_speed		int				NOT NULL	
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBHwMemoryReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBHwMemoryReports
+        --- Description:	Memory information for hardware inventory reports.
+        ---
+        CREATE TABLE Torritix_OOBHwMemoryReports (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id		int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated		datetime		NOT NULL,
+	        memory_size			int				NOT NULL,
+	        memory_speed		int				NOT NULL,
+	        memory_type			tinyint			NOT NULL,
+        	
+	        CHECK (memory_type >= 0 and memory_type <= 26)
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBHwHddReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBHwHddReports
+        --- Description:	Hard disk drive information for hardware inventory reports.
+        ---
+        CREATE TABLE Torritix_OOBHwHddReports (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id		int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated		datetime		NOT NULL,
+	        hdd_model			varchar(64)		NOT NULL,
+	        hdd_size			int				NOT NULL
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBHwCdDvdReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBHwCdDvdReports
+        --- Description:	CD/DVD information for hardware inventory reports.
+        ---
+        CREATE TABLE Torritix_OOBHwCdDvdReports (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id		int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated		datetime		NOT NULL,
+	        cddvd_model			varchar(64)		NOT NULL
+        );
+        END
+
+        IF OBJECT_ID('Torritix_OOBHwNetworkReports', 'Table') IS NULL 
+        BEGIN
+        ---
+        --- Table Name:		Torritix_OOBHwNetworkReports
+        --- Description:	Network adapter information for hardware inventory reports.
+        ---
+        CREATE TABLE Torritix_OOBHwNetworkReports (
+	        pk_id				int				NOT NULL  IDENTITY  PRIMARY KEY,
+	        fk_system_id		int				NOT NULL  REFERENCES Torritix_OOBSystems(pk_id),
+	        last_updated		datetime		NOT NULL,
+	        device_id			varchar(64)     NOT NULL,
+	        link_technology		tinyint         NOT NULL,
+	        max_speed			int             NOT NULL,
+	        mac_address			varchar(32)     NOT NULL,
+	        ip_address			varchar(64)     NOT NULL,
+        	
+	        CHECK (link_technology >= 0 and link_technology <= 11)
+        );
+        END
+        ";
+        #endregion
+
+        #region CD/DVD Drive Inventory Report Enums
+        /// <summary>
+        /// Undefined format access
+        /// </summary>
+        private const int FORMAT_UNDEFINED = -1;
+        /// <summary>
+        /// Format successful
+        /// </summary>
+        private const int FORMAT_SUCCESSFUL = 0;
+        /// <summary>
+        /// Access denied
+        /// </summary>
+        private const int FORMAT_ACCESS_DENIED = 3;
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// Data connection string
+        /// </summary>
+        public string DBConnection { get; set; }
+
+        /// <summary>
+        /// Whether or not database initialization was successful
+        /// </summary>
+        public bool InitSuccessful { get; set; }
+
+        /// <summary>
+        /// Access to turn logging to true or false
+        /// </summary>
+        public bool EnableLogging { get; set; }
+        #endregion
+
+        #region Ctor
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public Storage() : this( true )
+        {
+        }
+
+        public Storage(bool enableLogging)
+        {
+            EnableLogging = enableLogging;
+
+            DBConnection = SettingsHelper.GetDatabaseConnectionString();
+
+            if (EnableLogging)
+                Log.write(LogLevel.DEBUG, string.Format("Using database connection string: {0}", SettingsHelper.MaskDatabaseConnectionString(DBConnection)));
+
+            InitSuccessful = InitDatabase();
+        }
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Creates a Torritix_OOBDataContext object
+        /// </summary>
+        /// <returns>A Torritix_OOBDataContext object</returns>
+        public Torritix_OOBDataContext CreateDataContext()
+        {
+            Torritix_OOBDataContext ctx = null;
+
+            try
+            {
+                if (DBConnection != null)
+                {
+                    ctx = new Torritix_OOBDataContext(DBConnection);
+                }
+                else
+                {
+                    Log.write(LogLevel.ERROR, "Error creating database context (connection string is null)");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.write(LogLevel.ERROR, String.Format("Error creating data context using connection string: {0}", DBConnection != null ? SettingsHelper.MaskDatabaseConnectionString(DBConnection) : "null"));
+                Log.write(LogLevel.ERROR, ex);
+            }
+
+            return ctx;
+        }
+
+        /// <summary>
+        /// Checks to see if the db has been initialized and, if not, initializes it with the
+        /// proper tables for the Torritix plugin.
+        /// </summary>
+        /// <returns>A boolean indicating whether or not the initialization succeeded</returns>
+        private bool InitDatabase()
+        {
+            bool success = true;
+            Torritix_OOBDataContext ctx = CreateDataContext();
+
+            if (ctx != null)
+            {
+                try
+                {
+                    // intialize DB if needed
+                    IEnumerable<int> results = ctx.ExecuteQuery<int>( CheckDatabaseVersionSql );
+                    bool dbAlreadyInitialized = results.First() == 1;
+
+                    if (!dbAlreadyInitialized)
+                    {
+                        ctx.ExecuteCommand(CreateVersionTableSql);
+                        ctx.ExecuteCommand(SetVersionRow);
+                        ctx.ExecuteCommand(CreateSCCMSystemsViewSql);
+                        ctx.ExecuteCommand(CreateSCCMSystemTableIndexes);
+                        ctx.ExecuteCommand(InitDatabaseScript);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log.write(LogLevel.ERROR, "Error initializing database using connection string: " + SettingsHelper.MaskDatabaseConnectionString(ctx.Connection.ConnectionString));
+                    Log.write(LogLevel.ERROR, ex);
+                    success = false; 
+                }
+            }
+            else
+            {
+                Log.write(LogLevel.ERROR, "Could not create data context");
+                success = false; 
+            }
+
+            return success;
+        }
+        #endregion
+    }
+}

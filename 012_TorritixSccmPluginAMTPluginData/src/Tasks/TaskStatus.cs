@@ -1,0 +1,48 @@
+namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
+{
+    /// <summary>
+    /// Task Status for the task taskController, ACM, and Client.
+    /// </summary>
+    public enum TaskStatus
+    {
+        /// <summary>
+        /// Status is unknown.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Task is on hold.
+        /// </summary>
+        OnHold = 1, 
+
+        /// <summary>
+        /// Task is pending.
+        /// </summary>
+        Pending = 2,
+
+        /// <summary>
+        /// Task is running.
+        /// </summary>
+        Running = 3,
+
+        /// <summary>
+        /// Task completed.
+        /// </summary>
+        Completed_NoErrors = 10,
+
+        /// <summary>
+        /// Task completed with errors.
+        /// </summary>
+        Completed_WithErrors = 11,
+
+        /// <summary>
+        /// Task was canceled, and was no longer running.
+        /// </summary>
+        Canceled = 12,
+
+        /// <summary>
+        /// Task was aborted, and no longer running.
+        /// </summary>
+        Aborted = 13
+    }
+}
