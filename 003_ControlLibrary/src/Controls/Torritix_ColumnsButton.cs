@@ -5,7 +5,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Collections.ObjectModel;
 
 

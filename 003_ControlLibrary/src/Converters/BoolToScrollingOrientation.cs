@@ -4,7 +4,7 @@
  */
 using System;
 using System.Windows.Data;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace ControlLibrary.Converters
 {

@@ -7,15 +7,15 @@
  * rebuild replaces CellTemplate or HeaderTemplate as a whole. Until a value or sub-header is set,
  * this class generates no template.
  */
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
+using System.Windows.Controls.Primitives;
 
 namespace ControlLibrary.Controls.TorritixDataGrid
 {
-    public class Torritix_ColumnPaired : Microsoft.Windows.Controls.DataGridTemplateColumn
+    public class Torritix_ColumnPaired : System.Windows.Controls.DataGridTemplateColumn
     {
         /// <summary>
         /// Because OnSubHeadersChanged is the change callback, the header template is built only
@@ -59,8 +59,8 @@ namespace ControlLibrary.Controls.TorritixDataGrid
                     this._value1 = value;
                     // Makes the base column re-evaluate IsReadOnly and SortMemberPath now that the
                     // bindings have changed.
-                    base.CoerceValue(Microsoft.Windows.Controls.DataGridColumn.IsReadOnlyProperty);
-                    base.CoerceValue(Microsoft.Windows.Controls.DataGridColumn.SortMemberPathProperty);
+                    base.CoerceValue(System.Windows.Controls.DataGridColumn.IsReadOnlyProperty);
+                    base.CoerceValue(System.Windows.Controls.DataGridColumn.SortMemberPathProperty);
                     // Runs last, after the field holds the new binding, because the rebuild reads
                     // Value1 and Value2 back through their getters.
                     this.OnValue1Changed(oldValue, this._value1);
@@ -84,8 +84,8 @@ namespace ControlLibrary.Controls.TorritixDataGrid
                 {
                     System.Windows.Data.BindingBase oldValue = this._value2;
                     this._value2 = value;
-                    base.CoerceValue(Microsoft.Windows.Controls.DataGridColumn.IsReadOnlyProperty);
-                    base.CoerceValue(Microsoft.Windows.Controls.DataGridColumn.SortMemberPathProperty);
+                    base.CoerceValue(System.Windows.Controls.DataGridColumn.IsReadOnlyProperty);
+                    base.CoerceValue(System.Windows.Controls.DataGridColumn.SortMemberPathProperty);
                     this.OnValue2Changed(oldValue, this._value2);
                 }
             }

@@ -8,7 +8,7 @@
 using System;
 using Microsoft.Windows.Design.Model;
 using Microsoft.Windows.Design;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using ControlLibrary.Controls.TorritixDataGrid;
 using System.Windows;
 using System.Windows.Controls;

@@ -14,7 +14,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Collections.ObjectModel;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using ControlLibrary.Controls.BasicControls;
 
 
@@ -28,6 +28,8 @@ namespace ControlLibrary.Controls.TorritixDataGrid
         /// </summary>
 
         public static RoutedCommand DataGridLocking = new RoutedCommand();
+
+        private ObservableCollection<Torritix_Button> _buttons;
 
         /// <summary>
         /// DependancyProperties

@@ -6,11 +6,11 @@
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace ControlLibrary.Controls.TorritixDataGrid
 {
-    public class Torritix_DateTimeColumn : Microsoft.Windows.Controls.DataGridTextColumn
+    public class Torritix_DateTimeColumn : System.Windows.Controls.DataGridTextColumn
     {
         private string _stringFormat = "{0:M/d/yyyy}";
         private BindingBase _binding;
@@ -26,14 +26,14 @@ namespace ControlLibrary.Controls.TorritixDataGrid
             base.OnBindingChanged(oldBinding, newBinding);
         }
 
-        protected override FrameworkElement GenerateEditingElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override FrameworkElement GenerateEditingElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             TextBlock textBlock = new TextBlock();
             textBlock.SetBinding(TextBlock.TextProperty, _binding);
             return textBlock;
         }
 
-        protected override FrameworkElement GenerateElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override FrameworkElement GenerateElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             TextBlock textBlock = new TextBlock();
             textBlock.SetBinding(TextBlock.TextProperty, _binding);

@@ -11,12 +11,12 @@ using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Data;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using ControlLibrary.Controls.TorritixDataGrid;
 
 namespace ControlLibrary.Controls.TorritixDataGrid
 {
-    public class Torritix_ImageColumn : Microsoft.Windows.Controls.DataGridTemplateColumn
+    public class Torritix_ImageColumn : System.Windows.Controls.DataGridTemplateColumn
     {       
         #region DependencyProperties
         /// <summary>
@@ -69,8 +69,8 @@ namespace ControlLibrary.Controls.TorritixDataGrid
                     this._binding = value;
                     // Makes the base column rerun the coercion callbacks of these two properties
                     // now that the binding has changed.
-                    this.CoerceValue(Microsoft.Windows.Controls.DataGridColumn.IsReadOnlyProperty);
-                    this.CoerceValue(Microsoft.Windows.Controls.DataGridColumn.SortMemberPathProperty);
+                    this.CoerceValue(System.Windows.Controls.DataGridColumn.IsReadOnlyProperty);
+                    this.CoerceValue(System.Windows.Controls.DataGridColumn.SortMemberPathProperty);
                     this.OnBindingChanged(oldValue, this._binding);
                 }
             }

@@ -7,18 +7,18 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Controls.Primitives;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace ControlLibrary.Controls.TorritixDataGrid
 {
-    public class Torritix_WrappingTextColumn : Microsoft.Windows.Controls.DataGridTextColumn
+    public class Torritix_WrappingTextColumn : System.Windows.Controls.DataGridTextColumn
     {
 
         /// <summary>
         /// Editing mode also gets a wrapping TextBlock bound the same way, so the cell shows
         /// identical text whether or not it is being edited.
         /// </summary>
-        protected override System.Windows.FrameworkElement GenerateEditingElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override System.Windows.FrameworkElement GenerateEditingElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             var tb = new TextBlock();
             tb.SetBinding(TextBlock.TextProperty, this.Binding);
@@ -26,7 +26,7 @@ namespace ControlLibrary.Controls.TorritixDataGrid
             return tb;
         }
 
-        protected override System.Windows.FrameworkElement GenerateElement(Microsoft.Windows.Controls.DataGridCell cell, object dataItem)
+        protected override System.Windows.FrameworkElement GenerateElement(System.Windows.Controls.DataGridCell cell, object dataItem)
         {
             var tb = new TextBlock();
             tb.SetBinding(TextBlock.TextProperty, this.Binding);
