@@ -15,8 +15,7 @@ namespace ControlLibrary.Controls.Dialog
         private static DialogBox _dialogBox;
 
         /// <summary>
-        /// Shared across calls and never reset before a new dialog, so closing without a button
-        /// returns whatever the previous dialog left here, or None on the first call.
+        /// Shared across calls; CreateDialog resets it, so closing without a button returns None.
         /// </summary>
         private static MessageBoxResult _result = MessageBoxResult.None;
 
@@ -180,6 +179,7 @@ namespace ControlLibrary.Controls.Dialog
         private static void CreateDialog(String messageBoxText, MessageBoxButton? buttons, MessageBoxImage? icon)
         {
             _dialogBox = new DialogBox();
+            _result = MessageBoxResult.None;
             _dialogBox.MainContent = messageBoxText;
             _dialogBox.SizeToContent = SizeToContent.WidthAndHeight;
             _dialogBox.VerticalContentAlignment = VerticalAlignment.Center;
