@@ -142,7 +142,7 @@ namespace Torritix.WarrantyInfo
                         Asset asset = _queue.Dequeue();
                         // The write runs while the queue lock is held, so the producer cannot
                         // enqueue until it finishes.
-                        bool isResultSuccess = _wm.WriteWarrantyInfomation(asset, _userPreferenceWarrantyInfoWriter);
+                        _wm.WriteWarrantyInfomation(asset, _userPreferenceWarrantyInfoWriter);
                     }
                 }
             }
