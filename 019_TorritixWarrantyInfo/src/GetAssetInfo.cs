@@ -10,7 +10,7 @@ namespace Torritix.WarrantyInfo
         
         private static UserPreferences _userPreferences = null;
 
-        private static string _config_file = "";
+        internal static string _config_file = "";
 
         private static IWarrantyInfoWriter _userPreferenceWarrantyInfoWriter;
 
@@ -77,6 +77,7 @@ namespace Torritix.WarrantyInfo
                     assetClient = new com.torritix.xserv.AssetService();
                     // Preferences are reloaded from _config_file for every batch.
                     _userPreferences = new UserPreferences(_config_file);
+                    _userPreferences.LoadPreferences();
 
                     // Assign the proxy for the assetClient Web Service
                     if (_userPreferences.ProxyServer == "")

@@ -586,8 +586,9 @@ namespace Torritix.WarrantyInfo {
 				return false;
 			}
 
-			// The proxy and credentials set on ws are not passed on; GetAssetInfo receives only
-			// the tags and the writer.
+			// GetAssetInfo sets the same proxy and credentials on its own client, from the same
+			// config file (or the registry).
+			GetAssetInfo._config_file = configFile;
 			GetAssetInfo getInfo = new GetAssetInfo();
 			getInfo.ProcessAssetInformation(serviceTagList, userPreferenceWarrantyInfoWriter);
 			return true;

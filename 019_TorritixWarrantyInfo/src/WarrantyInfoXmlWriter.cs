@@ -7,6 +7,7 @@
  */
 using System;
 using System.IO;
+using System.Security;
 using System.Xml.Serialization;
 using Torritix.WarrantyInfo.com.torritix.xserv;
 
@@ -131,14 +132,14 @@ namespace Torritix.WarrantyInfo
 
                 stringWriter.WriteLine("<Asset>");
                 stringWriter.WriteLine("<AssetHeaderData " + WEB_SERVICE_NAMESPACE  + ">");
-                stringWriter.WriteLine("<SystemID>" + systemID + "</SystemID>");
-                stringWriter.WriteLine("<ServiceTag>" + assetHeader.ServiceTag + "</ServiceTag>");
-                stringWriter.WriteLine("<Buid>" + assetHeader.Buid + "</Buid>");
-                stringWriter.WriteLine("<Region>" + assetHeader.Region + "</Region>");
+                stringWriter.WriteLine("<SystemID>" + SecurityElement.Escape(systemID) + "</SystemID>");
+                stringWriter.WriteLine("<ServiceTag>" + SecurityElement.Escape(assetHeader.ServiceTag) + "</ServiceTag>");
+                stringWriter.WriteLine("<Buid>" + SecurityElement.Escape(assetHeader.Buid) + "</Buid>");
+                stringWriter.WriteLine("<Region>" + SecurityElement.Escape(assetHeader.Region) + "</Region>");
                 // The SystemType value goes into an element named LOB, matching the LOB column in
                 // the CSV writer's header.
-                stringWriter.WriteLine("<LOB>" + assetHeader.SystemType + "</LOB>");
-                stringWriter.WriteLine("<SystemModel>" + assetHeader.SystemModel + "</SystemModel>");
+                stringWriter.WriteLine("<LOB>" + SecurityElement.Escape(assetHeader.SystemType) + "</LOB>");
+                stringWriter.WriteLine("<SystemModel>" + SecurityElement.Escape(assetHeader.SystemModel) + "</SystemModel>");
                 // Dates use year-first, 24-hour formatting, with seconds.
                 stringWriter.WriteLine("<SystemShipDate>" + assetHeader.SystemShipDate.ToString("yyyy-MM-dd HH:mm:ss") + "</SystemShipDate>");
 
@@ -163,9 +164,9 @@ namespace Torritix.WarrantyInfo
                         if (nextStr1 != null) nextStr1.Trim();
 
                         stringWriter.WriteLine("<EntitlementData>");
-                        stringWriter.WriteLine("<ServiceLevelCode>" + entitlement.ServiceLevelCode + "</ServiceLevelCode>");
-                        stringWriter.WriteLine("<ServiceLevelDescription>" + entitlement.ServiceLevelDescription + "</ServiceLevelDescription>");
-                        stringWriter.WriteLine("<Provider>" + entitlement.Provider + "</Provider>");
+                        stringWriter.WriteLine("<ServiceLevelCode>" + SecurityElement.Escape(entitlement.ServiceLevelCode) + "</ServiceLevelCode>");
+                        stringWriter.WriteLine("<ServiceLevelDescription>" + SecurityElement.Escape(entitlement.ServiceLevelDescription) + "</ServiceLevelDescription>");
+                        stringWriter.WriteLine("<Provider>" + SecurityElement.Escape(entitlement.Provider) + "</Provider>");
                         stringWriter.WriteLine("<StartDate>" + entitlement.StartDate.ToString("yyyy-MM-dd HH:mm:ss") + "</StartDate>");
                         stringWriter.WriteLine("<EndDate>" + entitlement.EndDate.ToString("yyyy-MM-dd HH:mm:ss") + "</EndDate>");
                         stringWriter.WriteLine("<DaysLeft>" + entitlement.DaysLeft + "</DaysLeft>");

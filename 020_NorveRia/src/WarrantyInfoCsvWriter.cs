@@ -98,10 +98,9 @@ namespace NorveRia
                 //Write the comman info
                 string csvData = "";
 
-                if (entitlements != null && entitlements.Length > 1)
-                    // If no entitlement found then we will not get any data but it will be initialized to a single element with null values
+                if (entitlements != null && entitlements.Length >= 1)
                 {
-                    if (entitlements.Length > 1)
+                    if (entitlements.Length >= 1)
                     {
                         foreach (com.torritix.xserv.EntitlementData ed in entitlements)
                         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 
 
 namespace NorveRia
@@ -141,19 +142,18 @@ namespace NorveRia
                 //Write the comman info
 
                 
-                xmlContents.WriteLine("<SystemID>" + systemID + "</SystemID>");
-                xmlContents.WriteLine("<ServiceTag>" + serviceTag + "</ServiceTag>");
-                xmlContents.WriteLine("<Buid>" + buid + "</Buid>");
-                xmlContents.WriteLine("<Region>" + region + "</Region>");
-                xmlContents.WriteLine("<LOB>" + systemType + "</LOB>");
-                xmlContents.WriteLine("<SystemModel>" + systemModel + "</SystemModel>");
+                xmlContents.WriteLine("<SystemID>" + SecurityElement.Escape(systemID) + "</SystemID>");
+                xmlContents.WriteLine("<ServiceTag>" + SecurityElement.Escape(serviceTag) + "</ServiceTag>");
+                xmlContents.WriteLine("<Buid>" + SecurityElement.Escape(buid) + "</Buid>");
+                xmlContents.WriteLine("<Region>" + SecurityElement.Escape(region) + "</Region>");
+                xmlContents.WriteLine("<LOB>" + SecurityElement.Escape(systemType) + "</LOB>");
+                xmlContents.WriteLine("<SystemModel>" + SecurityElement.Escape(systemModel) + "</SystemModel>");
                 xmlContents.WriteLine("<SystemShipDate>" + assetHeader.SystemShipDate.ToString("yyyy-MM-dd HH:mm:ss") + "</SystemShipDate>");
 
                 // Process entitlement
                 xmlContents.WriteLine("<Entitlements " + WEB_SERVICE_NAMESPACE + ">");
 
-                if (entitlements != null && entitlements.Length > 1)
-                    // If no entitlement found then we will not get any data but it will be initialized to a single element with null values
+                if (entitlements != null && entitlements.Length >= 1)
                 {
                     foreach (com.torritix.xserv.EntitlementData ed in entitlements)
                     {
@@ -171,9 +171,9 @@ namespace NorveRia
                                 provider = provider.Trim();
 
                             xmlContents.WriteLine("<EntitlementData>");
-                            xmlContents.WriteLine("<ServiceLevelCode>" + serviceLevelCode + "</ServiceLevelCode>");
-                            xmlContents.WriteLine("<ServiceLevelDescription>" + serviceLevelDesc + "</ServiceLevelDescription>");
-                            xmlContents.WriteLine("<Provider>" + provider + "</Provider>");
+                            xmlContents.WriteLine("<ServiceLevelCode>" + SecurityElement.Escape(serviceLevelCode) + "</ServiceLevelCode>");
+                            xmlContents.WriteLine("<ServiceLevelDescription>" + SecurityElement.Escape(serviceLevelDesc) + "</ServiceLevelDescription>");
+                            xmlContents.WriteLine("<Provider>" + SecurityElement.Escape(provider) + "</Provider>");
                             xmlContents.WriteLine("<StartDate>" + ed.StartDate.ToString("yyyy-MM-dd HH:mm:ss") + "</StartDate>");
                             xmlContents.WriteLine("<EndDate>" + ed.EndDate.ToString("yyyy-MM-dd HH:mm:ss") + "</EndDate>");
                             xmlContents.WriteLine("<DaysLeft>" + ed.DaysLeft + "</DaysLeft>");
