@@ -35,7 +35,7 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
          if (SettingsHelper.GetTaskSchedulingEnabled() == true)
          {
             OperatingSystem osVersion = System.Environment.OSVersion;
-            string executionModule = Path.Combine(SettingsIO.SettingsHelper.GetExecutionPath(), TASK_EXECUTION_MODULE);
+            string executionModule = Path.Combine(SettingsHelper.GetExecutionPath(), TASK_EXECUTION_MODULE);
 
             // Start times within 90 seconds from now, or already past, run at once instead of
             // being scheduled.
@@ -118,9 +118,9 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
          bool success = false;
          string description = TASK_BASE_NAME;
 
-         // CLSID of the Task Scheduler 2.0 service object, created through COM.
-         Type schedulerType = Type.GetTypeFromCLSID(new Guid("0F87369F-A4E5-4CFC-BD3E-73E6154572DD"));
-         global::TaskScheduler.TaskScheduler taskScheduler = (global::TaskScheduler.TaskScheduler)Activator.CreateInstance(schedulerType);
+         // The Task Scheduler 2.0 service object (CLSID 0F87369F-A4E5-4CFC-BD3E-73E6154572DD),
+         // created through its interop class as the other plug-in version does.
+         global::TaskScheduler.TaskScheduler taskScheduler = new TaskSchedulerClass();
          // Null arguments connect to the local machine as the current user.
          taskScheduler.Connect(null, null, null, null);
 
@@ -194,7 +194,7 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
             // A bare file name; it is resolved from the working directory set on the next lines.
             execAction.Path = TASK_EXECUTION_MODULE;
             execAction.Arguments = "";
-            execAction.WorkingDirectory = SettingsIO.SettingsHelper.GetExecutionPath();
+            execAction.WorkingDirectory = SettingsHelper.GetExecutionPath();
             // Update-or-create replaces an existing task with the same name; the interactive token
             // means the task runs only while that user is logged on.
             var task = taskScheduleFolder.RegisterTaskDefinition(
@@ -234,7 +234,7 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
 
          CmdRunner cr = new CmdRunner();
          string command = "schtasks";
-         string executionModule = Path.Combine(SettingsIO.SettingsHelper.GetExecutionPath(), TASK_EXECUTION_MODULE);
+         string executionModule = Path.Combine(SettingsHelper.GetExecutionPath(), TASK_EXECUTION_MODULE);
 
          EightDotThree eightDotThree = new EightDotThree();
          // The 8.3 path avoids spaces in /tr, which would otherwise break argument parsing.

@@ -95,9 +95,9 @@ namespace Torritix.AMTPlugin.Utils.Settings
 
         public static Dictionary<string, LogLevelEnum> logLevelDict = new Dictionary<string, LogLevelEnum>()
         {
-            {"None", LogLevelEnum.None},
-            {"Normal", LogLevelEnum.Normal},
-            {"Debug", LogLevelEnum.Debug}
+            {"None", LogLevelEnum.NONE},
+            {"Normal", LogLevelEnum.NORMAL},
+            {"Debug", LogLevelEnum.DEBUG}
         };
 
         public enum DataStorageEnum
@@ -193,7 +193,7 @@ namespace Torritix.AMTPlugin.Utils.Settings
         {
             get
             {
-                LogLevelEnum value = LogLevelEnum.None;
+                LogLevelEnum value = LogLevelEnum.NONE;
                 string regStringData = "";
 
 
@@ -214,7 +214,7 @@ namespace Torritix.AMTPlugin.Utils.Settings
                     }
                     else
                     {
-                        value = LogLevelEnum.Normal;
+                        value = LogLevelEnum.NORMAL;
                     }
                 }
 
