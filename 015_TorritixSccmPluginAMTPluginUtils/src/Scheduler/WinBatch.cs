@@ -20,7 +20,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
 			if (scriptFile != null)
 			{
 				CmdRunner cmdRunner = new CmdRunner();
-				commandResults = cmdRunner.RunSync(script, args);
+				commandResults = cmdRunner.RunSync(scriptFile, args);
 
 				DeleteFile(scriptFile);
 			}

@@ -1,0 +1,50 @@
+using System.Data.SqlClient;
+using System.IO;
+using Torritix.AMTPlugin.Utils.Encryption;
+using Torritix.AMTPlugin.Utils.SettingsIO;
+using Xunit;
+using ProgramSettings = Torritix.AMTPlugin.Utils.SettingsIO.SettingsIO;
+
+namespace Torritix.AMTPlugin.Utils.Tests
+{
+    public class SettingsTests
+    {
+        [Fact]
+        public void TheShippedSettingsLoadAndWrittenSettingsReadBackWithThePasswordProtected()
+        {
+            string folder = TestSettings.Use();
+            Assert.True(ProgramSettings.loadProgramSettings());
+            Assert.Equal(100, ProgramSettings.readProgramSetting("TaskHistoryLimit"));
+            Assert.Equal(true, ProgramSettings.readProgramSetting("TaskSchedulingEnabled"));
+            Assert.Equal(768.0, ProgramSettings.readProgramSetting("WindowHeight"));
+            Assert.Equal(false, ProgramSettings.readProgramSetting("isSBS"));
+
+            string connection = "Data Source=localhost;Initial Catalog=torritix_oob;User ID=amt;Password=Secret#1";
+            Assert.True(ProgramSettings.writeDatabaseConectionString(connection));
+            Assert.True(SettingsHelper.SetTaskSchedulingEnabled(false));
+            Assert.True(SettingsHelper.SetWindowWidth(800.5));
+
+            // the file holds the password protected, never in plain text
+            string file = File.ReadAllText(Path.Combine(folder, "ProgramSettings.xml"));
+            Assert.DoesNotContain("Secret#1", file);
+            Assert.True(ProgramSettings.loadProgramSettings());
+            string read = SettingsHelper.GetDatabaseConnectionString();
+            Assert.Equal("Secret#1", new SqlConnectionStringBuilder(read).Password);
+            Assert.False(SettingsHelper.GetTaskSchedulingEnabled());
+            Assert.Equal(800.5, SettingsHelper.GetWindowWidth());
+
+            string masked = SettingsHelper.MaskDatabaseConnectionString(read);
+            Assert.DoesNotContain("Secret#1", masked);
+            Assert.Equal("xxxxxx", new SqlConnectionStringBuilder(masked).Password);
+        }
+
+        [Fact]
+        public void AProtectedPasswordUnprotectsToItself()
+        {
+            string protectedPassword = Cryptor.ProtectPassword("P@ssw0rd é");
+            Assert.NotEqual("P@ssw0rd é", protectedPassword);
+            Assert.Equal("P@ssw0rd é", Cryptor.UnprotectPassword(protectedPassword));
+            Assert.Equal("", Cryptor.UnprotectPassword(Cryptor.ProtectPassword("")));
+        }
+    }
+}

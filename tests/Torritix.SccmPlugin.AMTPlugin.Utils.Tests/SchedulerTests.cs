@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using TaskScheduler;
+using Xunit;
+using ProgramSettings = Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO.SettingsIO;
+
+namespace Torritix.SccmPlugin.AMTPlugin.Utils.Tests
+{
+    // Under Mono, Environment.OSVersion is the kernel's version (6 or later here), which takes
+    // the Task Scheduler 2.0 path.
+    public class SchedulerTests
+    {
+        private static TaskFolder PluginFolder()
+        {
+            return TaskSchedulerClass.Root.GetFolders(0).Cast<TaskFolder>().SingleOrDefault(f => f.Name == "Torritix-AMTPlugin");
+        }
+
+        [Fact]
+        public void TheRecurringRunIsRegisteredAfterTheExecutionInterval()
+        {
+            TestSettings.Use("ExecutionInterval", "15");
+            Assert.True(ProgramSettings.loadProgramSettings());
+            DateTime before = DateTime.Now.AddMinutes(15).AddSeconds(-1);
+
+            Scheduler.Scheduler.ScheduleRecurringTask();
+
+            RegisteredTask task = PluginFolder().Tasks["Torritix.AMTPlugin"];
+            ITimeTrigger trigger = task.Definition.Triggers.Cast<ITimeTrigger>().Single();
+            DateTime start = DateTime.Parse(trigger.StartBoundary);
+            Assert.InRange(start, before, DateTime.Now.AddMinutes(15));
+            Assert.Null(trigger.EndBoundary);
+            Assert.Null(task.Definition.Settings.DeleteExpiredTaskAfter);
+            IExecAction action = task.Definition.Actions.Cast<IExecAction>().Single();
+            Assert.Equal("Torritix.SccmPlugin.AMTPlugin.Execution.exe", action.Path);
+            // ExecutionPath "." is the folder of the Utils assembly
+            Assert.Equal(System.IO.Path.GetDirectoryName(typeof(Scheduler.Scheduler).Assembly.Location), action.WorkingDirectory);
+        }
+
+        [Fact]
+        public void NothingIsScheduledWhenSchedulingIsDisabled()
+        {
+            TestSettings.Use("TaskSchedulingEnabled", "false");
+            Assert.True(ProgramSettings.loadProgramSettings());
+            DateTime start = DateTime.Now.AddHours(3);
+
+            Assert.False(Scheduler.Scheduler.ScheduleTask(4, false, start, 1));
+
+            TaskFolder folder = PluginFolder();
+            Assert.True(folder == null || !folder.Tasks.ContainsKey("Torritix.AMTPlugin." + start.Ticks));
+        }
+    }
+}
