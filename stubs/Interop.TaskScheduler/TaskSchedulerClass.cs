@@ -91,7 +91,7 @@ namespace TaskScheduler
         }
     }
 
-    public class TaskFolderCollection : ITaskFolderCollection
+    internal class TaskFolderCollection : ITaskFolderCollection
     {
         private readonly ITaskFolder[] folders;
 
@@ -122,7 +122,7 @@ namespace TaskScheduler
         public _TASK_LOGON_TYPE LogonType { get; private set; }
     }
 
-    public class TaskDefinition : ITaskDefinition
+    internal class TaskDefinition : ITaskDefinition
     {
         private readonly RegistrationInfo registrationInfo = new RegistrationInfo();
         private readonly TaskSettings settings = new TaskSettings();
@@ -150,13 +150,13 @@ namespace TaskScheduler
         }
     }
 
-    public class RegistrationInfo : IRegistrationInfo
+    internal class RegistrationInfo : IRegistrationInfo
     {
         public string Author { get; set; }
         public string Description { get; set; }
     }
 
-    public class TaskSettings : ITaskSettings
+    internal class TaskSettings : ITaskSettings
     {
         public bool RunOnlyIfNetworkAvailable { get; set; }
         public string DeleteExpiredTaskAfter { get; set; }
@@ -164,7 +164,7 @@ namespace TaskScheduler
         public bool WakeToRun { get; set; }
     }
 
-    public class TriggerCollection : ITriggerCollection
+    internal class TriggerCollection : ITriggerCollection
     {
         private readonly List<ITrigger> triggers = new List<ITrigger>();
 
@@ -181,14 +181,14 @@ namespace TaskScheduler
         }
     }
 
-    public class TimeTrigger : ITimeTrigger
+    internal class TimeTrigger : ITimeTrigger
     {
         public string Id { get; set; }
         public string StartBoundary { get; set; }
         public string EndBoundary { get; set; }
     }
 
-    public class ActionCollection : IActionCollection
+    internal class ActionCollection : IActionCollection
     {
         private readonly List<IAction> actions = new List<IAction>();
 
@@ -205,7 +205,7 @@ namespace TaskScheduler
         }
     }
 
-    public class ExecAction : IExecAction
+    internal class ExecAction : IExecAction
     {
         public string Id { get; set; }
         public string Path { get; set; }
