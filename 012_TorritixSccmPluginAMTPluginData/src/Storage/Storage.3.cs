@@ -7,19 +7,12 @@ using System.Data.Linq;
 using System.Data.SqlClient;
 using System.Management.Automation;
 using System.Management.Automation.Runspaces;
-using Torritix.SccmPlugin.AMTPlugin.Data.Amt;
-using Torritix.SccmPlugin.AMTPlugin.Data.AMTManagementPresence;
-using Torritix.SccmPlugin.AMTPlugin.Data.ManagePowerControl;
-using Torritix.SccmPlugin.AMTPlugin.Data.QueryAMTHardwareInventory;
-using Torritix.SccmPlugin.AMTPlugin.Data.QueryAMTProvisioning;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.BatteryHealth;
-using Torritix.SccmPlugin.AMTPlugin.Data.WipePartition;
 
 using Torritix.SccmPlugin.AMTPlugin.Data.Settings.Connection;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 
 using Torritix.SccmPlugin.AMTPlugin.Utils;
-using Torritix.SccmPlugin.AMTPlugin.Utils.Crypto;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Management.Automation;
-using Torritix.SccmPlugin.AMTPlugin.Data.Auth;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.Provisioning;
@@ -12,9 +11,7 @@ using Torritix.SccmPlugin.AMTPlugin.Utils;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using Torritix.SccmPlugin.AMTPlugin.Utils.PowerShell;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
-using Torritix.SccmPlugin.AMTPlugin.Utils.UI;
 using Torritix.SccmPlugin.AMTPlugin.Data.Settings.KVM;
-using Torritix.SccmPlugin.AMTPlugin.Data.Settings.PowerPlan;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
 {

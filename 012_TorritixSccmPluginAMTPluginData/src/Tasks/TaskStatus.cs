@@ -43,6 +43,13 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         /// <summary>
         /// Task was aborted, and no longer running.
         /// </summary>
-        Aborted = 13
+        Aborted = 13,
+
+        // second names used by callers, each with the value of the status it means
+        Queued = Running,
+        PostrunSuccessful = Completed_NoErrors,
+        PostrunPartlySuccessful = Completed_WithErrors,
+        PostrunCmdShellFailure = Canceled,
+        PostrunFailure = Aborted
     }
 }
