@@ -202,7 +202,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Repository
             try
             {
                 var addresses = NetworkAddressFromClients(clients);
-                var batteryHealthContents = storage.GetReportContent(ReportContentType.BattHealth, addresses);
+                var batteryHealthContents = storage.GetReportContent(ReportContentType.BatteryHealth, addresses);
                 foreach (var content in batteryHealthContents)
                 {
                     var bh = (BatteryHealth)content;
