@@ -646,7 +646,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
             Torritix_OOBClient clientRec = new Torritix_OOBClient();
             clientRec.result_code = (Int32)ExecutionStatus.ReturnStatus.PENDING;
             clientRec.result_description = null;
-            clientRec.result_unavailable_attributes = null;
+            clientRec.result_unavailable_attributes = string.Empty;
 
             dc.Torritix_OOBClients.InsertOnSubmit(clientRec);
             systemRec.Torritix_OOBClients.Add(clientRec);
