@@ -43,6 +43,22 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         /// <summary>
         /// Task was aborted, and no longer running.
         /// </summary>
-        Aborted = 13
+        Aborted = 13,
+
+        // second names used by callers, each with the value of the status it means
+        Queued = Running,
+        PostrunSuccessful = Completed_NoErrors,
+        PostrunPartlySuccessful = Completed_WithErrors,
+        PostrunCmdShellFailure = Canceled,
+        PostrunFailure = Aborted,
+        PENDING = Pending,
+        Scheduling = Pending,
+        PROCESSING = Running,
+        COMPLETED_SUCCESSFULLY = Completed_NoErrors,
+        Succeeded = Completed_NoErrors,
+        COMPLETED_WITH_ERRORS = Completed_WithErrors,
+        SucceededWithErrors = Completed_WithErrors,
+        CANCELED = Canceled,
+        FAILED = Aborted
     }
 }
