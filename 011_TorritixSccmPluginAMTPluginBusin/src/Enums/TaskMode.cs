@@ -4,6 +4,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Enums
     {
         Create = 0,
         Update = 1,
-        Clone = 2
+        Clone = 2,
+        // second name used by callers
+        New = Create
     }
 }

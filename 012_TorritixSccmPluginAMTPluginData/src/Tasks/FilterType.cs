@@ -25,6 +25,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         /// <summary>
         /// Scheduled Time.
         /// </summary>
-        ScheduledTime = 4
+        ScheduledTime = 4,
+
+        // second names used by callers
+        TaskStatus = Status,
+        ExecutionStartTime = ScheduledTime
     }
 }

@@ -13,6 +13,11 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
 
         GracefulShutdown = 3, // Soft Off
 
-        GracefulRestart = 4 // Graceful reset to the operating system
+        GracefulRestart = 4, // Graceful reset to the operating system
+
+        // second names used by callers
+        PowerOn = AMTPowerOn,
+        PowerOff = AMTPowerOff,
+        GracefulReboot = GracefulRestart
     }
 }

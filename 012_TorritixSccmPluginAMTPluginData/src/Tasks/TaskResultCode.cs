@@ -45,6 +45,33 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         /// </summary>
         NoChange = 7,
         
-        Warning = 8
+        Warning = 8,
+
+        // second names used by callers, each with the value of the result it means
+        None = NotRun,
+        SUCCESS = Successful,
+        Success = Successful,
+        UNAVAILABLE = Unavailable,
+        CLIENT_UNAVAILABLE = Unavailable,
+        CONNECTION_ERROR = Unavailable,
+        LOST_CONNECTION = Unavailable,
+        NOT_SUPPORTED = Unsupported,
+        COMMAND_FUNCTION_NOT_SUPPORTED = Unsupported,
+        NOT_APPLICABLE = Unsupported,
+        ERROR = Error,
+        FAILED = Error,
+        Fail = Error,
+        Failed = Error,
+        Fatal = Error,
+        UNKNOWN_FAILURE = Error,
+        REPORT_ERROR = Error,
+        NO_BIOS_TRUST = NoBIOSTrust,
+        NoTrust = NoBIOSTrust,
+        COMMAND_NOT_EXECUTED = NoBIOSTrust,
+        INVALID_PASSWORD_LENGTH = InvalidBIOSPasswordLength,
+        NO_CONFIGURATION = NoChange,
+        NO_CONFIGURATION_CHANGE = NoChange,
+        POWER_UP_BUT_WATCHDOG_EXPIRED = Warning,
+        POWER_DOWN_BUT_ASSET_TRACK_NOT_RUNNING = Warning
     }
 }

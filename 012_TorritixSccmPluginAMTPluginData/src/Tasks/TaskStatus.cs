@@ -50,6 +50,15 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         PostrunSuccessful = Completed_NoErrors,
         PostrunPartlySuccessful = Completed_WithErrors,
         PostrunCmdShellFailure = Canceled,
-        PostrunFailure = Aborted
+        PostrunFailure = Aborted,
+        PENDING = Pending,
+        Scheduling = Pending,
+        PROCESSING = Running,
+        COMPLETED_SUCCESSFULLY = Completed_NoErrors,
+        Succeeded = Completed_NoErrors,
+        COMPLETED_WITH_ERRORS = Completed_WithErrors,
+        SucceededWithErrors = Completed_WithErrors,
+        CANCELED = Canceled,
+        FAILED = Aborted
     }
 }

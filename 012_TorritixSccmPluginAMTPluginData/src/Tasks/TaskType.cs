@@ -50,6 +50,31 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         /// <summary>
         /// Hardware Inventory.
         /// </summary>
-        QueryHardwareInventory = 11
+        QueryHardwareInventory = 11,
+
+        // second names used by callers, each with the value of the task type it means
+        CONFIGURE_MANAGEABILITY = ConfigureIntelManageability,
+        ConfigurePowerProfile = ConfigureIntelManageability,
+        CONFIGURE_BOOT = ConfigureBoot,
+        CONFIGURE_BIOS = ConfigureBIOS,
+        ConfigureBios = ConfigureBIOS,
+        CONFIGURE_BIOS_PASSWORD = ConfigureBIOSPassword,
+        ConfigureBiosPassword = ConfigureBIOSPassword,
+        MANAGE_POWER = ManagePower,
+        PowerManage = ManagePower,
+        WIPE_HDD = WipeHDD,
+        WipeClientDisk = WipeHDD,
+        QUERY_WSMAN = QueryIntelManageability,
+        IntelManageability = QueryIntelManageability,
+        PowerProfileReport = QueryIntelManageability,
+        QUERY_PROVISIONING = QueryProvisioning,
+        Provision = QueryProvisioning,
+        ProvisioningStatusReport = QueryProvisioning,
+        QUERY_BATTERY_HEALTH = QueryBatteryHealth,
+        BatteryReport = QueryBatteryHealth,
+        BatteryHealthReport = QueryBatteryHealth,
+        QUERY_HARDWARE_INVENTORY = QueryHardwareInventory,
+        HardwareInventory = QueryHardwareInventory,
+        HardwareInventoryReport = QueryHardwareInventory
     }
 }
