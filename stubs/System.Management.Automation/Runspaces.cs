@@ -1,6 +1,7 @@
 // Stand-in for Windows PowerShell (System.Management.Automation.Runspaces): a runspace and its
 // pipeline, with only the members that the plug-in parts call. Windows PowerShell is a host program
-// that is not rebuilt here: invoking a pipeline runs nothing and returns no objects.
+// that is not rebuilt here: invoking a pipeline runs nothing and returns no objects, except for a
+// Get-WSManInstance enumeration of an Intel AMT device (see WsmanQuery).
 using System.Collections.ObjectModel;
 
 namespace System.Management.Automation.Runspaces
@@ -43,12 +44,21 @@ namespace System.Management.Automation.Runspaces
         }
 
         /// <summary>
-        /// The one place where the commands of a pipeline would run. No PowerShell engine is here,
-        /// so nothing runs and no objects come back.
+        /// The one place where the commands of a pipeline would run. No PowerShell engine is here:
+        /// a Get-WSManInstance enumeration is answered from the AMT device stand-in; anything else
+        /// runs nothing and gives no objects.
         /// </summary>
         public Collection<PSObject> Invoke()
         {
-            return new Collection<PSObject>();
+            Collection<PSObject> output = new Collection<PSObject>();
+            foreach (Command command in commands)
+            {
+                foreach (PSObject item in WsmanQuery.Run(command))
+                {
+                    output.Add(item);
+                }
+            }
+            return output;
         }
     }
 

@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 
-using Torritix.SccmPlugin.AMTPlugin.Utils.WsmanUtils;
 using Torritix.SccmPlugin.AMTPlugin.Data;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Data.Settings.Connection;
@@ -15,12 +14,6 @@ using Torritix.SccmPlugin.AMTPlugin.Data.Reports.IntelManageability;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.Provisioning;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.BatteryHealth;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Executor.ManageabilityOperations;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Executor.PowerOperations;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Executor.BootOperations;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Executor.WipeOperations;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Executor.BiosOperations;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Executor.ReportOperations;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 {

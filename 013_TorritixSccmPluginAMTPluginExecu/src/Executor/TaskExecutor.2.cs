@@ -87,8 +87,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor {
         private static bool IsBIOSConfigurationSupported(IWSManClient wsmanClient, SystemInfo systemInfo)
         {
             return systemInfo.FirmwareVersion != null &&
-                systemInfo.FirmwareVersion.CompareTo("7.0") >= 0 &&
-                GetManagementType(wsmanClient) == ManagementType.ASF;
+                IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, 7) &&
+                GetManagementType(wsmanClient) == ManagementType.AMT;
         }
 
         /**

@@ -8,10 +8,6 @@ using System.Management.Automation.Runspaces;
 
 using Intel.Manageability;
 using Intel.Manageability.WSManagement;
-using Intel.Manageability.EndpointDiscovery;
-using Intel.Manageability.Subscription;
-using Intel.Manageability.Exceptions;
-using Intel.Manageability.WSManagement.Types;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
 
@@ -24,7 +20,6 @@ using Torritix.SccmPlugin.AMTPlugin.Utils;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 
 using Torritix.SccmPlugin.AMTPlugin.Execution.AMTUtils;
-using Torritix.SccmPlugin.AMTPlugin.Execution.PSUtils;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 {
@@ -354,7 +349,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             if (wsmanClient != null)
             {
 				string powerPackageGUID = string.Empty;
-				if (systemInfo.MachineType == MachineType.MOBILE)
+				if (systemInfo.MachineType == MachineType.Notebook)
 				{
 					int powerPackageKey = configuration.MobilePowerPackage;
 
@@ -378,7 +373,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 						Log.write(LogLevel.DEBUG, "No change to configuration requested");
 					}
 				} 
-				else if (systemInfo.MachineType != MachineType.UNDEFINED)
+				else if (systemInfo.MachineType != MachineType.Unknown)
 				{
 					// Unknown systems will be treated as desktops as the most likely scenario.
 					int powerPackageKey = configuration.DesktopPowerPackage;
@@ -432,7 +427,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
         {
 			bool result = true;
 
-			if (systemInfo.FirmwareVersion.CompareTo("6.0") >= 0)
+			if (IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, 6))
 			{
 				result = ((powerPackageKey == 1) || (powerPackageKey == 5));
 			}

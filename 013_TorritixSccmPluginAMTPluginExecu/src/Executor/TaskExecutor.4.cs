@@ -54,14 +54,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             {
                 switch (setupAndConfigurationService.ProvisioningMode)
                 {
-                    case 1: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.ADMIN_CONTROL; break;
-                    case 2: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.CLIENT_CONTROL; break;
-                    default: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.NOT_PROVISIONED; break;
+                    case 1: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.PKI; break;
+                    case 2: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.PSK; break;
+                    default: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.Unknown; break;
                 }
             }
             catch
             {
-                provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.NOT_PROVISIONED;
+                provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.Unknown;
             }
 
             provisioningInfo.IpAddress = ConvertToIP4Address(ipAddress);
@@ -74,6 +74,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             provisioningInfo.IsDefault = isDefault;
             provisioningInfo.TimeValidityPass = timeValidityPass;
 
+            provisioningInfo.CaSerialNumber = String.Empty;
             foreach (string caCertificateSerial in caCertificateSerials)
             {
                 if (provisioningInfo.CaSerialNumber != String.Empty)
@@ -86,14 +87,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
         private static void InitProvisioningInfo(Provisioning.ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.NOT_PROVISIONED;
+            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.Unknown;
             provisioningInfo.IpAddress = "n/a";
             provisioningInfo.Fqdn = "n/a";
             provisioningInfo.ProvDT = System.DateTime.Now;
             provisioningInfo.Dns = false;
             provisioningInfo.HostInitiated = false;
             provisioningInfo.HashData = "n/a";
-            provisioningInfo.hashAlgorithm = Provisioning.ProvisioningInfo.HashAlgorithm.NONE;
+            provisioningInfo.hashAlgorithm = Provisioning.ProvisioningInfo.HashAlgorithm.Unknown;
             provisioningInfo.IsDefault = false;
             provisioningInfo.CaSerialNumber = "n/a";
             provisioningInfo.TimeValidityPass = false;
@@ -108,8 +109,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
                 switch (tmp)
                 {
-                    case 1: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.ADMIN_CONTROL; break;
-                    case 2: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.CLIENT_CONTROL; break;
+                    case 1: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.PKI; break;
+                    case 2: provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.PSK; break;
                 }
             }
 
@@ -166,7 +167,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
         private static void GetManualProvisioning(IPS_ManualProvisioningRecord provisioningRecord, Provisioning.ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.MANUAL;
+            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.Manual;
 
             if (provisioningRecord.CreationTimeStampExist)
             {
@@ -176,7 +177,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
         private static void GetClientProvisioning(IPS_ClientProvisioningRecord provisioningRecord, Provisioning.ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.CCM;
+            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.HostBased;
 
             if (provisioningRecord.CreationTimeStampExist)
             {
@@ -186,9 +187,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             if (provisioningRecord.HashAlgorithmExist)
             {
                 if (provisioningRecord.HashAlgorithm == 2) // MD5
-                    provisioningInfo.hashAlgorithm = Provisioning.ProvisioningInfo.HashAlgorithm.MD5;
+                    provisioningInfo.hashAlgorithm = Provisioning.ProvisioningInfo.HashAlgorithm.Unknown;
                 else if (provisioningRecord.HashAlgorithm == 3) // SHA256
-                    provisioningInfo.hashAlgorithm = Provisioning.ProvisioningInfo.HashAlgorithm.SHA256;
+                    provisioningInfo.hashAlgorithm = Provisioning.ProvisioningInfo.HashAlgorithm.SHA_2_256;
             }
 
             if (provisioningRecord.ProvCertificateHashExist)
@@ -199,7 +200,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
         private static void GetAdminProvisioning(IPS_AdminProvisioningRecord provisioningRecord, Provisioning.ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.ADMIN;
+            provisioningInfo.Mode = Provisioning.ProvisioningInfo.ProvisioningMode.Admin;
 
             if (provisioningRecord.CreationTimeStampExist)
             {
@@ -240,7 +241,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             Log.write(level, "Entering QueryIntelManageability with " +
                              "connection: " + connection + Log.STR_DELIM + "systemInfo: " + systemInfo);
 
-            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.INVALID);
+            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
 
             IWSManClient wsmanClient = GetWsManClient(connection);
             if (wsmanClient != null)
@@ -260,7 +261,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
                         intelManageabilityInfo.UserConsent = UserConsent.None;
                         intelManageabilityInfo.UserConsentTimeout = 0;
 
-                        if (systemInfo.FirmwareVersion.CompareTo("6.0") >= 0)
+                        if (IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, 6))
                         {
                             GetKVMEnabled(wsmanClient, intelManageabilityInfo);
                             GetUserConsent(wsmanClient, intelManageabilityInfo);
@@ -310,19 +311,19 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
                 foreach (CIM_ComputerSystem cimComputerSystem in computers)
                 {
                     if (cimComputerSystem.ElementName == MANAGEABILITY_STANDARD)
-                        return ManagementType.STANDARD;
+                        return ManagementType.Standard;
                     else if (cimComputerSystem.ElementName == MANAGEABILITY_AMT)
                         return ManagementType.AMT;
                 }
             }
-            return ManagementType.NONE;
+            return ManagementType.Unknown;
         }
 
         private static bool GetManagementType(IWSManClient wsmanClient, IntelManageabilityInfo intelManageabilityInfo)
         {
             intelManageabilityInfo.ManagementType = GetManagementType(wsmanClient);
 
-            return intelManageabilityInfo.ManagementType != ManagementType.NONE;
+            return intelManageabilityInfo.ManagementType != ManagementType.Unknown;
         }
 
         private static bool GetKVMEnabled(IWSManClient wsmanClient, IntelManageabilityInfo intelManageabilityInfo)
@@ -367,9 +368,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
                 if (optInService.OptInRequiredExist)
                 {
                     if (optInService.OptInRequired == 1)
-                        intelManageabilityInfo.UserConsent = UserConsent.KVMOnly;
+                        intelManageabilityInfo.UserConsent = UserConsent.KVM;
                     else if (optInService.OptInRequired == uint.MaxValue)
-                        intelManageabilityInfo.UserConsent = UserConsent.AlwaysRequired;
+                        intelManageabilityInfo.UserConsent = UserConsent.All;
                 }
 
                 if (optInService.OptInCodeTimeoutExist)
@@ -459,14 +460,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             if (powerScheme != null)
             {
                 IDictionary<int, String> powerPackageGUIDs =
-                    (systemInfo.MachineType == MachineType.MOBILE)
+                    (systemInfo.MachineType == MachineType.Notebook)
                     ? MobilePowerPackageGUIDs
                     : DesktopPowerPackageGUIDs;
 
                 IList<String> powerPackages =
-                    (systemInfo.MachineType == MachineType.MOBILE)
-                    ? ConfigureIntelManageability.MobilePowerPackages
-                    : ConfigureIntelManageability.DesktopPowerPackages;
+                    (systemInfo.MachineType == MachineType.Notebook)
+                    ? Data.Tasks.ConfigureIntelManageability.MobilePowerPackages
+                    : Data.Tasks.ConfigureIntelManageability.DesktopPowerPackages;
 
                 foreach (int key in powerPackageGUIDs.Keys)
                 {
@@ -561,14 +562,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             Log.write(level, "Entering QueryBatteryHealth with " +
                              "connection: " + connection + Log.STR_DELIM + "systemInfo: " + systemInfo);
 
-            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.INVALID);
+            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
 
             IWSManClient wsmanClient = GetWsManClient(connection);
             if (wsmanClient != null)
             {
                 if (querySystemInfo(wsmanClient, systemInfo))
                 {
-                    if (systemInfo.MachineType == MachineType.MOBILE)
+                    if (systemInfo.MachineType == MachineType.Notebook)
                     {
                         if (!GetBatteryInfo(connection, colBatteryInfo))
                         {

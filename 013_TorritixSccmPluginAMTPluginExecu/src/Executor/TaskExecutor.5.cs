@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Management.Automation;
 
 using Intel.Manageability.Cim;
-using Intel.Manageability.Cim.AMTUtils;
-using Intel.Manageability.Cim.Dmtf;
-using Intel.Manageability.Cim.Dmtf.Common;
 using Intel.Manageability.Cim.Typed;
 using Intel.Manageability.WSManagement;
 
@@ -14,7 +11,6 @@ using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Utils;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using Torritix.SccmPlugin.AMTPlugin.Utils.PowerShell;
-using Torritix.SccmPlugin.AMTPlugin.Utils.Wsman;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.BatteryHealth;

@@ -148,7 +148,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             catch
             {
                 retVal = false;
-                Log.write(LogLevel.WARNING, "Error accesssing AMT_GeneralSettings for host: ", wsmanClient.Connection.Host);
+                Log.write(LogLevel.WARNING, "Error accesssing AMT_GeneralSettings for host: {0}", wsmanClient.Connection.Host);
             }
 
             return retVal;
@@ -167,7 +167,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             catch
             {
                 retVal = false;
-                Log.write(LogLevel.WARNING, "Error accesssing CIM_BIOSElement for host: ", wsmanClient.Connection.Host);
+                Log.write(LogLevel.WARNING, "Error accesssing CIM_BIOSElement for host: {0}", wsmanClient.Connection.Host);
             }
 
             return retVal;
@@ -175,7 +175,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
         private static bool GetChassisInfo(IWSManClient wsmanClient, SystemInfo systemInfo)
         {
-            systemInfo.MachineType = MachineType.UNKNOWN;
+            systemInfo.MachineType = MachineType.Unknown;
             systemInfo.MachineModel = String.Empty;
             systemInfo.AssetTag = String.Empty;
 
@@ -184,8 +184,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
             {
                 if (system.Dedicated.Length > 0)
                 {
-                    if (system.Dedicated[0] == (UInt16)CIM_ComputerSystem.DedicatedValues.Laptop) systemInfo.MachineType = MachineType.LAPTOP;
-                    else systemInfo.MachineType = MachineType.WORKSTATION;
+                    if (system.Dedicated[0] == (UInt16)CIM_ComputerSystem.DedicatedValues.Laptop) systemInfo.MachineType = MachineType.Notebook;
+                    else systemInfo.MachineType = MachineType.Workstation;
                 }
             }
             else
@@ -251,7 +251,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
                                  if (SetBootSources(wsmanClient, orderedBootSourceSettingRefs))
                                  {
-                                     int action = configuration.Persistence == Persistence.ONE_TIME ? 1 : 0;
+                                     int action = configuration.Persistence == Persistence.OneTime ? 1 : 0;
                                      if (EnableBootConfiguration(wsmanClient, action))
                                      {
                                          if (configuration.Reboot)
@@ -326,7 +326,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
         private bool IsBootConfigurationSupported(IWSManClient wsmanClient, SystemInfo systemInfo)
         {
-            return IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, 7) && (GetManagementType(wsmanClient) == ManagementType.SCCM);
+            return IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, 7) && (GetManagementType(wsmanClient) == ManagementType.AMT);
         }
 
         public TaskResults BootToBIOS(IWSManClient wsmanClient, Connection connection, SystemInfo systemInfo)

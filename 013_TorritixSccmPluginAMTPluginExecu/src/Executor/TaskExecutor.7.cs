@@ -7,13 +7,9 @@ using Intel.Manageability.Cim;
 using Intel.Manageability.WSManagement;
 using Torritix.SccmPlugin.AMTPlugin.Utils;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
-using Torritix.SccmPlugin.AMTPlugin.Types.Cim;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
-using Torritix.SccmPlugin.AMTPlugin.Utils.Security;
 using Torritix.SccmPlugin.AMTPlugin.Execution.AMTUtils;
-using Torritix.SccmPlugin.AMTPlugin.Utils.ProveIt;
 using Torritix.SccmPlugin.AMTPlugin.Data;
-using Torritix.SccmPlugin.AMTPlugin.Execution.Exceptions;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 {
@@ -145,7 +141,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
             for (int i = 0; i < requestedBootOrder.Count(); i++)
             {
-                requestedBootOrder[i] = BootDevice.NOT_SPECIFIED;
+                requestedBootOrder[i] = BootDevice.Undefined;
             }
 
             foreach (BootDevice bootDevice in configuration.BootOrder.Keys)
@@ -163,22 +159,22 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
                 switch (bootDevice)
                 {
-                    case BootDevice.HDD:
+                    case BootDevice.InternalHDD:
                         bootSourceMatch = Properties.BootSource.Default.BOOT_SOURCE_HDD;
                         break;
-                    case BootDevice.CD_DVD:
+                    case BootDevice.CdDvdDrive:
                         bootSourceMatch = Properties.BootSource.Default.BOOT_SOURCE_CD_DVD;
                         break;
-                    case BootDevice.NIC:
+                    case BootDevice.OnboardNIC:
                         bootSourceMatch = Properties.BootSource.Default.BOOT_SOURCE_NIC;
                         break;
-                    case BootDevice.USB:
+                    case BootDevice.USBDevice:
                         bootSourceMatch = Properties.BootSource.Default.BOOT_SOURCE_USB;
                         break;
-                    case BootDevice.DISKETTE:
+                    case BootDevice.DisketteDrive:
                         bootSourceMatch = Properties.BootSource.Default.BOOT_SOURCE_DISKETTE;
                         break;
-                    case BootDevice.NOT_SPECIFIED:
+                    case BootDevice.Undefined:
                         break;
                 }
 

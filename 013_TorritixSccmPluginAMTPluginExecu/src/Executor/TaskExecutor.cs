@@ -2,7 +2,6 @@ using Intel.Manageability.WSManagement;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
 using Torritix.SccmPlugin.AMTPlugin.Utils;
-using Torritix.SccmPlugin.AMTPlugin.Data.Management.Inventory;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using Torritix.SccmPlugin.AMTPlugin.Utils.PowerShell;
 using Torritix.SccmPlugin.AMTPlugin.Data.Settings.Connection;
