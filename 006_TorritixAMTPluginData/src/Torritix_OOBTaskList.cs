@@ -9,7 +9,7 @@ using System.Data.Linq.Mapping;
 
 namespace Torritix.AMTPlugin.Data
 {
-	[Table(Name="")]
+	[Table(Name="Torritix_OOBTaskList")]
 	public class Torritix_OOBTaskList
 	{
 		

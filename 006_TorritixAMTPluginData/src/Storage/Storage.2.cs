@@ -150,10 +150,10 @@ namespace Torritix.AMTPlugin.Data.Storage {
             }
 
             Torritix_OOBTasks taskRec = getTaskRecord(dc, taskID);
-            // Completed is reached only from InProgress, so ending a task that never began returns
-            // false.
+            // Ending an edit puts the task back to Pending, so it runs as scheduled; a task that
+            // never began an edit returns false.
             if (taskRec != null && taskRec.Status == (byte)Data.Tasks.TaskStatus.InProgress) {
-                taskRec.Status = (byte)Data.Tasks.TaskStatus.Completed;
+                taskRec.Status = (byte)Data.Tasks.TaskStatus.Pending;
                 val = submitChanges(dc);
             }
 

@@ -15,7 +15,6 @@ namespace Torritix.AMTPlugin.Data.Storage
 	using Tasks = Torritix.AMTPlugin.Data.Tasks;
 	using Torritix.AMTPlugin.Utils.Scheduler;
 	using Torritix.AMTPlugin.Data.Tasks;
-	using Torritix.AMTPlugin.Utils.Attributes;
 	using Torritix.AMTPlugin.Utils.Logging;
 	using Torritix.AMTPlugin.Data.Settings.Connection;
 	using Torritix.AMTPlugin.Data.Settings.KVM;

@@ -425,16 +425,14 @@ namespace Torritix.AMTPlugin.Data.Storage
             TorritixAMTPlugin dc = CreateDataContext();
             if (TaskListIDExists(Convert.ToInt32(cl.CategoryID.ToString())) == false)
             {
-                // The Client column receives cl.CategoryID, the same argument used for {0} and
-                // {4}.
-                dc.ExecuteCommand("insert into Torritix_OOBTaskList(CategoryID,Task,Description,Status,Client,Selected,ScheduledTime) values({0},{1},{2},{3},{4},{5},{6}) ", cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.CategoryID, cl.Selected, cl.ScheduledTime);
+                dc.ExecuteCommand("insert into Torritix_OOBTaskList(CategoryID,Task,Description,Status,Client,Selected,ScheduledTime) values({0},{1},{2},{3},{4},{5},{6}) ", cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.Client, cl.Selected, cl.ScheduledTime);
 
             }
             else
             {
                 // The update matches rows on CategoryID, so every row with that category is
                 // overwritten.
-                dc.ExecuteCommand("update Torritix_OOBTaskList set Task={1},Description={2},Status={3},Client={4},Selected={5},ScheduledTime={6} where CategoryID={0} ", cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.CategoryID, cl.Selected, cl.ScheduledTime);
+                dc.ExecuteCommand("update Torritix_OOBTaskList set Task={1},Description={2},Status={3},Client={4},Selected={5},ScheduledTime={6} where CategoryID={0} ", cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.Client, cl.Selected, cl.ScheduledTime);
             }
         }
 

@@ -11,13 +11,9 @@ using Torritix.AMTPlugin.Data.Reports.IntelManageability;
 using Torritix.AMTPlugin.Data.Reports.Provisioning;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Utils;
-using Torritix.AMTPlugin.Utils.Digest;
-using Torritix.AMTPlugin.Utils.Errors;
-using Torritix.AMTPlugin.Utils.LogFile;
 using Torritix.AMTPlugin.Utils.Logging;
 using Torritix.AMTPlugin.Utils.SettingsIO;
 using Torritix.AMTPlugin.Utils.Scheduler;
-using Torritix.AMTPlugin.Utils.ScriptFxHelpers;
 
 namespace Torritix.AMTPlugin.Data.Storage
 {
@@ -56,14 +52,14 @@ namespace Torritix.AMTPlugin.Data.Storage
                 // errors, or error. A cancelled task qualifies only when rerunAll is true. Pending
                 // or running tasks fall through, and the method returns false without touching the
                 // database.
-                if (task.Status == (byte)Task.Status.Completed ||
-                    task.Status == (byte)Task.Status.CompletedWithErrors ||
-                    task.Status == (byte)Task.Status.Error ||
-                    (task.Status == (byte) Task.Status.Cancelled && rerunAll != false))
+                if (task.Status == (byte)TaskStatus.Completed ||
+                    task.Status == (byte)TaskStatus.CompletedWithErrors ||
+                    task.Status == (byte)TaskStatus.Error ||
+                    (task.Status == (byte) TaskStatus.Cancelled && rerunAll != false))
                 {
                     // Set the time and the status
                     task.Scheduled_time = (DateTime) scheduledTime;
-                    task.Status = (byte)Task.Status.Pending;
+                    task.Status = (byte)TaskStatus.Pending;
                     // Clearing the execution time together with the Pending status makes the rerun
                     // look like a task that has not run yet.
                     task.Execution_time = 0;
@@ -76,9 +72,9 @@ namespace Torritix.AMTPlugin.Data.Storage
                         // Without rerunAll, clients that already succeeded keep their result and
                         // only the others go back to Pending. With rerunAll, every client is
                         // reset, including successful ones.
-                        if (rerunAll || clientRecord.Result_code != (byte)Client.ResultCode.Success)
+                        if (rerunAll || clientRecord.Result_code != (byte)TaskResultCode.Success)
                         {
-                            clientRecord.Result_code = (byte)Client.ResultCode.Pending;
+                            clientRecord.Result_code = (byte)TaskResultCode.Pending;
                             // The description and unavailable attributes are cleared along with
                             // the code, so stale text from the previous run does not stay on a
                             // pending client.

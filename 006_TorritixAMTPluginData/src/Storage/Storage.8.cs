@@ -329,9 +329,9 @@ namespace Torritix.AMTPlugin.Data.Storage
             if (taskRecord != null)
             {
                 //Task can only be cancelled if in pending or running state
-                if ((TaskState)taskRecord.Status == TaskState.Pending || (TaskState)taskRecord.Status == TaskState.Running)
+                if ((TaskStatus)taskRecord.Status == TaskStatus.Pending || (TaskStatus)taskRecord.Status == TaskStatus.Running)
                 {
-                    taskRecord.Status = (byte)TaskState.Canceling;
+                    taskRecord.Status = (byte)TaskStatus.Canceling;
                     bRetValue = this.submitChanges(dc);
                 }
             }

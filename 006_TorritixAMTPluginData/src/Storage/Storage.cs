@@ -3,10 +3,8 @@ using System.Data.Linq;
 using System.Data.SqlClient;
 using System.Linq;
 
-using Torritix.AMTPlugin.Data.Communication;
 using Torritix.AMTPlugin.Data.Reports.HardwareInventory;
 using Torritix.AMTPlugin.Data.Settings.Connection;
-using Torritix.AMTPlugin.Data.Settings.Power;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;

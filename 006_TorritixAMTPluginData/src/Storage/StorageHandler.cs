@@ -5,8 +5,6 @@ using System.Data.Linq;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Utils.Mif;
-using Torritix.AMTPlugin.Data.Tasks.Fragments;
 
 namespace Torritix.AMTPlugin.Data.Storage
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Torritix.AMTPlugin.Utils.Misc;
 
 namespace Torritix.AMTPlugin.Data.Tasks
 {

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Utils.Misc;
 
 namespace Torritix.AMTPlugin.Data.Tasks
 {

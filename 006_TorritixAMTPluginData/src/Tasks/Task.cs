@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Utils.Misc;
 
 namespace Torritix.AMTPlugin.Data.Tasks
 {

@@ -47,5 +47,28 @@ namespace Torritix.AMTPlugin.Data.Tasks
         /// Completed with abort
         /// </summary>
         Aborted = 13,
+
+        // Other names that the parts of this plug-in version write with, each at the status it
+        // means (a task's status is stored and shown by its number, not its name).
+        Created = Pending,
+        InProgress = Running,
+        Completed = Completed_NoErrors,
+        CompletedWithErrors = Completed_WithErrors,
+        Error = Aborted,
+        Cancelled = Canceled,
+        Canceling = Canceled,
+        // a rerun of a canceled task resets all its clients (Storage.RerunTask's rerunAll)
+        Instant = Canceled,
+        ScheduledForExecution = Pending,
+        Executing = Running,
+        Complete = Completed_NoErrors,
+        Halted = Aborted,
+        // the task list screen: an editable task is pending, one that can only be canceled runs
+        Processing = Pending,
+        Queued = Running,
+        Scheduled_In_Progress = Running,
+        CompletedWithSuccess = Completed_NoErrors,
+        CompletedWithFailures = Completed_WithErrors,
+        Failed = Aborted,
     };
 }

@@ -1,0 +1,31 @@
+namespace Torritix.AMTPlugin.Data.Properties {
+    
+    
+    /// <summary>
+    /// The connection string of the parameterless TorritixAMTPlugin data context (Storage builds
+    /// its context from DBConnString of ProgramSettings.xml instead).
+    /// </summary>
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator"+
+        "", "10.0.0.0")]
+    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.ConnectionString)]
+        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=localhost;Initial Catalog=torritix_oob;Integrated Security=True")]
+        public string torritix_oobConnectionString {
+            get {
+                return ((string)(this["torritix_oobConnectionString"]));
+            }
+        }
+    }
+}
