@@ -3,13 +3,12 @@ using Torritix.AMTPlugin.Utils.Logging;
 namespace Torritix.AMTPlugin.Data.Reports.HardwareInventory
 {
     /// <summary>
-    /// A class that encapsulates a memory module's information
+    /// POCO class for a memory module
     /// </summary>
     public class MemoryInfo : HwInfo
     {
         /// <summary>
-        /// The memory technologies, numbered as the MemoryType values of CIM_PhysicalMemory
-        /// (the stored memory_type column allows 0 to 26).
+        /// Memory types as CIM_PhysicalMemory.MemoryType reports them (stored as 0 to 26).
         /// </summary>
         public enum MemoryType
         {
@@ -43,37 +42,32 @@ namespace Torritix.AMTPlugin.Data.Reports.HardwareInventory
         }
 
         /// <summary>
-        /// Display names, indexed by the MemoryType value.
+        /// Display text of each MemoryType, indexed by its value.
         /// </summary>
         public static string[] MemoryTypeString = new string[]
         {
-            "Unknown", "Other", "DRAM", "Synchronous DRAM", "Cache DRAM", "EDO", "EDRAM", "VRAM",
-            "SRAM", "RAM", "ROM", "Flash", "EEPROM", "FEPROM", "EPROM", "CDRAM", "3DRAM", "SDRAM",
-            "SGRAM", "RDRAM", "DDR", "DDR-2", "BRAM", "FB-DIMM", "DDR3", "FBD2", "DDR4"
+            "Unknown", "Other", "DRAM", "Synchronous DRAM", "Cache DRAM", "EDO", "EDRAM", "VRAM", "SRAM",
+            "RAM", "ROM", "Flash", "EEPROM", "FEPROM", "EPROM", "CDRAM", "3DRAM", "SDRAM", "SGRAM",
+            "RDRAM", "DDR", "DDR-2", "BRAM", "FB-DIMM", "DDR3", "FBD2", "DDR4"
         };
 
-        /// <summary>
-        /// Gets or sets the size in MB.
-        /// </summary>
+        // Memory size in MB
         public int MemorySize { get; set; }
 
-        /// <summary>
-        /// Gets or sets the speed.
-        /// </summary>
+        // Memory speed in MHz
         public int MemorySpeed { get; set; }
 
-        /// <summary>
-        /// Gets or sets the memory technology.
-        /// </summary>
+        // Memory type
         public MemoryType memoryType { get; set; }
 
+        /// <summary>
+        /// Override ToString method 
+        /// </summary>
+        /// <returns>string</returns>
         public override string ToString()
         {
-            return base.ToString() +
-                Log.STR_DELIM + "memorySize: " + MemorySize +
-                Log.STR_DELIM + "memorySpeed: " + MemorySpeed +
-                Log.STR_DELIM + "memoryType: " + memoryType +
-                Log.CLASS_END;
+            return base.ToString() + Log.STR_DELIM + "memorySize: " + MemorySize + Log.STR_DELIM +
+                "memorySpeed: " + MemorySpeed + Log.STR_DELIM + "memoryType: " + memoryType + Log.CLASS_END;
         }
     }
 }
