@@ -8,7 +8,14 @@ namespace Torritix.AMTPlugin.Business.Enums
         IntelManageability = 1,
         Provisioning,
         BattHealth,
-        HardwareInventory
+        HardwareInventory,
+
+        // Other names that the report screens ask for each report with (a report's name is shown
+        // only as the export file name when its title gives none)
+        INTEL_ME_REPORT3 = IntelManageability,
+        Provision = Provisioning,
+        BatteryHealthTask = BattHealth,
+        HARDWARE_INVENTORY_REPORT = HardwareInventory
     }
 
     public enum TaskMode

@@ -12,7 +12,13 @@ namespace Torritix.AMTPlugin.Data.Reports
             IntelManageability = 1,
             Provisioning = 2,
             BatteryHealth = 3,
-            HardwareInventory = 4
+            HardwareInventory = 4,
+
+            // Other names that the report facade asks for each report with
+            IntelManageabilityReport = IntelManageability,
+            ProvisioningReport = Provisioning,
+            BatteryHealthReport = BatteryHealth,
+            HardwareInventoryReport = HardwareInventory
         }
 
 		/// <summary>

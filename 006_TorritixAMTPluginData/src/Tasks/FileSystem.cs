@@ -19,5 +19,8 @@ namespace Torritix.AMTPlugin.Data.Tasks
         /// Fat32
         /// </summary>
         Fat32,
+
+        // the name the certificate export screen checks for "no file system chosen"
+        None = Unknown,
     }
 }

@@ -14,6 +14,10 @@ namespace Torritix.AMTPlugin.Data.Tasks
 
         Client,
 
-        ScheduledTime
+        ScheduledTime,
+
+        // Other names that the task scheduler filters with
+        TaskStatus = Status,
+        TaskExecutionTime = ScheduledTime
     }
 }

@@ -27,5 +27,8 @@ namespace Torritix.AMTPlugin.Data.Tasks
         /// SHA384 Certificate Type
         /// </summary>
         SHA384 = 3,
+
+        // the name the certificate export screen checks for "no hash algorithm chosen"
+        None = Unknown,
     };
 }

@@ -19,6 +19,10 @@ namespace Torritix.AMTPlugin.Data.Tasks
         /// Permanent execution
         /// </summary> 
         Permanent = 2,
-        
+
+        // Other names that the boot screen and the task executor write with (the screen shows a
+        // persistence by its number)
+        NONE = Undefined,
+        ONE_TIME = OneTime,
     }
 }

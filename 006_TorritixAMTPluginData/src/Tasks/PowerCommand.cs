@@ -29,5 +29,11 @@ namespace Torritix.AMTPlugin.Data.Tasks
         /// Intel Orderly Reboot
         /// </summary>
         GracefulRestart = 4,
+
+        // Other names that the task executor writes with (a command is stored and shown by its
+        // number)
+        AMTPowerUp = AMTPowerOn,
+        AMTPowerDown = AMTPowerOff,
+        GracefulReboot = GracefulRestart,
     };
 }

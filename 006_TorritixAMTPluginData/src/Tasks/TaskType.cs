@@ -63,5 +63,27 @@ namespace Torritix.AMTPlugin.Data.Tasks
         /// To Retrieve Hard Disk Drive(HDD)
         /// </summary>
         RetrieveHDD = 12,
+
+        // Other names that the parts of this plug-in version write with, each at the task type it
+        // means (a task type is stored and shown by its number, not its name).
+        WipeHdd = WipeHDD,
+        RetreiveHDD = RetrieveHDD,
+        // the screens' names: the configuration, operation and report pages of each task type
+        PowerProfile = ConfigureIntelManageability,
+        Boot = ConfigureBoot,
+        Bios = ConfigureBIOS,
+        BiosPassword = ConfigureBIOSPassword,
+        PowerManagement = ManagePower,
+        WipeClienDiskSchedule = WipeHDD,
+        WipeClienDiskRetrieve = RetrieveHDD,
+        PowerProfileReport = QueryIntelManageability,
+        ProvisioningReport = QueryProvisioning,
+        BatteryHealthReport = QueryBatteryHealth,
+        HardwareInventoryReport = QueryHardwareInventory,
+        // the four report task types, as the task list groups them
+        KVMReports = QueryIntelManageability,
+        ComplianceReports = QueryProvisioning,
+        MediaReports = QueryBatteryHealth,
+        DiscoveryReports = QueryHardwareInventory,
     }
 }
