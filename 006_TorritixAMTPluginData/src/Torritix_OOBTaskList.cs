@@ -9,7 +9,7 @@ using System.Data.Linq.Mapping;
 
 namespace Torritix.AMTPlugin.Data
 {
-	[Table(Name="Torritix_OOBTaskList")]
+	[Table(Name="")]
 	public class Torritix_OOBTaskList
 	{
 		
