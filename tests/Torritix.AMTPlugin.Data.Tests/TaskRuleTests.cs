@@ -29,6 +29,18 @@ namespace Torritix.AMTPlugin.Data.Tests
         }
 
         [Fact]
+        public void Without_its_database_storage_reports_a_failed_start_and_creates_no_task()
+        {
+            // the facades end the program on this flag; ProgramSettings.xml names this machine,
+            // and the program loads it at its start
+            Assert.True(Utils.SettingsIO.SettingsIO.loadProgramSettings());
+            var storage = new Storage.Storage();
+
+            Assert.False(storage.InitSuccessful);
+            Assert.ThrowsAny<Exception>(() => storage.CreateTask(new WipeHdd()));
+        }
+
+        [Fact]
         public void Names_the_executor_and_screens_use_are_the_stored_statuses_and_results()
         {
             // the scheduler goes on only when the executor's SUCCESS equals its Success

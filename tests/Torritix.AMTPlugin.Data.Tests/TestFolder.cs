@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace Torritix.AMTPlugin.Data.Tests
 {
@@ -14,7 +16,11 @@ namespace Torritix.AMTPlugin.Data.Tests
             string folder = Path.Combine(Path.GetTempPath(), "Torritix.AMTPlugin.Data.Tests." + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "registry"));
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(folder, "registry"));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProgramSettings.xml"), Path.Combine(folder, "ProgramSettings.xml"));
+            // the shipped settings, with a database on this machine that is given up on soon
+            XDocument settings = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProgramSettings.xml"));
+            settings.Root.Elements("Setting").Single(s => (string)s.Element("Name") == "DBConnString").Element("Value").Value =
+                "Data Source=127.0.0.1;Initial Catalog=torritix_oob;Integrated Security=True;Connect Timeout=1";
+            settings.Save(Path.Combine(folder, "ProgramSettings.xml"));
             Directory.SetCurrentDirectory(folder);
         }
 
