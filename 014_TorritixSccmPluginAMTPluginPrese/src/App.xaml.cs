@@ -5,7 +5,6 @@ using System.Media;
 using System.Windows;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Common;
 using Torritix.SccmPlugin.AMTPlugin.Utils;
-using Torritix.SccmPlugin.AMTPlugin.Utils.ApplicationLog;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using ControlLibrary.Controls.Dialog;
 

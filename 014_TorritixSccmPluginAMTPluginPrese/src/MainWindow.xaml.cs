@@ -16,13 +16,10 @@ using ControlLibrary.Controls.Dialog;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
 using System.Windows.Media;
 using ControlLibrary.Controls.BasicControls;
-using ControlLibrary.Controls.ConfigurationControls;
 using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
-using ControlLibrary.Controls.Layout;
 using System.Diagnostics;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
-using Torritix.SccmPlugin.AMTPlugin.Business.SystemProvider;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 {

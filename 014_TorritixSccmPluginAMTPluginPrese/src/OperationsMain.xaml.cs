@@ -10,10 +10,9 @@ using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.ExtensionMethods.Extensions;
+using Torritix.SccmPlugin.AMTPlugin.Presentation.ExtensionMethods;
 
 using Torritix.SccmPlugin.AMTPlugin.Data;
-using Torritix.SccmPlugin.AMTPlugin.Data.Schedule;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 {

@@ -10,7 +10,6 @@ using Torritix.SccmPlugin.AMTPlugin.Presentation.ExtensionMethods;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Properties;
 using CodeReason.Reports;
 using System.IO;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.Repository;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation.Common

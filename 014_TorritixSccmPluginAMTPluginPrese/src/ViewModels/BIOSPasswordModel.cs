@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Threading;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Common;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.Controllers;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ScreenOptions;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.Messages;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Matching;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels

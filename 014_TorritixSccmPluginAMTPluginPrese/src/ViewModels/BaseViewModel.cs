@@ -1,13 +1,10 @@
 using System;
 using Torritix.SccmPlugin.AMTPlugin.Business.Repository;
-using Torritix.SccmPlugin.AMTPlugin.Data.Accounts;
-using Torritix.SccmPlugin.AMTPlugin.Data.Customer;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
 using ICommand = System.Windows.Input.ICommand;
 using System.Windows;
 using System.Windows.Controls;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.DataSources;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ExtensionMethods;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels

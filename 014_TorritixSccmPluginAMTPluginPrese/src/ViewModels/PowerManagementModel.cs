@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Common;
 
-using ControlLibrary.ViewModels;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ScreenOptions;
 using System.ComponentModel;
 using System.Windows.Media;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ScreenOptions;
 using System.Collections.ObjectModel;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.Constants;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Matching;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels

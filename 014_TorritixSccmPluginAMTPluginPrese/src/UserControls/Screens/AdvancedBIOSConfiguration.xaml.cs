@@ -5,7 +5,6 @@ using Torritix.SccmPlugin.AMTPlugin.Presentation.Common;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
 using Torritix.SccmPlugin.AMTPlugin.Utils;
-using Torritix.SccmPlugin.AMTPlugin.Utils.BIOS;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using Microsoft.Windows.Controls;
 using System.ComponentModel;

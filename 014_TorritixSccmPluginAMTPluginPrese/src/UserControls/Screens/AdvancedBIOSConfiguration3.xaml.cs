@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Torritix.SccmPlugin.AMTPlugin.Business.Types;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.Repository;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
 

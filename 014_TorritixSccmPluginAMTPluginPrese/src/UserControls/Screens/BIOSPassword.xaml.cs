@@ -6,7 +6,6 @@ using Torritix.SccmPlugin.AMTPlugin.Business.Types;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ExtensionMethods;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Properties;
-using Torritix.SccmPlugin.AMTPlugin.Presentation.Repository;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
 using Microsoft.Windows.Controls;

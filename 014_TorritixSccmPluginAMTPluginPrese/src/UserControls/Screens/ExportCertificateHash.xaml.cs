@@ -16,7 +16,6 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens {
     using Data.Tasks;
     using ExtensionMethods;
     using ViewModels;
-    using Admin;
     using Properties;
     using Utils.Matching;
 

@@ -4,7 +4,6 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
     using Torritix.SccmPlugin.AMTPlugin.Presentation.Properties;
     using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common;
     using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
-    using Business.Session;
     using Utils.Logging;
     using System.Windows;
     using System.Windows.Controls;

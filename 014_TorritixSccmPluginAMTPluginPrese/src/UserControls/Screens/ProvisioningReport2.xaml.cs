@@ -1,4 +1,3 @@
-using Torritix.SccmPlugin.AMTPlugin.Data.Enumerations;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Common;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.Properties;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common;
