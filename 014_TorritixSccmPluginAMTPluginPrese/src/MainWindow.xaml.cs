@@ -179,7 +179,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             dbBox.Title = GetResource("localInitialConfig");
             dbBox.EnableDoNotShowThisAgain = true;
             dbBox.IconType = IconType.None;
-            dbBox.MainContent = new DataStorage();
+            dbBox.MainContent = new UserControls.Screens.DataStorage();
 
             var db = new ViewModels.DataStorageModel(false);
             ViewModel = db;            
@@ -307,12 +307,12 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
         /// Displays a message box with one line of text, button and autoscroll next screen.
         /// </summary>
         /// <param name="msg1">String message1</param>
-        /// <param name="showOkButton">Boolean - Value True to show ok button and value false to hide the button</param>
-        /// <param name="nextScreen">String - If value type string it would scroll to the specified screen else it would automatically 
+        /// <param name="isFatal">Boolean - Value True to show ok button and value false to hide the button</param>
+        /// <param name="focusedControl">String - If value type string it would scroll to the specified screen else it would automatically 
         /// focus on the screen passed as parameter to this method</param>
-        public void ShowMessageBox(string msg1, bool showOkButton, object nextScreen)
+        public void ShowMessageBox(string msg1, bool isFatal, object focusedControl)
         {
-            ShowMessageBox(msg1, string.Empty, showOkButton, nextScreen);
+            ShowMessageBox(msg1, string.Empty, isFatal, focusedControl);
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
         public void uiWipeClientDiskButton_Click(object sender, RoutedEventArgs e)
         {
-            var wipeHddTask = win.TaskEditMode == true ? win.TaskForEdit as WipeHdd : new WipeHdd();
+            var wipeHddTask = win.TaskEditMode == true ? win.TaskForEdit as Data.Tasks.WipeHdd : new Data.Tasks.WipeHdd();
 
             win.ViewModel = new WipeHddModel(wipeHddTask, win.Clients);
 
@@ -76,7 +76,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
             this.uiBreadItemWelcome.Tag = "First";
 
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
 
             this.uiViewSwitcher.Children.Add(new UserControl());
             this.uiViewSwitcher.Children.Add(new WipeHdd2());
@@ -100,7 +100,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
             this.uiBreadItemWelcome.Tag = "First";
 
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new UserControl());
 
             this.uiViewSwitcher.Children.Add(new EstablishKVMSession2());
@@ -123,7 +123,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
             this.uiBreadItemWelcome.Tag = "First";
 
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
 
             this.uiViewSwitcher.Children.Add(new PowerManagement());
             this.uiViewSwitcher.Children.Add(new PowerManagement2());

@@ -69,7 +69,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             this.uiBreadItemWelcome.Tag = "First";
 
             // Set View
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new TaskHistory());
 
             SetDefaultVisiblityAndStartingPoint();
@@ -87,8 +87,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             this.uiBreadItemWelcome.Tag = "First";
 
             // Set View
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
-            this.uiViewSwitcher.Children.Add(new LogLevel());
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
+            this.uiViewSwitcher.Children.Add(new LogLevelScreen());
 
             SetDefaultVisiblityAndStartingPoint();
         }
@@ -106,7 +106,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
             this.uiBreadItemWelcome.Tag = "First";
 
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new DataStorage());
 
             SetDefaultVisiblityAndStartingPoint();
@@ -125,7 +125,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             this.uiBreadItemWelcome.Tag = "First";
 
             // Set View
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new KVMSessionConfiguration());
             win.ViewModel = new KVMSessionConfigurationModel();
 

@@ -222,6 +222,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
     public void ProvisioningReportSchedule()
     {
       SetReportViewModel(ReportTypes.Provisioning, true);
+      this.ResetBreadCrumbs();
       this.BuildScheduleBreadCrumbs("localReportProvisioning");
       WirePreviewMouseDown(this.uiBreadcrumb.Items);
       this.uiBreadItemWelcome.Tag = "First";

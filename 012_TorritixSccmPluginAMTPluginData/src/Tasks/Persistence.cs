@@ -15,6 +15,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         /// <summary>
         /// The BIOS Attribute will be continually altered until changed by the customer through other means.
         /// </summary>
-        Permanent = 2
+        Permanent = 2,
+
+        // second name used by callers
+        NONE = Undefined
     }
 }

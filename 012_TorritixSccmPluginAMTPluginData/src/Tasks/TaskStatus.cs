@@ -59,6 +59,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tasks
         COMPLETED_WITH_ERRORS = Completed_WithErrors,
         SucceededWithErrors = Completed_WithErrors,
         CANCELED = Canceled,
-        FAILED = Aborted
+        FAILED = Aborted,
+        // the screens' (014) names of the two ends other than completion
+        NoRange = Aborted,
+        InvalidRetrieveLocation = Canceled
     }
 }

@@ -22,7 +22,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             AdvancedBIOSConfigurationModel model = win.ViewModel as AdvancedBIOSConfigurationModel;
             if (model == null)
             {
-                Logging.Log.write(LogLevel.Error, "Invalid model in AdvancedBIOSConfiguration2_Loaded");
+                Utils.Logging.Log.write(LogLevel.Error, "Invalid model in AdvancedBIOSConfiguration2_Loaded");
                 return;
             }
             this.DataContext = model;

@@ -27,7 +27,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             BIOSPasswordModel model = GetViewModel();
             if (model == null)
             {
-                Logging.Log.write(LogLevel.Error, "Invalid model in BIOSPassword2_Loaded");
+                Utils.Logging.Log.write(LogLevel.Error, "Invalid model in BIOSPassword2_Loaded");
                 return;
             }
             this.DataContext = model;

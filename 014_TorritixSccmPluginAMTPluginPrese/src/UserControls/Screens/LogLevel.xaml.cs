@@ -17,11 +17,11 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
     /// <summary>
     /// Interaction logic for LogLevel.xaml
     /// </summary>
-    public partial class LogLevel : System.Windows.Controls.UserControl, IValidatePage
+    public partial class LogLevelScreen : System.Windows.Controls.UserControl, IValidatePage
     {
         private MainWindow win;
 
-        public LogLevel()
+        public LogLevelScreen()
         {
             InitializeComponent();
             win = (MainWindow)System.Windows.Application.Current.MainWindow;

@@ -27,7 +27,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             ProvisioningReportModel model = GetViewModel();
             if (model == null)
             {
-                Logging.Log.write(LogLevel.Error, "Invalid model in ProvisioningReport_Loaded");
+                Utils.Logging.Log.write(LogLevel.Error, "Invalid model in ProvisioningReport_Loaded");
                 return;
             }
             this.DataContext = model;

@@ -176,7 +176,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
 
         private bool IsReport(Data.Tasks.Task t)
         {
-            List<Data.Tasks.TaskType> reportValues = new List<Data.Tasks.TaskType>() { Data.Tasks.TaskType.Wifi, Data.Tasks.TaskType.MEFWVA, Data.Tasks.TaskType.MC, Data.Tasks.TaskType.ME };
+            List<Data.Tasks.TaskType> reportValues = new List<Data.Tasks.TaskType>() { Data.Tasks.TaskType.PowerProfileReport, Data.Tasks.TaskType.ProvisioningStatusReport, Data.Tasks.TaskType.BatteryHealthReport, Data.Tasks.TaskType.HardwareInventoryReport };
             
             return t.TaskType.In(reportValues.ToArray());
 

@@ -21,7 +21,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             WipeHddModel model = win.ViewModel as WipeHddModel;
             if (model == null)
             {
-                Logging.Log.write(LogLevel.Error, "Invalid model in WipeHdd_Loaded");
+                Utils.Logging.Log.write(LogLevel.Error, "Invalid model in WipeHdd_Loaded");
                 return;
             }
             this.DataContext = model;

@@ -22,7 +22,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             WipeHddModel model = win.ViewModel as WipeHddModel;
             if (model == null)
             {
-                Logging.Log.write(LogLevel.Error, "Invalid model in WipeHdd2_Loaded");
+                Utils.Logging.Log.write(LogLevel.Error, "Invalid model in WipeHdd2_Loaded");
                 return;
             }
             this.DataContext = model;
