@@ -16,13 +16,10 @@ using ControlLibrary.Controls.Dialog;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
 using System.Windows.Media;
 using ControlLibrary.Controls.BasicControls;
-using ControlLibrary.Controls.ConfigurationControls;
 using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
-using ControlLibrary.Controls.Layout;
 using System.Diagnostics;
 using Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels;
-using Torritix.SccmPlugin.AMTPlugin.Business.SystemProvider;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 {
@@ -182,7 +179,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             dbBox.Title = GetResource("localInitialConfig");
             dbBox.EnableDoNotShowThisAgain = true;
             dbBox.IconType = IconType.None;
-            dbBox.MainContent = new DataStorage();
+            dbBox.MainContent = new UserControls.Screens.DataStorage();
 
             var db = new ViewModels.DataStorageModel(false);
             ViewModel = db;            
@@ -310,12 +307,12 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
         /// Displays a message box with one line of text, button and autoscroll next screen.
         /// </summary>
         /// <param name="msg1">String message1</param>
-        /// <param name="showOkButton">Boolean - Value True to show ok button and value false to hide the button</param>
-        /// <param name="nextScreen">String - If value type string it would scroll to the specified screen else it would automatically 
+        /// <param name="isFatal">Boolean - Value True to show ok button and value false to hide the button</param>
+        /// <param name="focusedControl">String - If value type string it would scroll to the specified screen else it would automatically 
         /// focus on the screen passed as parameter to this method</param>
-        public void ShowMessageBox(string msg1, bool showOkButton, object nextScreen)
+        public void ShowMessageBox(string msg1, bool isFatal, object focusedControl)
         {
-            ShowMessageBox(msg1, string.Empty, showOkButton, nextScreen);
+            ShowMessageBox(msg1, string.Empty, isFatal, focusedControl);
         }
 
         /// <summary>
