@@ -539,9 +539,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 {
                     if (item.Value)
                     {
-                        // Each successful point overwrites the content, so only the last one is
-                        // shown; count still advances for failures.
-                        detailsSection.SectionContent = "(" + count.ToString() + ")" + item.Key;
+                        // Each successful point adds a line; count still advances for failures.
+                        detailsSection.SectionContent += "(" + count.ToString() + ")" + item.Key + "\n";
                     }
                     count = count + 1;
                 }

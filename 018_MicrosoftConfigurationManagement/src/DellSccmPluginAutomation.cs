@@ -398,7 +398,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                         String VersionInfo = WinInstaller[ProductCode, "VersionString"];
                         String MsiPath = WinInstaller[ProductCode, "LocalPackage"];
                         String InstallPath = WinInstaller[ProductCode, "InstallLocation"];
-                        Log.Debug("MsInfo MsiInfoFromProductCode Name {0}, msiPath {1}, InstallPath {2}, version {3} success", Name.ToString(), MsiPath.ToString(), InstallPath.ToString());
+                        Log.Debug("MsInfo MsiInfoFromProductCode Name {0}, msiPath {1}, InstallPath {2}, version {3} success", Name.ToString(), MsiPath.ToString(), InstallPath.ToString(), VersionInfo);
                         // Unlike GetMsiInfoFromDatabase, this keeps the product's installed name
                         // rather than the argument.
                         return new MsiInfo(InstalledProductName, MsiPath, InstallPath, new Version(VersionInfo));
@@ -436,7 +436,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                         String VersionInfo = WinInstaller[ProductCode, "VersionString"];
                         String MsiPath = WinInstaller[ProductCode, "LocalPackage"];
                         String InstallPath = WinInstaller[ProductCode, "InstallLocation"]; 
-                        Log.Debug("MsInfo GetMsiInfoFromDatabase Name {0}, msiPath {1}, InstallPath {2}, version {3} success", Name.ToString(), MsiPath.ToString(), InstallPath.ToString());
+                        Log.Debug("MsInfo GetMsiInfoFromDatabase Name {0}, msiPath {1}, InstallPath {2}, version {3} success", Name.ToString(), MsiPath.ToString(), InstallPath.ToString(), VersionInfo);
                         return new MsiInfo(Name, MsiPath, InstallPath, new Version(VersionInfo));
                     }
                 }
