@@ -13,7 +13,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
     using System.Xml;
     using Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils;
 
-    public class CreateTaskSequenceDialog : SmsCustomDialog
+    public partial class CreateTaskSequenceDialog : SmsCustomDialog
     {
         private const string DUMMY_X86_BOOT_IMAGE_ID = "XXX00000";
         private const string DUMMY_REBOOT_PACKAGE_ID = "XXX00001";
@@ -328,6 +328,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             }
             this.ValidateUserName();
             this.ValidatePassword();
+            this.ValidateConfigList();
             this.txtTaskSequenceName.Focus();
         }
 
@@ -688,11 +689,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                 if (checkedOemItems == null)
                     throw new ArgumentNullException("checkedOemItems");
 
-                // Only steps whose name equals DeploymentWmiClassName are candidates. A step is
+                // Only steps of the DeploymentWmiClassName class are candidates. A step is
                 // kept if its matching HardwareConfigItem display name is checked, and removed
                 // otherwise. Steps that match no ActionName are kept.
                 XmlNodeList xnlist = IntegrationKitUtilities.GetXmlNodeList(template,
-                    "//step[@name='" + this.DeploymentWmiClassName + "']");
+                    "//step[@type='" + this.DeploymentWmiClassName + "']");
                 
                 // remove certain steps
                 if (xnlist != null)
@@ -1144,7 +1145,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                 this.txtPassword2.Enabled = true;
             }
 
-            this.ValidateUserName();
+            this.ValidatePassword();
         }
 
         private void txtPassword2_Enter(object sender, EventArgs e)
@@ -1179,6 +1180,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
 
         private void clbServerConfigItems_Leave(object sender, EventArgs e)
         {
+            this.ValidateConfigList();
         }
 
         /// <summary>

@@ -1,0 +1,67 @@
+namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomReboot
+{
+    using System;
+    using System.Drawing;
+    using System.Net;
+    using System.Text.RegularExpressions;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// A read-only viewer for a text or a short HTML page (help and result messages). HTML is
+    /// shown as its text: paragraphs and line breaks become new lines, other markup is dropped.
+    /// </summary>
+    public class FileViewer : Form
+    {
+        private TextBox textBoxContent;
+        private Button buttonClose;
+
+        public FileViewer()
+        {
+            this.textBoxContent = new TextBox();
+            this.buttonClose = new Button();
+            this.SuspendLayout();
+
+            this.textBoxContent.Multiline = true;
+            this.textBoxContent.ReadOnly = true;
+            this.textBoxContent.ScrollBars = ScrollBars.Vertical;
+            this.textBoxContent.Location = new Point(12, 12);
+            this.textBoxContent.Size = new Size(396, 170);
+            this.textBoxContent.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.textBoxContent.TabStop = false;
+
+            this.buttonClose.Text = "OK";
+            this.buttonClose.Location = new Point(333, 192);
+            this.buttonClose.Size = new Size(75, 23);
+            this.buttonClose.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            this.buttonClose.DialogResult = DialogResult.OK;
+
+            this.ClientSize = new Size(420, 227);
+            this.MinimumSize = new Size(436, 266);
+            this.Controls.Add(this.textBoxContent);
+            this.Controls.Add(this.buttonClose);
+            this.AcceptButton = this.buttonClose;
+            this.CancelButton = this.buttonClose;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.ShowInTaskbar = false;
+            this.ResumeLayout(false);
+        }
+
+        /// <summary>Plain text to show.</summary>
+        public string EditText
+        {
+            get { return this.textBoxContent.Text; }
+            set { this.textBoxContent.Text = value; }
+        }
+
+        /// <summary>An HTML page to show as text.</summary>
+        public string EditHTML
+        {
+            set
+            {
+                string text = Regex.Replace(value ?? string.Empty, @"<\s*(br|/p|/h\d|/li)\s*/?>", Environment.NewLine, RegexOptions.IgnoreCase);
+                text = Regex.Replace(text, "<[^>]*>", string.Empty);
+                this.textBoxContent.Text = WebUtility.HtmlDecode(text).Trim();
+            }
+        }
+    }
+}
