@@ -1001,9 +1001,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             IResultObject pkgDupeName = IntegrationKitUtilities.GetPackageByName(this.Connection,
                 taskSequencePackage["Name"].StringValue,
                 IntegrationKitUtilities.PackageType.TaskSequencePackage, null);
-            // The lookup runs after the sequence is attached, when the package's PackageID is read
-            // for the suffix. Only the name typed in the text box is shortened, never the ID.
-            if (pkgDupeName != null)
+            // The lookup runs after the sequence is attached, so the package can find itself; only
+            // another package of that name counts. Only the name typed in the text box is
+            // shortened, never the ID.
+            if (pkgDupeName != null && IntegrationKitUtilities.GetROStringProperty(pkgDupeName, "PackageID") !=
+                IntegrationKitUtilities.GetROStringProperty(taskSequencePackage, "PackageID"))
             {
                 // already a package with this name
                 string shortName = this.txtTaskSequenceName.Text;

@@ -24,26 +24,39 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             this.textBoxContent.Multiline = true;
             this.textBoxContent.ReadOnly = true;
             this.textBoxContent.ScrollBars = ScrollBars.Vertical;
-            this.textBoxContent.Location = new Point(12, 12);
-            this.textBoxContent.Size = new Size(396, 170);
-            this.textBoxContent.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.textBoxContent.Dock = DockStyle.Fill;
             this.textBoxContent.TabStop = false;
 
+            Panel buttonPanel = new Panel();
+            buttonPanel.Dock = DockStyle.Bottom;
+            buttonPanel.Height = 35;
             this.buttonClose.Text = "OK";
-            this.buttonClose.Location = new Point(333, 192);
             this.buttonClose.Size = new Size(75, 23);
-            this.buttonClose.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+            this.buttonClose.Dock = DockStyle.Right;
             this.buttonClose.DialogResult = DialogResult.OK;
+            buttonPanel.Padding = new Padding(0, 6, 6, 6);
+            buttonPanel.Controls.Add(this.buttonClose);
 
             this.ClientSize = new Size(420, 227);
             this.MinimumSize = new Size(436, 266);
             this.Controls.Add(this.textBoxContent);
-            this.Controls.Add(this.buttonClose);
+            this.Controls.Add(buttonPanel);
             this.AcceptButton = this.buttonClose;
             this.CancelButton = this.buttonClose;
-            this.StartPosition = FormStartPosition.CenterParent;
+            this.StartPosition = FormStartPosition.CenterScreen;
             this.ShowInTaskbar = false;
             this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Callers set a small Width and Height; the viewer opens at least at its minimum size, in
+        /// the middle of the screen.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            this.Size = new Size(Math.Max(this.Width, this.MinimumSize.Width), Math.Max(this.Height, this.MinimumSize.Height));
+            this.CenterToScreen();
+            base.OnLoad(e);
         }
 
         /// <summary>Plain text to show.</summary>
