@@ -50,7 +50,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         public static bool IsConfigMgr2012SP1AndAbove;
 
         /// <summary>Sets the version flags from a site version such as 5.00.7958.1000.</summary>
-        public static void SetSiteVersion(string version)
+        internal static void SetSiteVersion(string version)
         {
             Version parsed;
             if (!Version.TryParse(version, out parsed))
@@ -395,7 +395,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         }
 
         /// <summary>The &lt;sequence&gt; XML of a task sequence object.</summary>
-        public static string GetTaskSequenceXml(IResultObject taskSequence)
+        internal static string GetTaskSequenceXml(IResultObject taskSequence)
         {
             ResultObject ts = (ResultObject)taskSequence;
             XmlDocument doc = new XmlDocument();
