@@ -13,7 +13,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
     using System.Xml;
     using Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils;
 
-    public class CreateTaskSequenceDialog : SmsCustomDialog
+    public partial class CreateTaskSequenceDialog : SmsCustomDialog
     {
         private const string DUMMY_X86_BOOT_IMAGE_ID = "XXX00000";
         private const string DUMMY_REBOOT_PACKAGE_ID = "XXX00001";
@@ -328,6 +328,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             }
             this.ValidateUserName();
             this.ValidatePassword();
+            this.ValidateConfigList();
             this.txtTaskSequenceName.Focus();
         }
 
@@ -688,11 +689,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                 if (checkedOemItems == null)
                     throw new ArgumentNullException("checkedOemItems");
 
-                // Only steps whose name equals DeploymentWmiClassName are candidates. A step is
+                // Only steps of the DeploymentWmiClassName class are candidates. A step is
                 // kept if its matching HardwareConfigItem display name is checked, and removed
                 // otherwise. Steps that match no ActionName are kept.
                 XmlNodeList xnlist = IntegrationKitUtilities.GetXmlNodeList(template,
-                    "//step[@name='" + this.DeploymentWmiClassName + "']");
+                    "//step[@type='" + this.DeploymentWmiClassName + "']");
                 
                 // remove certain steps
                 if (xnlist != null)
@@ -1000,9 +1001,11 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             IResultObject pkgDupeName = IntegrationKitUtilities.GetPackageByName(this.Connection,
                 taskSequencePackage["Name"].StringValue,
                 IntegrationKitUtilities.PackageType.TaskSequencePackage, null);
-            // The lookup runs after the sequence is attached, when the package's PackageID is read
-            // for the suffix. Only the name typed in the text box is shortened, never the ID.
-            if (pkgDupeName != null)
+            // The lookup runs after the sequence is attached, so the package can find itself; only
+            // another package of that name counts. Only the name typed in the text box is
+            // shortened, never the ID.
+            if (pkgDupeName != null && IntegrationKitUtilities.GetROStringProperty(pkgDupeName, "PackageID") !=
+                IntegrationKitUtilities.GetROStringProperty(taskSequencePackage, "PackageID"))
             {
                 // already a package with this name
                 string shortName = this.txtTaskSequenceName.Text;
@@ -1144,7 +1147,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                 this.txtPassword2.Enabled = true;
             }
 
-            this.ValidateUserName();
+            this.ValidatePassword();
         }
 
         private void txtPassword2_Enter(object sender, EventArgs e)
@@ -1179,6 +1182,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
 
         private void clbServerConfigItems_Leave(object sender, EventArgs e)
         {
+            this.ValidateConfigList();
         }
 
         /// <summary>
