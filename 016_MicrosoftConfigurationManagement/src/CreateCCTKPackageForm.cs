@@ -69,10 +69,10 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
             else
             {
                 CCTKPackageUtils packageUtils = new CCTKPackageUtils(this.ConnectionManager);
-                SoftwarePackage package = packageUtils.CreateCCTKPackage(CCTKPath);
+                SoftwarePackage package = new SoftwarePackage(CCTKPath);
 
-                // Validation happens before PopulateInformation and the registry save, so a
-                // rejected file is never remembered as the last path.
+                // Validation happens before the file is extracted, PopulateInformation and the
+                // registry save, so a rejected file is never unpacked or remembered as the last path.
                 if (packageUtils.isInvalidSCE(package))
                 {
                     msg = "Invalid SCE file selected" + "\n" + "To select another EXE please press OK";
@@ -80,6 +80,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                     MessageBox.Show(msg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
+                package = packageUtils.CreateCCTKPackage(CCTKPath);
 
                 //Populating the rest of the fields in the object
                 packageUtils.PopulateInformation(package, CCTKPath);

@@ -592,5 +592,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
     {
         AppSetting=0,
         UserSetting=1,
+        // names the per-user values go by in the dialogs (016 and 017)
+        User = UserSetting,
+        CurrentUser = UserSetting,
     }
 }
