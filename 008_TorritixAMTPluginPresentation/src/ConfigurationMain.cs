@@ -116,9 +116,7 @@ namespace Torritix.AMTPlugin.Presentation
 
             uiBreadItemWelcome.Tag = "First"; //so the message screen is knows
 			// Child 0 is the selector page. The three task screens are replaced, so together with
-			// the three added breadcrumbs, screen index always equals breadcrumb index. On the
-			// first run fewer than three children exist after the selector, and RemoveRange throws
-			// ArgumentException.
+			// the three added breadcrumbs, screen index always equals breadcrumb index.
 			uiViewSwitcher.Children.RemoveRange(1, 3);//remove all the screens exept the welcome message
 			uiViewSwitcher.Children.Add(new AdvancedBIOSConfiguration());//add new screens
 			uiViewSwitcher.Children.Add(new AdvancedBIOSConfiguration2());

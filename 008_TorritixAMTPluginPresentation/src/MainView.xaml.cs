@@ -9,7 +9,6 @@ using Torritix.AMTPlugin.Presentation.UserControls.Screens;
 using ControlLibrary.Primitives.ViewSwitcher;
 using Torritix.AMTPlugin.Utils.Logging;
 using System.Windows.Threading;
-using ControlLibrary.Animations;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using Torritix.AMTPlugin.Data.Tasks;

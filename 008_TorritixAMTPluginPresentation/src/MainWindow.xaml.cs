@@ -129,7 +129,7 @@ namespace Torritix.AMTPlugin.Presentation
             if (repositoryConnectionString.Length == 0)
             {
                 SettingsHelper.GetDataSourcefromRegistryKeyandSetProgramSettings();
-                if (SettingsHelper.GetDataSourceType() == DataSourceType.REMOTE_SQL)
+                if (SettingsHelper.GetDataSourceType() == DataSourceType.SqlServer)
                 {
                     // Already configured... UC read settings file and present them in screen.
                     if (!ConfigureFirstRunDatabaseAndPasswords())
@@ -140,7 +140,7 @@ namespace Torritix.AMTPlugin.Presentation
                 }
                 else
                 {
-                    // Any source other than REMOTE_SQL is set up as a local SqlCE file with no
+                    // Any source other than SqlServer is set up as a local SqlCE file with no
                     // dialog shown.
                     var model = new DataStorageModel(false);
                     model.setSqlCEConnection(Properties.Settings.Default.SqlCESourceFileName, false);
@@ -239,7 +239,7 @@ namespace Torritix.AMTPlugin.Presentation
             // The dialog result decides whether the app keeps running; a closed or cancelled
             // dialog counts as false.
             var pDialog = new DialogBox() { Title = GetResource("localInitialConfig"), EnableDoNotShowThisAgain = true, IconType = IconType.NONE };
-            var ctrl = new DataStorage();
+            var ctrl = new UserControls.Screens.DataStorage();
 
             ViewModel = new DataStorageModel(false);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Torritix.AMTPlugin.Business.Helpers;
 using Torritix.AMTPlugin.Presentation.ViewModels;
 using Torritix.AMTPlugin.Utils.SettingsIO;
 using Torritix.AMTPlugin.Utils;
@@ -75,14 +74,14 @@ namespace Torritix.AMTPlugin.Presentation
         }
 
         /// <summary>
-        /// Returns Collapsed only when "PluginSelectionMode" equals OPTIMIZED ignoring case; a
+        /// Returns Collapsed only when "PluginSelectionMode" equals Basic ignoring case; a
         /// missing or non-string setting throws and falls back to Visible.
         /// </summary>
         public Visibility isSelectionModeBasic()
         {
             try
             {
-                if (((String)SettingsIO.readProgramSetting("PluginSelectionMode")).ToUpper() == PluginModeSelectionType.OPTIMIZED.ToString().ToUpper())
+                if (((String)SettingsIO.readProgramSetting("PluginSelectionMode")).ToUpper() == PluginModeSelectionType.Basic.ToString().ToUpper())
                     return Visibility.Collapsed;
                 else
                     return Visibility.Visible;

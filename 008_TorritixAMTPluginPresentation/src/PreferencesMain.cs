@@ -63,7 +63,7 @@ namespace Torritix.AMTPlugin.Presentation
             uiBreadItemWelcome.Tag = "First";
             // Index 0 is the selection screen and must stay, so each entry point keeps only the
             // screen it adds at index 1.
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new UserControls.Screens.BuildCertificate());
             SetDefaultVisiblityAndStartingPoint();
             uiNextButton.Visibility = Visibility.Hidden;
@@ -80,7 +80,7 @@ namespace Torritix.AMTPlugin.Presentation
             uiBreadcrumb.Items.Add(new ListBoxItem() { Content = this.FindResource("localPrefsDiscoverSystems") as string, IsEnabled = false });
             this.WirePreviewMouseDown(uiBreadcrumb.Items);
             uiBreadItemWelcome.Tag = "First";
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new UserControls.Screens.DiscoverSystems());
             SetDefaultVisiblityAndStartingPoint();
             uiNextButton.Visibility = Visibility.Hidden;
@@ -111,7 +111,7 @@ namespace Torritix.AMTPlugin.Presentation
             uiBreadcrumb.Items.Add(new ListBoxItem() { Content = this.FindResource("localPrefsTaskQueue") as string, IsEnabled = false });
             this.WirePreviewMouseDown(uiBreadcrumb.Items);
             uiBreadItemWelcome.Tag = "First";
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new UserControls.Screens.TaskHistory());
             SetDefaultVisiblityAndStartingPoint();
         }
@@ -126,8 +126,8 @@ namespace Torritix.AMTPlugin.Presentation
             uiBreadcrumb.Items.Add(new ListBoxItem() { Content = this.FindResource("localPrefsLogging") as string, IsEnabled = false });
             this.WirePreviewMouseDown(uiBreadcrumb.Items);
             uiBreadItemWelcome.Tag = "First";
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
-            this.uiViewSwitcher.Children.Add(new UserControls.Screens.LogLevel());
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
+            this.uiViewSwitcher.Children.Add(new UserControls.Screens.LogLevelScreen());
             SetDefaultVisiblityAndStartingPoint();
         }
 
@@ -138,7 +138,7 @@ namespace Torritix.AMTPlugin.Presentation
             uiBreadcrumb.Items.Add(new ListBoxItem() { Content = this.FindResource("localPrefsDbAndPwd") as string, IsEnabled = false });
             this.WirePreviewMouseDown(uiBreadcrumb.Items);
             uiBreadItemWelcome.Tag = "First";
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new UserControls.Screens.DataStorage());
             SetDefaultVisiblityAndStartingPoint();
         }
@@ -154,7 +154,7 @@ namespace Torritix.AMTPlugin.Presentation
             uiBreadcrumb.Items.Add(new ListBoxItem() { Content = this.FindResource("localConfigKvmSession") as string, IsEnabled = false });
             this.WirePreviewMouseDown(uiBreadcrumb.Items);
             uiBreadItemWelcome.Tag = "First";
-            this.uiViewSwitcher.Children.RemoveRange(1, 3);
+            this.uiViewSwitcher.Children.RemoveRange(1, this.uiViewSwitcher.Children.Count - 1);
             this.uiViewSwitcher.Children.Add(new UserControls.Screens.KVMSessionConfiguration());
             // The view model is set after the screen is added here, while the other entry points
             // set it before; the screen's construction order with respect to win.ViewModel differs

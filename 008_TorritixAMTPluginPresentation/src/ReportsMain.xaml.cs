@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ControlLibrary.Controls;
 using ControlLibrary.Controls.BasicControls;
-using Torritix.AMTPlugin.Presentation.ApplicationManagers;
 using Torritix.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.AMTPlugin.Presentation.UserControls.Screens;
 using Torritix.AMTPlugin.Presentation.ViewModels;

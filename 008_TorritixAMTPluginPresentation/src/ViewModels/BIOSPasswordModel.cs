@@ -38,12 +38,12 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                                                       task.SystemPasswordLengthSet
                                                   }))
             {
-                // Clear wins over set: if either password is cleared the mode is Delete, even when
-                // the other is set; otherwise any set flag gives Enable, and only length changes
-                // give Set.
+                // Clear wins over set: if either password is cleared the mode is Clear, even when
+                // the other is set; otherwise any set flag gives Set, and only length changes
+                // give Length.
                 Mode = (task.AdminPasswordClear || task.SystemPasswordClear
-                            ? BiosPasswordMode.Delete
-                            : (task.AdminPasswordSet || task.SystemPasswordSet ? BiosPasswordMode.Enable : BiosPasswordMode.Set));
+                            ? BiosPasswordMode.Clear
+                            : (task.AdminPasswordSet || task.SystemPasswordSet ? BiosPasswordMode.Set : BiosPasswordMode.Length));
             }
             else
             {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Business.Types;
-using Torritix.AMTPlugin.Data.Tasks.Extensions;
 
 namespace Torritix.AMTPlugin.Presentation.ViewModels
 {

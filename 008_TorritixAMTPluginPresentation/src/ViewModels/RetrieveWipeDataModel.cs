@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Torritix.AMTPlugin.Data.Objects.ScanResult;
-using Torritix.AMTPlugin.Data.Results.Bios;
-using Torritix.AMTPlugin.Data.Results.Logging;
 using Torritix.AMTPlugin.Data.Tasks;
 using System.Windows;
 

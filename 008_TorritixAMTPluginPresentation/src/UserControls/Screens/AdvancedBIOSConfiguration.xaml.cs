@@ -9,7 +9,6 @@ using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
 using Torritix.AMTPlugin.Business.Types;
 using Torritix.AMTPlugin.Business.ExtensionMethods;
-using Torritix.AMTPlugin.Data.HelperObjects;
 
 namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 {

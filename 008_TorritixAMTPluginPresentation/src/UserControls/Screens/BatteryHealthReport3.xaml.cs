@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Torritix.AMTPlugin.Data.Models;
 
 using Torritix.AMTPlugin.Presentation.Common;
 using Torritix.AMTPlugin.Presentation.ViewModels;
@@ -10,8 +9,6 @@ using Torritix.AMTPlugin.Business.Enums;
 using System.Printing;
 using Torritix.AMTPlugin.Business;
 using Torritix.AMTPlugin.Business.Types;
-using Torritix.AMTPlugin.Business.Tasks;
-using Torritix.AMTPlugin.Business.Tasks.UploadHandlers;
 
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Business.Repository;

@@ -133,7 +133,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             // SQL checks run only when the source is not SQLite and the model asks for a database;
             // each check runs only if the earlier ones passed, so the user sees one message at a
             // time.
-            if (SettingsHelper.GetDataSourceType() != Utils.DataSourceType.SQLITE && viewModel.SetDatabase)
+            if (SettingsHelper.GetDataSourceType() != Utils.DataSourceType.SqlCE && viewModel.SetDatabase)
             {
                 if (!ValidateSqlServerSpecified())
                     isValid = false;

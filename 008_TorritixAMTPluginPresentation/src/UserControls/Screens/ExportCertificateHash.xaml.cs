@@ -8,13 +8,11 @@ using System.Windows.Input;
 using Torritix.AMTPlugin.Business.Repository;
 using Torritix.AMTPlugin.Data.Storage;
 using Torritix.AMTPlugin.Data.Tasks;
-using Torritix.AMTPlugin.Data.Tasks.SCCM;
 using Torritix.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.AMTPlugin.Presentation.ViewModels;
 using System.IO;
 using System.Linq.Expressions;
 using System.ComponentModel;
-using Torritix.AMTPlugin.Utils.Validation;
 using Torritix.AMTPlugin.Utils.Matching;
 using Torritix.AMTPlugin.Presentation.ExtensionMethods;
 

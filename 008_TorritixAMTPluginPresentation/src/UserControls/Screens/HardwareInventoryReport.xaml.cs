@@ -6,7 +6,6 @@ using Torritix.AMTPlugin.Presentation.ScreenOptions;
 using Torritix.AMTPlugin.Presentation.ViewModels;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Presentation.UserControls;
-using Torritix.AMTPlugin.Data.ClassLibrary;
 
 namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 {

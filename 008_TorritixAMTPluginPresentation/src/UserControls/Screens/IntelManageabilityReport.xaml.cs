@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Torritix.AMTPlugin.Business;
 using Torritix.AMTPlugin.Business.Enums;
 using Torritix.AMTPlugin.Business.Types;
-using Torritix.AMTPlugin.Data.Models;
 using Torritix.AMTPlugin.Presentation.Common;
 using Torritix.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.AMTPlugin.Presentation.ViewModels;

@@ -4,7 +4,6 @@ using Torritix.AMTPlugin.Business.Enums;
 using Torritix.AMTPlugin.Business.Repository;
 using Torritix.AMTPlugin.Business.Types;
 using Torritix.AMTPlugin.Presentation.Common;
-using Torritix.AMTPlugin.Presentation.Resources.ControlResources;
 using Torritix.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.AMTPlugin.Presentation.ViewModels;
 using Torritix.AMTPlugin.Presentation.ScreenOptions;

@@ -16,11 +16,11 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
     /// <summary>
     /// Interaction logic for LogLevel.xaml
     /// </summary>
-    public partial class LogLevel : UserControl, IValidatePage
+    public partial class LogLevelScreen : UserControl, IValidatePage
     {
         readonly MainWindow win;
 
-        public LogLevel()
+        public LogLevelScreen()
         {
             InitializeComponent();
             win = (MainWindow)Application.Current.MainWindow;

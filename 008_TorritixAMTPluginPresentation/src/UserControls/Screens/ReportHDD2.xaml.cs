@@ -5,9 +5,7 @@ using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Business.Repository;
-using Torritix.AMTPlugin.Utils.Location;
 using Torritix.AMTPlugin.Presentation.Properties;
-using Torritix.AMTPlugin.Business.Common;
 using Torritix.AMTPlugin.Presentation.UserControls.Common;
 
 namespace Torritix.AMTPlugin.Presentation.UserControls.Screens

@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using Torritix.AMTPlugin;
 using Torritix.AMTPlugin.Data;
 using Torritix.AMTPlugin.Business.Repository;
-using Torritix.AMTPlugin.Business.Notification;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Presentation.ViewModels;
 using Torritix.AMTPlugin.Presentation.Properties;
@@ -19,7 +18,6 @@ using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Presentation.ExtensionMethods;
 using Torritix.AMTPlugin.Business.Utilities;
 using Torritix.AMTPlugin.Utils.SettingsIO;
-using Torritix.AMTPlugin.Utils.ViewStateHelper;
 
 namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 {

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using System.Printing;
 
-using Torritix.AMTPlugin.Data.Models;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Business;
 using Torritix.AMTPlugin.Business.Types;

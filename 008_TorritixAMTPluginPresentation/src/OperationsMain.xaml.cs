@@ -78,7 +78,7 @@ namespace Torritix.AMTPlugin.Presentation {
         }
         
         public void uiScheduleWipeClientDiskButton_Click(object sender, RoutedEventArgs e) {
-            WipeHdd task = this.win.TaskEditMode ? this.win.TaskForEdit as WipeHdd : new WipeHdd();
+            Data.Tasks.WipeHdd task = this.win.TaskEditMode ? this.win.TaskForEdit as Data.Tasks.WipeHdd : new Data.Tasks.WipeHdd();
             this.win.ViewModel = new WipeHddModel(task, this.win.Clients);
             
             this.ResetBreadCrumbs();
