@@ -4,7 +4,6 @@
  */
 using System;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Data.Enums;
 
 namespace Torritix.AMTPlugin.Execution.AMTUtils
 {

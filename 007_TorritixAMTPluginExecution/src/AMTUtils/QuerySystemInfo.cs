@@ -158,7 +158,7 @@ namespace Torritix.AMTPlugin.Execution.AMTUtils
             // These defaults are set before any query, so on failure the caller sees UNKNOWN and
             // empty strings instead of older values. ServiceTag gets no default and keeps its old
             // value when no serial number is reported.
-            systemInfo.MachineType = MachineType.UNKNOWN;
+            systemInfo.MachineType = MachineType.Unknown;
             systemInfo.MachineModel = String.Empty;
             systemInfo.AssetTag = String.Empty;
             systemInfo.OsVersion = String.Empty;
@@ -171,11 +171,11 @@ namespace Torritix.AMTPlugin.Execution.AMTUtils
                 {
                     if (CIM_ComputerSystem.Dedicated[0] == 33)
                     {
-                        systemInfo.MachineType = MachineType.MOBILE;
+                        systemInfo.MachineType = MachineType.Notebook;
                     }
                     else
                     {
-                        systemInfo.MachineType = MachineType.FIXED;
+                        systemInfo.MachineType = MachineType.Desktop;
                     }
                 }
             }

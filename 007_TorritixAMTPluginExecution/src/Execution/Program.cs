@@ -10,6 +10,7 @@ using System.IO;
 using Torritix.AMTPlugin.Execution.Scheduler;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.SettingsIO;
+using Torritix.AMTPlugin.Utils.Scheduler;
 using Torritix.AMTPlugin.Utils.Logging;
 using Torritix.AMTPlugin.Execution.Properties;
 
@@ -25,6 +26,8 @@ namespace Execution
             if (SettingsIO.loadProgramSettings())
             {
                 Log.write(LogLevel.INFO, "EXECUT-MAN1: [Starting task execution]");
+                // re-arms the next run, as each run of the execution program does
+                Scheduler.ScheduleRecurringTask();
 
                 string uniqueName = "ExecutionMutex";
                 bool createdNew = true;
@@ -36,7 +39,7 @@ namespace Execution
 
                 if (alreadyCreated)
                 {
-                    TaskScheduler scheduler = new TaskScheduler();
+                    Torritix.AMTPlugin.Execution.Scheduler.TaskScheduler scheduler = new Torritix.AMTPlugin.Execution.Scheduler.TaskScheduler();
                     scheduler.StartTasks(m);
 
                     // This statement prevents the garbage collector from throwing away the Mutex object before exiting the thread that created it.

@@ -8,20 +8,16 @@ using Torritix.AMTPlugin.Execution.AMTUtils;
 using Torritix.AMTPlugin.Execution.Properties;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Utils.Validation;
 
 using Torritix.AMTPlugin.Data.Settings.Connection;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Data.Reports;
 using Torritix.AMTPlugin.Data.Reports.HardwareInventory;
-using Torritix.AMTPlugin.Data.Results;
-using Torritix.AMTPlugin.Data.Results.Hardware;
 
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
 using Intel.Manageability.Cim.Untyped;
 using Intel.Manageability.WSManagement;
-using Intel.Manageability.Wsman.Scripting;
 
 
 namespace Torritix.AMTPlugin.Execution.Executor

@@ -6,29 +6,18 @@ using System.Threading;
 using System.Management;
 using System.Management.Automation.Remoting;
 using System.Text;
-using Torritix.AMTPlugin.Data.Filters;
-using Torritix.AMTPlugin.Data.Filters.Endpoint;
 using Torritix.AMTPlugin.Data.Settings;
 using Torritix.AMTPlugin.Data.Settings.Connection;
-using Torritix.AMTPlugin.Data.Statuses;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Execution.AMTUtils;
-using Torritix.AMTPlugin.Execution.Converter;
-using Torritix.AMTPlugin.Proxies;
-using Torritix.AMTPlugin.Proxies.Entities;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
 using Intel.Manageability.Cim.Untyped;
 using Intel.Manageability.WSManagement;
-using Torritix.AMTPlugin.Utils.Conversion;
-using Torritix.AMTPlugin.Configuration;
 using Torritix.AMTPlugin.Execution.Properties;
-using Torritix.AMTPlugin.Data.Entities.Contracts;
-using Torritix.AMTPlugin.Execution.Messages;
 
-using EndpointManagementFacade = Torritix.AMTPlugin.Proxies.EndpointManagementFacade;
 
 namespace Torritix.AMTPlugin.Execution.Executor
 {
@@ -61,7 +50,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
             {
                 // Slots that no device claims stay Unspecified and are skipped when the new order
                 // is built.
-                biosOrder[i] = BootDevice.Unspecified;
+                biosOrder[i] = BootDevice.Undefined;
             }
 
             foreach (BootDevice device in configuration.BootOrder.Keys)
@@ -79,32 +68,32 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 string bootSourceString = string.Empty;
                 switch (device)
                 {
-                    case BootDevice.HDD:
+                    case BootDevice.InternalHDD:
                         {
                             bootSourceString = Torritix.AMTPlugin.Execution.Properties.BootSource.Default.BOOT_SOURCE_HDD;
                             break;
                         }
-                    case BootDevice.CDDVD:
+                    case BootDevice.CdDvdDrive:
                         {
                             bootSourceString = Torritix.AMTPlugin.Execution.Properties.BootSource.Default.BOOT_SOURCE_CD_DVD;
                             break;
                         }
-                    case BootDevice.NIC:
+                    case BootDevice.OnboardNIC:
                         {                      
                             bootSourceString = Torritix.AMTPlugin.Execution.Properties.BootSource.Default.BOOT_SOURCE_NIC;
                             break;
                         }
-                    case BootDevice.DeviceBasedOnType:
+                    case BootDevice.USBDevice:
                         {
                             bootSourceString = Torritix.AMTPlugin.Execution.Properties.BootSource.Default.BOOT_SOURCE_USB;
                             break;
                         }
-                    case BootDevice.Floppy:
+                    case BootDevice.DisketteDrive:
                         {
                             bootSourceString = Torritix.AMTPlugin.Execution.Properties.BootSource.Default.BOOT_SOURCE_DISKETTE;
                             break;
                         }
-                    case BootDevice.Unspecified:
+                    case BootDevice.Undefined:
                             break;                       
                 }
                 if (bootSourceString != string.Empty)
@@ -515,6 +504,71 @@ namespace Torritix.AMTPlugin.Execution.Executor
             }
             Log.write(LogLevel.DEBUG, "EXECUT-RSH9: Exiting with taskResults : " + taskResults.ToString());
             return taskResults;
+        }
+
+        /// <summary>
+        /// Arms the BIOS remote wipe of all internal drives and reboots the client, which starts
+        /// the wipe. RetrieveStatusHDD reads its progress afterwards.
+        /// </summary>
+        public TaskResults WipeHdd(Torritix.AMTPlugin.Data.Settings.Connection.Connection connection, SystemInfo systemInfo, WipeHdd command)
+        {
+            Log.write(LogLevel.DEBUG, "EXECUT-WHD1: Entering with connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString() + Log.STR_DELIM + "command: " + command.ToString());
+            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.Success);
+
+            IWSManClient wsmanClient = GetWsManClient(connection);
+            if (wsmanClient != null)
+            {
+                if (IsWipeHDDSupported(systemInfo))
+                {
+                    ICollection<BIOSAttribute> biosAttributes = EnumerateBIOSAttributes(connection, taskResults);
+                    if (biosAttributes != null)
+                    {
+                        if (DoesTrustRelationshipExist(biosAttributes))
+                        {
+                            BIOSElements wipeHDDAttribute = GetBIOSAttributePropertyValue(biosAttributes, BIOS_WIPE_HDD, BIOS_CURRENT_VALUE);
+                            if (wipeHDDAttribute != null && wipeHDDAttribute.CurrentValue != null && wipeHDDAttribute.CurrentValue != BIOS_WIPE_HDD_UNSUPPORTED)
+                            {
+                                this.SetBIOSAttribute(connection, BIOS_WIPE_HDD, BIOS_WIPE_HDD_ARMED, true, true, biosAttributes, taskResults);
+                                if (taskResults.ResultCode == TaskResultCode.Success)
+                                {
+                                    GracefulReboot(wsmanClient, connection, taskResults);
+                                }
+                            }
+                            else
+                            {
+                                taskResults.ResultCode = TaskResultCode.Unsupported;
+                                taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.UNSUPPORTED_FEATURE;
+                            }
+                        }
+                        else
+                        {
+                            taskResults.ResultCode = TaskResultCode.NoBIOSTrust;
+                            taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.NO_BIOS_TRUST;
+                        }
+                    }
+                }
+                else
+                {
+                    taskResults.ResultCode = TaskResultCode.Unsupported;
+                    taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.UNSUPPORTED_FEATURE;
+                }
+            }
+            else
+            {
+                taskResults.ResultCode = TaskResultCode.ClientUnavailable;
+                taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.CLIENT_UNAVAILABLE;
+            }
+
+            Log.write(LogLevel.DEBUG, "EXECUT-WHD2: Exiting with taskResults : " + taskResults.ToString());
+            return taskResults;
+        }
+
+        /// <summary>
+        /// The BIOS remote wipe needs Intel AMT firmware 8.0 or later.
+        /// </summary>
+        private static bool IsWipeHDDSupported(SystemInfo systemInfo)
+        {
+            return !string.IsNullOrEmpty(systemInfo.FirmwareVersion) && IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, "8.0");
         }
 
         private static IWSManClient GetWsManClient(Torritix.AMTPlugin.Data.Settings.Connection.Connection connection)

@@ -1,37 +1,20 @@
 namespace Torritix.AMTPlugin.Execution.Executor
 {
-    using Torritix.AMTPlugin.Data.Reports.PlatformRequirements;
-    using Torritix.AMTPlugin.Data.Reports.Networking;
+    using System;
     using System.Collections.Generic;
     using Intel.Manageability.WSManagement;
-    using Intel.Manageability.Scripting.Security;
-    using Intel.Manageability.Scripting;
     using Intel.Manageability.Cim;
-    using Torritix.AMTPlugin.Data.Reports.Storage;
     using Torritix.AMTPlugin.Execution.AMTUtils;
     using Intel.Manageability.Cim.Typed;
-    using Torritix.AMTPlugin.Data.Reports.General;
-    using Intel.Manageability.Security.Kerberos;
     using System.Security.Cryptography.X509Certificates;
     using Torritix.AMTPlugin.Utils;
     using Torritix.AMTPlugin.Utils.Logging;
-    using Torritix.AMTPlugin.Utils.Configuration;
     using Torritix.AMTPlugin.Data.Tasks;
     using Torritix.AMTPlugin.Data.Settings.Connection;
-    using Torritix.AMTPlugin.Data.Reports.Tabular;
     using System.Threading;
     using Torritix.AMTPlugin.Data.Reports;
     using Torritix.AMTPlugin.Data.Reports.Provisioning;
-    using Torritix.AMTPlugin.Utils.Constants;
     using System.Collections.ObjectModel;
-    using Torritix.AMTPlugin.Utils.Filters;
-    using Torritix.AMTPlugin.Data.Reports.Power;
-    using Torritix.AMTPlugin.Utils.Util;
-    using Torritix.AMTPlugin.Data.Reports.Wifi;
-    using Torritix.AMTPlugin.Data.Reports.Agent;
-    using Torritix.AMTPlugin.Data.Reports.Storage.Device;
-    using Torritix.AMTPlugin.Data.Reports.Hlapi;
-    using Torritix.AMTPlugin.Data.Reports.Endpoint;
 
 
 	internal partial class TaskExecutor : ITaskExecutor
@@ -40,7 +23,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
         {
             Log.write(LogLevel.DEBUG, "EXECUT-CBD Entering with connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString() + Log.STR_DELIM + "configuration: " + configuration.ToString());
             TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
-            IWSManClient wsmanClient = this.GetWsManClient(connection);
+            IWSManClient wsmanClient = GetWsManClient(connection);
             if (wsmanClient == null)
             {
                 taskResults.ResultCode = TaskResultCode.CLIENT_UNAVAILABLE;
@@ -55,7 +38,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 return taskResults;
             }
             // Enumerate BIOSAttributes
-            ICollection<BIOSAttribute> biosAttributes = this.EnumerateBIOSAttributes(connection, taskResults);
+            ICollection<BIOSAttribute> biosAttributes = EnumerateBIOSAttributes(connection, taskResults);
 
             if (biosAttributes == null)
             {
@@ -149,7 +132,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
         private void ConfigureBIOSPasswordLengths(IWSManClient wsmanClient, Connection connection, ConfigureBIOSPassword configuration, string scriptPath, ICollection<BIOSAttribute> biosAttributes, TaskResults taskResults)
         {
             Log.write(LogLevel.DEBUG, "EXECUT-CBL1: Entering ...");
-            if (!this.DoesTrustRelationshipExist(biosAttributes))
+            if (!DoesTrustRelationshipExist(biosAttributes))
             {
                 taskResults.ResultCode = TaskResultCode.BIOS_PASSWORD_REJECTED;
                 taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.UNSUCCESSFUL_BIOS_PASSWORD_SET;
@@ -176,7 +159,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                         // Reboot if requested
                         if (configuration.Reboot)
                         {
-                            this.GracefulReboot(wsmanClient, connection, taskResults);
+                            GracefulReboot(wsmanClient, connection, taskResults);
                         }
                     }
                 }
@@ -283,7 +266,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
             // ignoreTrust is true only on the rollback path in VerifySetBIOSPassword. Every caller
             // in ConfigureBIOSPassword passes false, so those calls require the trust
             // relationship.
-            if (ignoreTrust || this.DoesTrustRelationshipExist(biosAttributes))
+            if (ignoreTrust || DoesTrustRelationshipExist(biosAttributes))
             {
                 // An empty string as the new value is what clears the named password.
                 SetBIOSAttribute(connection, scriptPath, passwordName, string.Empty, true, true, biosAttributes, taskResults);
@@ -472,7 +455,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
         private bool RebootAfterBIOSPasswordChange(IWSManClient wsmanClient, Connection connection, TaskResults taskResults)
         {
             bool bReturn = false;
-            if (this.GracefulReboot(wsmanClient, connection, taskResults))
+            if (GracefulReboot(wsmanClient, connection, taskResults))
             {
                 bReturn = true;
 
@@ -493,7 +476,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
             Log.write(LogLevel.DEBUG, "EXECUT-QPN1: Entering with connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString());
 
             TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
-            IWSManClient wsmanClient = this.GetWsManClient(connection);
+            IWSManClient wsmanClient = GetWsManClient(connection);
 
             if (wsmanClient != null)
             {
@@ -520,7 +503,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
         private void GetProvisioningInfo(IWSManClient wsmanClient, ProvisioningInfo provisioningInfo, TaskResults taskResults)
         {
             // Set up query filters
-            AMT_SetupAndConfigurationService amtSetupAndConfigurationService = (AMT_SetupAndConfigurationService) this.GetCIMService(wsmanClient, typeof(AMT_SetupAndConfigurationService));
+            AMT_SetupAndConfigurationService amtSetupAndConfigurationService = (AMT_SetupAndConfigurationService) GetCIMService(wsmanClient, typeof(AMT_SetupAndConfigurationService));
             // Defaults are filled in first so the caller gets initialized fields even when every
             // query below fails.
             this.InitProvisioningInfo(provisioningInfo);
@@ -595,6 +578,227 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 taskResults.ResultCode = TaskResultCode.CLIENT_UNAVAILABLE;
                 taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.LOST_CONNECTION;
                 Log.write(LogLevel.INFO, "EXECUT-GPF3: Unable to access AMT_SetupAndConfigurationService for host: " + wsmanClient.Connection.Host);
+            }
+        }
+
+
+        /// <summary>
+        /// Reads the provisioning record through AMT_SetupAndConfigurationService.GetProvisioningAuditRecord
+        /// (firmware that has no provisioning record log). Returns false when the call fails.
+        /// </summary>
+        private bool GetProvisioningAuditRecord(AMT_SetupAndConfigurationService setupAndConfigurationService, ProvisioningInfo provisioningInfo, TaskResults taskResults)
+        {
+            byte tlsMode = 0;
+            bool dns = false;
+            bool hostInitiated = false;
+            string fqdn = string.Empty;
+            byte hashAlgorithm = 0;
+            byte[] hashData = null;
+            string[] caCertificateSerials = null;
+            bool additionalCaSerials = false;
+            bool isDefault = false;
+            bool timeValidityPass = false;
+            uint ipAddress = 0;
+            uint provisioningTime = 0;
+
+            try
+            {
+                setupAndConfigurationService.GetProvisioningAuditRecord(out tlsMode, out dns, out hostInitiated, out fqdn, out hashAlgorithm, out hashData, out caCertificateSerials, out additionalCaSerials, out isDefault, out timeValidityPass, out ipAddress, out provisioningTime);
+            }
+            catch (Exception exception)
+            {
+                Log.write(LogLevel.ERROR, exception, "EXECUT-GAR1: ");
+                return false;
+            }
+
+            // ProvisioningMode 1 and 2 are the TLS modes (PKI and PSK) of a remote configuration.
+            try
+            {
+                switch (setupAndConfigurationService.ProvisioningMode)
+                {
+                    case 1: provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.PKI; break;
+                    case 2: provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.PSK; break;
+                    default: provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.Unknown; break;
+                }
+            }
+            catch
+            {
+                provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.Unknown;
+            }
+
+            provisioningInfo.IpAddress = ConvertToIP4Address(ipAddress);
+            provisioningInfo.Fqdn = fqdn;
+            provisioningInfo.ProvDT = ConvertUnixToDateTime(provisioningTime);
+            provisioningInfo.Dns = dns;
+            provisioningInfo.HostInitiated = hostInitiated;
+            provisioningInfo.HashData = ConvertToHexString(hashData);
+            provisioningInfo.hashAlgorithm = (ProvisioningInfo.HashAlgorithm)Enum.ToObject(typeof(ProvisioningInfo.HashAlgorithm), hashAlgorithm);
+            provisioningInfo.IsDefault = isDefault;
+            provisioningInfo.TimeValidityPass = timeValidityPass;
+
+            provisioningInfo.CaSerialNumber = string.Empty;
+            foreach (string caCertificateSerial in caCertificateSerials)
+            {
+                if (provisioningInfo.CaSerialNumber != string.Empty)
+                {
+                    provisioningInfo.CaSerialNumber += " ";
+                }
+                provisioningInfo.CaSerialNumber += FormatHexString(caCertificateSerial);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// The values a report shows when no provisioning record can be read.
+        /// </summary>
+        private void InitProvisioningInfo(ProvisioningInfo provisioningInfo)
+        {
+            provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.Unknown;
+            provisioningInfo.IpAddress = "n/a";
+            provisioningInfo.Fqdn = "n/a";
+            provisioningInfo.ProvDT = DateTime.Now;
+            provisioningInfo.Dns = false;
+            provisioningInfo.HostInitiated = false;
+            provisioningInfo.HashData = "n/a";
+            provisioningInfo.hashAlgorithm = ProvisioningInfo.HashAlgorithm.Unknown;
+            provisioningInfo.IsDefault = false;
+            provisioningInfo.CaSerialNumber = "n/a";
+            provisioningInfo.TimeValidityPass = false;
+        }
+
+        private static void GetTLSProvisioning(IPS_TLSProvisioningRecord provisioningRecord, ProvisioningInfo provisioningInfo)
+        {
+            if (provisioningRecord.ProvisioningTLSModeExist)
+            {
+                switch ((int)provisioningRecord.ProvisioningTLSMode)
+                {
+                    case 1: provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.PKI; break;
+                    case 2: provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.PSK; break;
+                }
+            }
+
+            if (provisioningRecord.ProvServerIPExist)
+            {
+                provisioningInfo.IpAddress = provisioningRecord.ProvServerIP.Replace(Ip4Mapped, "");
+            }
+
+            if (provisioningRecord.ProvServerFQDNExist)
+            {
+                provisioningInfo.Fqdn = provisioningRecord.ProvServerFQDN;
+            }
+
+            if (provisioningRecord.CreationTimeStampExist)
+            {
+                provisioningInfo.ProvDT = ConvertCimDateTime(provisioningRecord.CreationTimeStamp);
+            }
+
+            if (provisioningRecord.SecureDNSExist)
+            {
+                provisioningInfo.Dns = provisioningRecord.SecureDNS;
+            }
+
+            if (provisioningRecord.HostInitiatedExist)
+            {
+                provisioningInfo.HostInitiated = provisioningRecord.HostInitiated;
+            }
+
+            if (provisioningRecord.SelectedHashDataExist)
+            {
+                provisioningInfo.HashData = ConvertToHexString(provisioningRecord.SelectedHashData);
+            }
+
+            if (provisioningRecord.SelectedHashTypeExist)
+            {
+                provisioningInfo.hashAlgorithm = (ProvisioningInfo.HashAlgorithm)Enum.ToObject(typeof(ProvisioningInfo.HashAlgorithm), provisioningRecord.SelectedHashType);
+            }
+
+            if (provisioningRecord.HashIsOemDefaultExist)
+            {
+                provisioningInfo.IsDefault = provisioningRecord.HashIsOemDefault;
+            }
+
+            if (provisioningRecord.CaCertificateSerialsExist)
+            {
+                provisioningInfo.CaSerialNumber = FormatHexString(provisioningRecord.CaCertificateSerials);
+            }
+
+            if (provisioningRecord.IsTimeValidExist)
+            {
+                provisioningInfo.TimeValidityPass = provisioningRecord.IsTimeValid;
+            }
+        }
+
+        private static void GetManualProvisioning(IPS_ManualProvisioningRecord provisioningRecord, ProvisioningInfo provisioningInfo)
+        {
+            provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.Manual;
+
+            if (provisioningRecord.CreationTimeStampExist)
+            {
+                provisioningInfo.ProvDT = ConvertCimDateTime(provisioningRecord.CreationTimeStamp);
+            }
+        }
+
+        private static void GetClientProvisioning(IPS_ClientProvisioningRecord provisioningRecord, ProvisioningInfo provisioningInfo)
+        {
+            provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.HostBased;
+
+            if (provisioningRecord.CreationTimeStampExist)
+            {
+                provisioningInfo.ProvDT = ConvertCimDateTime(provisioningRecord.CreationTimeStamp);
+            }
+
+            // 2 is MD5, which the report has no member for; 3 is SHA-256.
+            if (provisioningRecord.HashAlgorithmExist)
+            {
+                if (provisioningRecord.HashAlgorithm == 2)
+                {
+                    provisioningInfo.hashAlgorithm = ProvisioningInfo.HashAlgorithm.Unknown;
+                }
+                else if (provisioningRecord.HashAlgorithm == 3)
+                {
+                    provisioningInfo.hashAlgorithm = ProvisioningInfo.HashAlgorithm.SHA_2_256;
+                }
+            }
+
+            if (provisioningRecord.ProvCertificateHashExist)
+            {
+                provisioningInfo.HashData = ConvertToHexString(provisioningRecord.ProvCertificateHash);
+            }
+        }
+
+        private static void GetAdminProvisioning(IPS_AdminProvisioningRecord provisioningRecord, ProvisioningInfo provisioningInfo)
+        {
+            provisioningInfo.Mode = ProvisioningInfo.ProvisioningMode.Admin;
+
+            if (provisioningRecord.CreationTimeStampExist)
+            {
+                provisioningInfo.ProvDT = ConvertCimDateTime(provisioningRecord.CreationTimeStamp);
+            }
+
+            if (provisioningRecord.SecureDNSExist)
+            {
+                provisioningInfo.Dns = provisioningRecord.SecureDNS;
+            }
+
+            if (provisioningRecord.SelectedHashDataExist)
+            {
+                provisioningInfo.HashData = ConvertToHexString(provisioningRecord.SelectedHashData);
+            }
+
+            if (provisioningRecord.SelectedHashTypeExist)
+            {
+                provisioningInfo.hashAlgorithm = (ProvisioningInfo.HashAlgorithm)Enum.ToObject(typeof(ProvisioningInfo.HashAlgorithm), provisioningRecord.SelectedHashType);
+            }
+
+            if (provisioningRecord.HashIsOemDefaultExist)
+            {
+                provisioningInfo.IsDefault = provisioningRecord.HashIsOemDefault;
+            }
+
+            if (provisioningRecord.CaCertificateSerialsExist)
+            {
+                provisioningInfo.CaSerialNumber = FormatHexString(provisioningRecord.CaCertificateSerials);
             }
         }
         

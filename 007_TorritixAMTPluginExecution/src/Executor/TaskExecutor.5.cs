@@ -16,11 +16,8 @@ using Torritix.AMTPlugin.Data.Settings.Connection;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Execution.AMTUtils;
 using Torritix.AMTPlugin.Utils;
-using Torritix.AMTPlugin.Utils.IOUtils;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Utils.Networking;
-using Torritix.AMTPlugin.Utils.RegistryUtils;
-using Torritix.AMTPlugin.Utils.SecurityUtils;
+using Torritix.AMTPlugin.Utils.Scheduler;
 
 namespace Torritix.AMTPlugin.Execution.Executor
 {
@@ -820,6 +817,221 @@ namespace Torritix.AMTPlugin.Execution.Executor
         {
             // This overload passes false, so the OS prompt path is not allowed.
             return GracefulReboot(wsmanClient, connection, taskResults, false);
+        }
+
+        /// <summary>
+        /// Sets the BIOS attributes of the configuration on the client, verifies the values the
+        /// BIOS took and reboots the client when asked, so that they take effect.
+        /// </summary>
+        /// <param name="connection">Connection</param>
+        /// <param name="systemInfo">SystemInfo</param>
+        /// <param name="configuration">ConfigureBIOS</param>
+        /// <returns>the results of the execution</returns>
+        public TaskResults ConfigureBIOS(Connection connection, SystemInfo systemInfo, ConfigureBIOS configuration)
+        {
+            Log.write(LogLevel.DEBUG, "EXECUT-CBI1: Entering with connection: " + connection.ToString() + Log.STR_DELIM + "systemInfo: " + systemInfo.ToString() + Log.STR_DELIM + "configuration: " + configuration.ToString());
+
+            TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.SUCCESS);
+
+            IWSManClient wsmanClient = GetWsManClient(connection);
+            if (wsmanClient != null)
+            {
+                if (IsBIOSConfigurationSupported(wsmanClient, systemInfo))
+                {
+                    ICollection<BIOSAttribute> biosAttributes = EnumerateBIOSAttributes(connection, taskResults);
+                    if (biosAttributes != null)
+                    {
+                        if (DoesTrustRelationshipExist(biosAttributes))
+                        {
+                            SetBIOSAttributes(connection, configuration, biosAttributes, taskResults);
+
+                            // Verification and reboot follow only when an attribute was set.
+                            if (taskResults.ResultCode == TaskResultCode.SUCCESS)
+                            {
+                                VerifyBIOSAttributes(connection, configuration, taskResults);
+                                if (taskResults.ResultCode == TaskResultCode.SUCCESS && configuration.Reboot)
+                                {
+                                    GracefulReboot(wsmanClient, connection, taskResults);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            taskResults.ResultCode = TaskResultCode.NoBIOSTrust;
+                            taskResults.ResultDescription = Properties.ResultDescription.Default.NO_BIOS_TRUST;
+                        }
+                    }
+                }
+                else
+                {
+                    taskResults.ResultCode = TaskResultCode.UNSUPPORTED;
+                    taskResults.ResultDescription = Properties.ResultDescription.Default.BIOS_CONFIGURATION_UNSUPPORTED;
+                }
+            }
+            else
+            {
+                taskResults.ResultCode = TaskResultCode.CLIENT_UNAVAILABLE;
+                taskResults.ResultDescription = Properties.ResultDescription.Default.CLIENT_UNAVAILABLE;
+            }
+
+            Log.write(LogLevel.DEBUG, "EXECUT-CBI2: Exiting with taskResults : " + taskResults.ToString());
+            return taskResults;
+        }
+
+        /// <summary>
+        /// BIOS configuration needs Intel AMT (not Standard Manageability) with firmware 7.0 or later.
+        /// </summary>
+        private static bool IsBIOSConfigurationSupported(IWSManClient wsmanClient, SystemInfo systemInfo)
+        {
+            return !string.IsNullOrEmpty(systemInfo.FirmwareVersion)
+                && IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, "7.0")
+                && GetManagementType(wsmanClient) == ManagementType.AMT;
+        }
+
+        /// <summary>
+        /// Enumerates the CIM_BIOSAttribute instances of the client. Returns null, with an error in
+        /// taskResults, when none can be read.
+        /// </summary>
+        private static ICollection<BIOSAttribute> EnumerateBIOSAttributes(Connection connection, TaskResults taskResults)
+        {
+            Log.write(LogLevel.DEBUG, "EXECUT-EBI1: Entering for network address: " + connection.NetworkAddress);
+            ICollection<BIOSAttribute> biosAttributes = new List<BIOSAttribute>();
+
+            try
+            {
+                IWsmanConnection wsmanClient = connection.CreateConnection(connection.NetworkAddress, connection.Username, connection.Password, connection.Tls, connection.Kerberos);
+                IWsmanEnumeration enumeration = wsmanClient.NewReference("CIM_BIOSAttribute").Enumerate("http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2", null);
+                foreach (IWsmanItem item in enumeration)
+                {
+                    BIOSElements biosElements = DeserializeObject(item.Object.Xml.ToString());
+                    biosAttributes.Add(new BIOSAttribute(biosElements.AttributeName, biosElements));
+                }
+            }
+            catch (Exception exc)
+            {
+                Log.write(LogLevel.ERROR, "EXECUT-EBI2: Error enumerating BIOS attributes: " + exc.Message);
+            }
+
+            if (biosAttributes.Count == 0)
+            {
+                biosAttributes = null;
+                taskResults.ResultCode = TaskResultCode.Error;
+                taskResults.ResultDescription = Properties.ResultDescription.Default.BIOS_ENUMERATION_ERROR;
+            }
+
+            Log.write(LogLevel.DEBUG, "EXECUT-EBI3: Exiting with result code: {0} | attributes enumerated: {1}", taskResults.ResultCode, (biosAttributes == null ? 0 : biosAttributes.Count));
+            return biosAttributes;
+        }
+
+        /// <summary>
+        /// Sets each attribute of the configuration through one temporary script file, stopping at
+        /// the first attribute that fails.
+        /// </summary>
+        private void SetBIOSAttributes(Connection connection, ConfigureBIOS configuration, ICollection<BIOSAttribute> biosAttributes, TaskResults taskResults)
+        {
+            Log.write(LogLevel.DEBUG, "EXECUT-SAS1: Entering ");
+
+            string scriptPath = WinBatch.CreateTempScriptFile(SET_BIOS_SCRIPT);
+            if (scriptPath != null)
+            {
+                // Nothing has changed until an attribute is actually set.
+                taskResults.ResultCode = TaskResultCode.NO_CONFIGURATION_CHANGE;
+                taskResults.ResultDescription = Properties.ResultDescription.Default.NO_CONFIGURATION_CHANGE;
+
+                foreach (BIOSAttribute biosAttribute in configuration.ColBIOSAttributes)
+                {
+                    SetBIOSAttribute(connection, scriptPath, biosAttribute.AttributeName, biosAttribute.AttributeValue, false,
+                        !configuration.ContinueOnUnavailableBiosAttribute, biosAttributes, taskResults);
+
+                    if (taskResults.ResultCode != TaskResultCode.SUCCESS && taskResults.ResultCode != TaskResultCode.NO_CONFIGURATION_CHANGE)
+                    {
+                        break;
+                    }
+                }
+
+                WinBatch.DeleteFile(scriptPath);
+            }
+            else
+            {
+                taskResults.ResultCode = TaskResultCode.Error;
+                taskResults.ResultDescription = Properties.ResultDescription.Default.BIOS_SCRIPTFILE_ERROR;
+            }
+
+            Log.write(LogLevel.DEBUG, "EXECUT-SAS2: Exiting with result code: " + taskResults.ResultCode);
+        }
+
+        /// <summary>
+        /// Sets one BIOS attribute with the SET_BIOS_SCRIPT batch file.
+        /// </summary>
+        private void SetBIOSAttribute(Connection connection, string attributeName, string attributeValue, bool force, bool errorIfUnsupported,
+            ICollection<BIOSAttribute> biosAttributes, TaskResults taskResults)
+        {
+            SetBIOSAttribute(connection, null, attributeName, attributeValue, force, errorIfUnsupported, biosAttributes, taskResults);
+        }
+
+        /// <summary>
+        /// Sets one BIOS attribute with the batch file at scriptPath, or with a temporary copy of
+        /// SET_BIOS_SCRIPT when no path is given. Unless force is set, an attribute that already has
+        /// the value is left as it is (NO_CONFIGURATION_CHANGE). An attribute the client lacks is
+        /// added to the unavailable attributes, and is an error only when errorIfUnsupported is set.
+        /// </summary>
+        private void SetBIOSAttribute(Connection connection, string scriptPath, string attributeName, string attributeValue, bool force, bool errorIfUnsupported,
+            ICollection<BIOSAttribute> biosAttributes, TaskResults taskResults)
+        {
+            Log.write(LogLevel.DEBUG, "EXECUT-SBA1: Entering with scriptPath: {0} | attribute: {1}", scriptPath, attributeName);
+
+            BIOSElements biosElements = GetBIOSAttributeProperties(biosAttributes, attributeName);
+            if (biosElements != null)
+            {
+                if (force || biosElements.CurrentValue != attributeValue)
+                {
+                    CmdResults cmdResults;
+                    string cmdParams = string.Format("{0} {1} {2} \"{3}\" \"{4}\"", connection.NetworkAddress, connection.Username, connection.Password, attributeName, attributeValue);
+                    if (!string.IsNullOrEmpty(scriptPath))
+                    {
+                        cmdResults = new CmdRunner().RunSync(scriptPath, cmdParams);
+                    }
+                    else
+                    {
+                        cmdResults = WinBatch.RunWinBatchScript(SET_BIOS_SCRIPT, cmdParams);
+                    }
+
+                    // The script prints the SetBIOSAttribute output of winrm.
+                    if (cmdResults.Result && cmdResults.StandardOutput != null && cmdResults.StandardOutput.Contains(SET_BIOS_SUCCEEDED))
+                    {
+                        taskResults.ResultCode = TaskResultCode.SUCCESS;
+                        taskResults.ResultDescription = string.Empty;
+                    }
+                    else
+                    {
+                        taskResults.ResultCode = TaskResultCode.Error;
+                        taskResults.ResultDescription = Properties.ResultDescription.Default.SET_BIOS_ERROR;
+                        Log.write(LogLevel.DEBUG, "EXECUT-SBA2: Error attempting to set BIOS attribute: {0}", attributeName);
+                    }
+                }
+                else
+                {
+                    taskResults.ResultCode = TaskResultCode.NO_CONFIGURATION_CHANGE;
+                    taskResults.ResultDescription = Properties.ResultDescription.Default.NO_CONFIGURATION_CHANGE;
+                    Log.write(LogLevel.DEBUG, "EXECUT-SBA3: BIOS value already set for: {0}", attributeName);
+                }
+            }
+            else
+            {
+                if (errorIfUnsupported)
+                {
+                    taskResults.ResultCode = TaskResultCode.UNSUPPORTED;
+                    taskResults.ResultDescription = Properties.ResultDescription.Default.UNSUPPORTED_BIOS_ATTRIBUTE;
+                }
+                if (!string.IsNullOrEmpty(taskResults.ResultUnavailableAttributes))
+                {
+                    taskResults.ResultUnavailableAttributes += Torritix.AMTPlugin.Data.Storage.Storage.UNSUPPORTED_ATTRIBUTE_DELIMITER;
+                }
+                taskResults.ResultUnavailableAttributes += attributeName;
+                Log.write(LogLevel.DEBUG, "EXECUT-SBA4: Client does not support BIOS attribute: {0}", attributeName);
+            }
+
+            Log.write(LogLevel.DEBUG, "EXECUT-SBA5: Exiting with result code: " + taskResults.ResultCode);
         }
     }
 }

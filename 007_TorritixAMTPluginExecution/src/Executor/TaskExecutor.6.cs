@@ -10,14 +10,9 @@ using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Utils.Logging;
 using Torritix.AMTPlugin.Execution.Properties;
 using Intel.Management.Wsman;
-using Intel.Management.Wsman.APF;
-using Intel.Management.Wsman.COAPProxy;
-using Intel.Manageability.WSTransfer;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
 using Intel.Manageability.WSManagement;
-using Intel.Manageability.WSEnum;
-using Intel.Manageability.ACAC.Client.COAPClient;
 using Torritix.AMTPlugin.Data.Reports.BatteryHealth;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Execution.AMTUtils;
@@ -512,7 +507,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
         {
             // Reset first so a device whose chassis cannot be read does not keep values from an
             // earlier query; ServiceTag is not reset here.
-            systemInfo.MachineType = MachineType.UNKNOWN;
+            systemInfo.MachineType = MachineType.Unknown;
             systemInfo.MachineModel = string.Empty;
             systemInfo.AssetTag = string.Empty;
 
@@ -526,11 +521,11 @@ namespace Torritix.AMTPlugin.Execution.Executor
                     // value is reported as a desktop.
                     if (computerSystem.Dedicated[0] == 33)
                     {
-                        systemInfo.MachineType = MachineType.NOTEBOOK;
+                        systemInfo.MachineType = MachineType.Notebook;
                     }
                     else
                     {
-                        systemInfo.MachineType = MachineType.DESKTOP;
+                        systemInfo.MachineType = MachineType.Desktop;
                     }
                 }
             }
@@ -603,7 +598,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 if (querySystemInfo(wsmanClient, systemInfo))
                 {
                     // verify the device is a notebook, then query battery information
-                    if (systemInfo.MachineType == MachineType.NOTEBOOK)
+                    if (systemInfo.MachineType == MachineType.Notebook)
                     {
                         // Battery data is read through GetBatteryInformation; GetBatteryInfo and
                         // its PowerShell script are not called from here.

@@ -13,14 +13,12 @@ using System.Collections.ObjectModel;
 using System.Management.Automation;
 using System.Xml;
 using Torritix.AMTPlugin.Data;
-using Torritix.AMTPlugin.Data.Enums;
 using Torritix.AMTPlugin.Data.Settings;
 using Torritix.AMTPlugin.Data.Settings.Connection;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Data.Reports;
 using Torritix.AMTPlugin.Data.Reports.BatteryHealth;
 using Torritix.AMTPlugin.Utils.Logging;
-using Torritix.AMTPlugin.Utils.Xml;
 using Torritix.AMTPlugin.Execution.AMTUtils;
 using Torritix.AMTPlugin.Utils;
 using Intel.Manageability.Cim;
@@ -150,7 +148,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
 
                 // Mobile machines use MobilePowerPackageGUIDs; every other known type, not only
                 // desktops, falls through to the DesktopPowerPackageGUIDs branch.
-                if (systemInfo.MachineType == MachineType.MOBILE)
+                if (systemInfo.MachineType == MachineType.Notebook)
                 {
                     int powerPackageKey = configuration.MobilePowerPackage;
 
@@ -178,7 +176,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                         Log.write(LogLevel.INFO, "EXECUT-CMT3: No change to configuration requested");
                     }
                 }
-                else if (systemInfo.MachineType != MachineType.UNKNOWN)
+                else if (systemInfo.MachineType != MachineType.Unknown)
                 {
                     int powerPackageKey = configuration.DesktopPowerPackage;
 

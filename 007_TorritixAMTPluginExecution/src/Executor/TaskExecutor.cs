@@ -109,7 +109,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                         taskResults.ResultCode = TaskResultCode.QueryInformationFailed;
                         taskResults.ResultDescription = ResultDescription.Default.MANAGEABILITY_ACCESS_ERROR;
                     }
-                    else if (intelManageabilityInfo.ManagementType == ManagementType.Amt) // only query KVM and UserConsent settings on Intel AMT systems
+                    else if (intelManageabilityInfo.ManagementType == ManagementType.AMT) // only query KVM and UserConsent settings on Intel AMT systems
                     {
                         // set defaults
                         intelManageabilityInfo.KVMEnabled = false;
@@ -177,7 +177,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                     }
                     else if (currentComputerSystem.ElementName == MANAGEABILITY_AMT)
                     {
-                        return ManagementType.Amt;
+                        return ManagementType.AMT;
                     }
                 }
             }
@@ -254,7 +254,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 {
                     if (optInService.OptInRequired == 1)
                     {
-                        intelManageabilityInfo.UserConsent = UserConsent.AllButRemote;
+                        intelManageabilityInfo.UserConsent = UserConsent.KVM;
                     }
                     else if (optInService.OptInRequired == uint.MaxValue)
                     {
@@ -370,8 +370,8 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 // The GUID table and the package-name list are chosen by machine type. They must
                 // share the same indexes, because a GUID's key is used to index into
                 // schemePackages.
-                IDictionary<int, string> schemeGuids = systemInfo.MachineType == MachineType.Mobile ? MobilePowerPackageGUIDs : DesktopPowerPackageGUIDs;
-                IList<string> schemePackages = systemInfo.MachineType == MachineType.Mobile ? ConfigureIntelManageability.MobilePowerPackages : ConfigureIntelManageability.DesktopPowerPackages;
+                IDictionary<int, string> schemeGuids = systemInfo.MachineType == MachineType.Notebook ? MobilePowerPackageGUIDs : DesktopPowerPackageGUIDs;
+                IList<string> schemePackages = systemInfo.MachineType == MachineType.Notebook ? Data.Tasks.ConfigureIntelManageability.MobilePowerPackages : Data.Tasks.ConfigureIntelManageability.DesktopPowerPackages;
 
                 // If no GUID matches, PowerPackage stays null but the method still returns true.
                 // If several match, the last one wins.

@@ -3,7 +3,6 @@ using Torritix.AMTPlugin.Data.Reports.HardwareInventory;
 using Torritix.AMTPlugin.Data.Reports.IntelManageability;
 using Torritix.AMTPlugin.Data.Reports.Provisioning;
 using Torritix.AMTPlugin.Data.Settings.Connection;
-using Torritix.AMTPlugin.Data.Settings.Program;
 using Torritix.AMTPlugin.Data.Tasks;
 using Torritix.AMTPlugin.Data.Storage;
 using Torritix.AMTPlugin.Execution.Executor;
