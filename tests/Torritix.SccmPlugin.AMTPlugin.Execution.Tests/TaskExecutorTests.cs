@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AmtDevice;
+using AmtDevice.Tests;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.BatteryHealth;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.IntelManageability;

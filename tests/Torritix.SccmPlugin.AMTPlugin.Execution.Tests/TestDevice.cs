@@ -1,43 +1,15 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Xml.Linq;
-using AmtDevice;
 using Torritix.SccmPlugin.AMTPlugin.Data.Settings.Connection;
 using Torritix.SccmPlugin.AMTPlugin.Data.Tasks;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
 using Xunit;
 
-// The device folder (AMT_DEVICE_PATH) and the working directory (ProgramSettings.xml, the log) are
-// the process's: one test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-namespace Torritix.SccmPlugin.AMTPlugin.Execution.Tests
+namespace AmtDevice.Tests
 {
-    /// <summary>
-    /// Gives each test a folder of its own: a copy of the sample device of tests/AmtDevices (an
-    /// AMT 8 notebook), which AMT_DEVICE_PATH points at, and the ProgramSettings.xml that ships
-    /// with the plug-in, loaded from there as the program loads it (the log goes there too).
-    /// </summary>
-    static class TestDevice
+    /// <summary>The part of the shared TestDevice (tests/AmtDevices) in this plug-in version's types.</summary>
+    static partial class TestDevice
     {
-        public const string Host = "amt-laptop.example.test";
-
-        /// <summary>Copies the device, after the edit (of its data file) when one is given.</summary>
-        public static void Use(Action<XDocument> edit = null)
+        static partial void LoadSettings()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "Torritix.SccmPlugin.AMTPlugin.Execution.Tests." + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string output = AppDomain.CurrentDomain.BaseDirectory;
-            XDocument device = XDocument.Load(Path.Combine(output, "AmtDevices", Host + ".xml"));
-            if (edit != null)
-            {
-                edit(device);
-            }
-            device.Save(Path.Combine(folder, Host + ".xml"));
-            File.Copy(Path.Combine(output, "ProgramSettings.xml"), Path.Combine(folder, "ProgramSettings.xml"));
-            Environment.SetEnvironmentVariable(DeviceStore.PathVariable, folder);
-            Directory.SetCurrentDirectory(folder);
             Assert.True(SettingsIO.loadProgramSettings());
         }
 
@@ -54,19 +26,6 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Tests
         public static SystemInfo SystemInfo()
         {
             return new SystemInfo(new Client(Host));
-        }
-
-        /// <summary>The instance of the data file of that class whose property has that value.</summary>
-        public static XElement Instance(XDocument device, string className, string property, string value)
-        {
-            return device.Root.Elements("Instance").Single(i => (string)i.Attribute("Class") == className
-                && (string)i.Element(property) == value);
-        }
-
-        /// <summary>The device's state now, as the device stand-in holds it.</summary>
-        public static Device State()
-        {
-            return DeviceStore.Find(Host);
         }
     }
 }

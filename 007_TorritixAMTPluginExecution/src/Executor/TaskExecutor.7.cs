@@ -227,14 +227,14 @@ namespace Torritix.AMTPlugin.Execution.Executor
 
         /// <summary>
         /// From firmware "6.0" upward only keys 1 and 5 pass, while below it every key that reached
-        /// here passes. The version is compared as a string, so "7.1" counts as at least "6.0" and
-        /// allows only 1 and 5, while "5.2" allows any key.
+        /// here passes. The version is compared by number, so "7.1" and "11.0" count as at least
+        /// "6.0" and allow only 1 and 5, while "5.2" allows any key.
         /// </summary>
         bool IsValidPowerPackage(SystemInfo systemInfo, int powerPackageKey)
         {
             bool isValid = true;
 
-            if (systemInfo.FirmwareVersion.CompareTo("6.0") >= 0)
+            if (IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, "6.0"))
             {
                 isValid = (powerPackageKey == 1 || powerPackageKey == 5);
             }

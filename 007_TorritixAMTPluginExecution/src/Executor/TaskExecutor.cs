@@ -118,10 +118,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                         intelManageabilityInfo.UserConsent = UserConsent.None;
                         intelManageabilityInfo.UserConsentTimeout = 0;
 
-                        // This is a string comparison, so "10.0".CompareTo("6.0") is negative.
-                        // Two-digit major versions therefore skip the KVM and user-consent
-                        // queries.
-                        if (systemInfo.FirmwareVersion.CompareTo("6.0") >= 0) // only query for KVM and user consent settings on AMT 6.0 and later
+                        if (IsFirmwareVersionAtLeast(systemInfo.FirmwareVersion, "6.0")) // only query for KVM and user consent settings on AMT 6.0 and later
                         { 
                             GetKVMEnabled(WSManClient, intelManageabilityInfo); 
                             GetUserConsent(WSManClient, intelManageabilityInfo);
@@ -424,7 +421,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                                 try
                                 {
                                     // below 5.1, take the current setting data that refers to an AMT_SystemPowerScheme
-                                    if (fwVer.CompareTo("5.1") < 0)
+                                    if (!IsFirmwareVersionAtLeast(fwVer, "5.1"))
                                     {
                                         if (currentSettingData.IsCurrentExist && currentSettingData.IsCurrent == 1 && currentSettingData.SettingData.referenceParameters.ResourceURI.Equals("http://intel.com/wbem/wscim/1/amt-schema/1/AMT_SystemPowerScheme"))
                                         {
