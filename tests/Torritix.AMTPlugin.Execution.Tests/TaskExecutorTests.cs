@@ -196,6 +196,20 @@ namespace Torritix.AMTPlugin.Execution.Tests
         }
 
         [Fact]
+        public void ManagePower_GracefulShutdownWithoutAnswerFromWindows_PowersOffByAmt()
+        {
+            TestDevice.Use();
+            ManagePower command = new ManagePower();
+            command.PowerCommand = PowerCommand.GracefulShutdown;
+
+            TaskResults results = executor.ManagePower(TestDevice.Connection(), QueriedSystemInfo(), command);
+
+            // the WMI shutdown cannot reach the client's Windows: an unresponsive OS is powered off
+            Assert.Equal(TaskResultCode.Successful, results.ResultCode);
+            Assert.Equal("8", Property("CIM_AssociatedPowerManagementService", "UserOfService", "host", "PowerState"));
+        }
+
+        [Fact]
         public void ManagePower_GracefulRestartOfAnOffDevice_PowersItOn()
         {
             TestDevice.Use(device => device.Root.Elements("Instance").Single(i => (string)i.Attribute("Class") == "CIM_AssociatedPowerManagementService")
