@@ -10,9 +10,9 @@
  * refuses or can't be reached is reported through the status callback (DNSFailure,
  * ConnectionRefused, HostUnreachable, NetworkUnreachable, ConnectionTimedOut). A server that
  * accepts the connection gets a session: server init (a 1024x768 desktop), the pixel format the
- * client asked for, and a blank (black) desktop drawn with a fill rectangle. Key, pointer and cut
- * text events go to the server as RFB client messages; nothing the server sends is decoded. The
- * session ends with Disconnected when the server closes the connection and Stopped after
+ * client asked for, and a blank desktop (one colour) drawn with a fill rectangle. Key, pointer
+ * and cut text events go to the server as RFB client messages; nothing the server sends is
+ * decoded. The session ends with Disconnected when the server closes the connection and Stopped after
  * ViewerStop. The licence key of ViewerSetLicense is kept; the viewer runs the same without one.
  */
 #include <errno.h>
@@ -34,6 +34,7 @@
 #define CONNECT_TIMEOUT_MS 10000
 #define MAX_PARAMETERS 32
 #define UNCONVERTIBLE_KEY 0xffffffffu
+#define DESKTOP_INDEX 81 /* the desktop's colour in the 3-3-2 colour map of colour-mapped formats */
 
 /* VNCViewerStatus */
 enum { STATUS_NONE, STATUS_DNS_FAILURE, STATUS_NETWORK_UNREACHABLE, STATUS_HOST_UNREACHABLE,
@@ -136,7 +137,7 @@ static void putInt(uint8_t *p, uint32_t value)
     p[0] = value >> 24; p[1] = value >> 16; p[2] = value >> 8; p[3] = value;
 }
 
-/* Draws the blank desktop in the client's pixel format (and, for a colour-mapped format, its map). */
+/* Draws the blank desktop in the client's pixel format (and, for a colour-mapped format, its 3-3-2 map). */
 static void drawDesktop(Viewer *v)
 {
     PixelFormat format;
@@ -158,9 +159,20 @@ static void drawDesktop(Viewer *v)
         v->callbacks.colorMapChanged(v, colors, 256);
     }
     if (v->callbacks.fillRectangle != NULL) {
-        uint8_t black[4] = { 0, 0, 0, 0 };
+        /* the desktop's colour (slate blue: 0x20, 0x40, 0x60) as a pixel of the client's format */
+        uint32_t value = DESKTOP_INDEX;
+        uint8_t pixel[4];
+        int size = format.bitsPerPixel / 8;
+        if (format.trueColorFlag) {
+            value = (uint32_t)(0x20 * format.redMax / 255) << format.redShift
+                  | (uint32_t)(0x40 * format.greenMax / 255) << format.greenShift
+                  | (uint32_t)(0x60 * format.blueMax / 255) << format.blueShift;
+        }
+        for (int i = 0; i < size; i++) {
+            pixel[format.bigEndianFlag ? size - 1 - i : i] = (uint8_t)(value >> (8 * i));
+        }
         VNCRectangle all = { { 0, 0 }, { DESKTOP_WIDTH, DESKTOP_HEIGHT } };
-        v->callbacks.fillRectangle(v, &all, black, format.bitsPerPixel / 8);
+        v->callbacks.fillRectangle(v, &all, pixel, size);
     }
 }
 

@@ -30,7 +30,7 @@ namespace KVMView
 				// the viewer SDK could not be loaded
 				sdkVersion = ex.Message;
 			}
-			versionLabel.Text = String.Format("Version {0}{1}Viewer SDK {2}", Application.ProductVersion, Environment.NewLine, sdkVersion);
+			versionLabel.Text = String.Format("Version {0}{1}Viewer SDK {2}", GetType().Assembly.GetName().Version, Environment.NewLine, sdkVersion);
 		}
 
 		private void InitializeComponent()
