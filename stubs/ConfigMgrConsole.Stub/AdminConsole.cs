@@ -21,6 +21,12 @@ namespace Microsoft.ConfigurationManagement.AdminConsole
 
         /// <summary>The object the page edits (a task sequence step in the editor).</summary>
         public IResultObject PropertyManager { get; private set; }
+
+        /// <summary>The task sequence editor the page is opened in, or null outside it.</summary>
+        public TaskSequenceEditor.TaskSequenceEditorDialog RootDialog { get; set; }
+
+        /// <summary>The step's node in that editor, or null.</summary>
+        public TaskSequenceEditor.TaskSequenceNode ParentNode { get; set; }
     }
 
     public class SmsFormData
@@ -91,6 +97,24 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.AdminService
     }
 }
 
+// More namespaces that the pages import without using a type of them.
+namespace Microsoft.ConfigurationManagement.AdminConsole.AppManFoundation { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Administration { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Application.Controls { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Collections { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Configuration { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.DialogFramework { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Dialogs { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Dialogs.Wizard { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Reporting { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor.Dialogs { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Wizard { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.Wizard.Controls { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.AdminConsole.WqlQueryEngine { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.DialogFramework { static class NamespaceHolder { } }
+namespace Microsoft.ConfigurationManagement.ManagementProvider.Internal { static class NamespaceHolder { } }
+namespace AdminUI.XmlEditor { static class NamespaceHolder { } }
+
 namespace Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor
 {
     /// <summary>
@@ -107,12 +131,22 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor
         {
             PageData = pageData;
             if (pageData != null)
+            {
                 PropertyManager = pageData.PropertyManager;
+                RootDialog = pageData.RootDialog;
+                ParentNode = pageData.ParentNode;
+            }
         }
 
         public SmsPageData PageData { get; private set; }
 
         public IResultObject PropertyManager { get; private set; }
+
+        /// <summary>The editor the page is opened in (null outside it).</summary>
+        public TaskSequenceEditorDialog RootDialog { get; private set; }
+
+        /// <summary>The node of the edited step in the editor's tree (null outside it).</summary>
+        public TaskSequenceNode ParentNode { get; private set; }
 
         public bool Initialized { get; set; }
 
@@ -157,5 +191,56 @@ namespace Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor
             get { return Text; }
             set { Text = value; }
         }
+    }
+
+    /// <summary>
+    /// The task sequence editor window, opened on a task sequence package: its title is
+    /// "&lt;package name&gt; Task Sequence Editor" and it edits the package's sequence as a task
+    /// sequence object (steps and groups, see IntegrationKitUtilities.CreateTaskSequenceFromXml).
+    /// </summary>
+    public class TaskSequenceEditorDialog : Form
+    {
+        readonly List<int> invalidReferenceNodes = new List<int>();
+        int lastNodeId;
+
+        public TaskSequenceEditorDialog(IResultObject taskSequencePackage)
+        {
+            TaskSequencePackage = taskSequencePackage;
+            System.Xml.XmlDocument sequence = new System.Xml.XmlDocument();
+            sequence.LoadXml(taskSequencePackage["Sequence"].StringValue);
+            TaskSequence = Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.IntegrationKitUtilities.CreateTaskSequenceFromXml(
+                (Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine.WqlConnectionManager)taskSequencePackage.ConnectionManager, sequence);
+            Text = taskSequencePackage["Name"].StringValue + " Task Sequence Editor";
+        }
+
+        public IResultObject TaskSequencePackage { get; private set; }
+
+        /// <summary>The sequence being edited.</summary>
+        public IResultObject TaskSequence { get; private set; }
+
+        /// <summary>The nodes whose steps refer to a missing package (pages remove theirs when fixed).</summary>
+        public List<int> AllInvalidReferenceNodes { get { return invalidReferenceNodes; } }
+
+        /// <summary>Adds a new step at the end of the sequence, as the editor's Add menu does.</summary>
+        public TaskSequenceNode AddStep(IResultObject step)
+        {
+            List<IResultObject> steps = TaskSequence.GetArrayItems("Steps");
+            steps.Add(step);
+            TaskSequence.SetArrayItems("Steps", steps);
+            return new TaskSequenceNode(++lastNodeId, step);
+        }
+    }
+
+    /// <summary>A step's node in the editor's tree.</summary>
+    public class TaskSequenceNode
+    {
+        public TaskSequenceNode(int nodeId, IResultObject step)
+        {
+            NodeId = nodeId;
+            Step = step;
+        }
+
+        public int NodeId { get; private set; }
+        public IResultObject Step { get; private set; }
     }
 }

@@ -133,6 +133,52 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             return type.Assembly.GetName().Version.ToString();
         }
 
+        /// <summary>The date the type's assembly file was written (short date).</summary>
+        public static string GetAssemblyDate(Type type)
+        {
+            return File.GetLastWriteTime(type.Assembly.Location).ToShortDateString();
+        }
+
+        /// <summary>An XML-valued property of the object, or null when it is missing, empty or no XML.</summary>
+        public static XmlDocument GetXmlFromPropertyManager(IResultObject propertyManager, string propertyName)
+        {
+            string text = GetROStringProperty(propertyManager, propertyName);
+            if (string.IsNullOrEmpty(text))
+                return null;
+            XmlDocument doc = new XmlDocument();
+            try
+            {
+                doc.LoadXml(text);
+            }
+            catch (XmlException)
+            {
+                return null;
+            }
+            return doc;
+        }
+
+        /// <summary>Stores the document as the object's property; false when there is no object or document.</summary>
+        public static bool SaveXmlToPropertyManager(IResultObject propertyManager, string propertyName, XmlDocument doc)
+        {
+            if (propertyManager == null || doc == null)
+                return false;
+            propertyManager[propertyName].StringValue = doc.OuterXml;
+            return true;
+        }
+
+        /// <summary>The property's text, or null when it is missing or empty.</summary>
+        public static string GetPropertyManagerStringProperty(IResultObject propertyManager, string propertyName)
+        {
+            string value = GetROStringProperty(propertyManager, propertyName);
+            return string.IsNullOrEmpty(value) ? null : value;
+        }
+
+        /// <summary>A time as an XML Schema dateTime with its offset.</summary>
+        public static string GetXsdDateTime(DateTime time)
+        {
+            return XmlConvert.ToString(time, XmlDateTimeSerializationMode.Local);
+        }
+
         #endregion
 
         #region Registry
@@ -199,6 +245,35 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
         public static bool IsValidDomainUserName(string userName)
         {
             return !string.IsNullOrEmpty(userName) && DomainUser.IsMatch(userName.Trim());
+        }
+
+        static readonly Regex VariableName = new Regex(@"^[A-Za-z][A-Za-z0-9_]*$");
+
+        /// <summary>True for a task sequence variable name a user may set (letters, digits, _; not starting with _).</summary>
+        public static bool IsValidVariableName(string name)
+        {
+            return !string.IsNullOrEmpty(name) && VariableName.IsMatch(name);
+        }
+
+        static readonly Regex NetworkPath = new Regex(@"^\\\\[^\\/:*?""<>|\s]+(\\[^\\/:*?""<>|]+)+\\?$");
+
+        /// <summary>True for a UNC path \\server\share[\folder...].</summary>
+        public static bool IsValidNetworkPath(string path)
+        {
+            return !string.IsNullOrEmpty(path) && NetworkPath.IsMatch(path.Trim());
+        }
+
+        /// <summary>True when another row of the grid already has this value in its first column.</summary>
+        public static bool GridValueExists(string value, DataGridView grid)
+        {
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (row.IsNewRow || row == grid.CurrentRow)
+                    continue;
+                if (string.Equals(Convert.ToString(row.Cells[0].Value, CultureInfo.InvariantCulture), value, StringComparison.OrdinalIgnoreCase))
+                    return true;
+            }
+            return false;
         }
 
         #endregion
@@ -342,6 +417,38 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit
             item["ContainerNodeID"].IntegerValue = folderId;
             item.Put();
             return item;
+        }
+
+        /// <summary>
+        /// The task sequence open in the editor (null outside it); taskSequenceAction is the step of
+        /// the page's node.
+        /// </summary>
+        public static IResultObject GetTaskSequenceOpenInEditor(WqlConnectionManager connection,
+            Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor.TaskSequenceEditorDialog rootDialog,
+            Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor.TaskSequenceNode parentNode,
+            out IResultObject taskSequenceAction)
+        {
+            taskSequenceAction = parentNode == null ? null : parentNode.Step;
+            return rootDialog == null ? null : rootDialog.TaskSequence;
+        }
+
+        /// <summary>
+        /// The steps of the class in the task sequence, groups included, in order; kind names the
+        /// sort of step for the caller (Deployment, Reboot ...). Null when there is no task sequence.
+        /// </summary>
+        public static List<IResultObject> GetTaskStepsOfType(ConnectionManagerBase connection, IResultObject taskSequence, string className, string kind)
+        {
+            if (taskSequence == null)
+                return null;
+            List<IResultObject> found = new List<IResultObject>();
+            foreach (IResultObject step in taskSequence.GetArrayItems("Steps"))
+            {
+                if (step.ObjectClass == "SMS_TaskSequence_Group")
+                    found.AddRange(GetTaskStepsOfType(connection, step, className, kind));
+                else if (string.Equals(step.ObjectClass, className, StringComparison.OrdinalIgnoreCase))
+                    found.Add(step);
+            }
+            return found;
         }
 
         public static IResultObject CreateTaskSequencePackage(WqlConnectionManager connection)
