@@ -258,12 +258,14 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
             // labelCmdLine
             // 
             this.labelCmdLine.AutoSize = true;
+            this.labelCmdLine.Enabled = false;
             this.labelCmdLine.Location = new Point(10, 105);
             this.labelCmdLine.Name = "labelCmdLine";
             this.labelCmdLine.Text = "Command line:";
             // 
             // comboBoxCmdLine
             // 
+            this.comboBoxCmdLine.Enabled = false;
             this.comboBoxCmdLine.Location = new Point(150, 102);
             this.comboBoxCmdLine.Name = "comboBoxCmdLine";
             this.comboBoxCmdLine.Size = new Size(230, 21);
@@ -284,6 +286,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
             // checkBoxCmdLineParameters
             // 
             this.checkBoxCmdLineParameters.AutoSize = true;
+            this.checkBoxCmdLineParameters.Enabled = false;
             this.checkBoxCmdLineParameters.Location = new Point(10, 134);
             this.checkBoxCmdLineParameters.Name = "checkBoxCmdLineParameters";
             this.checkBoxCmdLineParameters.TabIndex = 5;

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.ConfigurationManagement.AdminConsole;
 using Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor;
+using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
 
@@ -16,7 +17,10 @@ namespace ConfigMgrConsole.Example
     /// Does the console's part for one console dialog or task sequence step page: loads a site data
     /// file into the console stand-in, creates the page or dialog named on the command line with its
     /// connection (dialogs: the selected folder node, then Initialize(); pages: SmsPageData with a new
-    /// step of the given class), shows it, then prints what it added to or changed on the site.
+    /// step of the given class, added to the task sequence package given with --ts, which is then
+    /// open in the task sequence editor that frames the page), shows it, then prints what it added
+    /// to or changed on the site. OK on a page applies it to the step and, in the editor, saves the
+    /// task sequence to its package.
     /// Under Mono the registry values of the site file go to ./registry unless MONO_REGISTRY_PATH
     /// names another folder.
     /// </summary>
@@ -28,7 +32,7 @@ namespace ConfigMgrConsole.Example
             if (args.Length < 2)
             {
                 Console.WriteLine("usage: ConfigMgrConsole.Example.exe <site data file> <Namespace.Type,Assembly> [Property=Value ...]");
-                Console.WriteLine("       [--folder <ContainerNodeID>] [--step <step class>] [--save <site data file>]");
+                Console.WriteLine("       [--folder <ContainerNodeID>] [--step <step class>] [--ts <task sequence PackageID>] [--save <site data file>]");
                 return 1;
             }
             if (Type.GetType("Mono.Runtime") != null && Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
@@ -40,6 +44,7 @@ namespace ConfigMgrConsole.Example
             WqlConnectionManager connection = new WqlConnectionManager(site);
             Type type = Type.GetType(args[1], true);
             string folder = Option(args, "--folder"), stepClass = Option(args, "--step") ?? "SMS_TaskSequence_Step", save = Option(args, "--save");
+            string taskSequenceId = Option(args, "--ts");
             List<SiteInstance> before = site.Instances.ToList();
             Dictionary<SiteInstance, string> was = before.ToDictionary(i => i, Describe);
 
@@ -61,12 +66,25 @@ namespace ConfigMgrConsole.Example
             else
             {
                 IResultObject step = connection.CreateEmbeddedObjectInstance(stepClass);
-                Control page = (Control)Activator.CreateInstance(type, new SmsPageData(connection, step));
+                SmsPageData pageData = new SmsPageData(connection, step);
+                TaskSequenceEditorDialog editor = null;
+                if (taskSequenceId != null)
+                {
+                    editor = new TaskSequenceEditorDialog(connection.QueryProcessor.ExecuteQuery(
+                        "SELECT * FROM SMS_TaskSequencePackage WHERE PackageID = '" + taskSequenceId + "'").Cast<IResultObject>().Single());
+                    pageData.RootDialog = editor;
+                    pageData.ParentNode = editor.AddStep(step);
+                }
+                Control page = (Control)Activator.CreateInstance(type, pageData);
                 SetProperties(page, args);
-                ShowPage(page);
+                bool applied = ShowPage(page, editor ?? new Form { Text = page.GetType().Name });
                 foreach (string name in step.PropertyNames)
                 {
                     Console.WriteLine("step " + name + " = " + step[name].StringValue);
+                }
+                if (applied && editor != null)
+                {
+                    IntegrationKitUtilities.AddTaskSequenceToPackage(connection, editor.TaskSequencePackage, editor.TaskSequence);
                 }
             }
 
@@ -128,9 +146,9 @@ namespace ConfigMgrConsole.Example
         }
 
         /// <summary>The editor's frame around a step page: OK applies the page to the step.</summary>
-        static void ShowPage(Control page)
+        static bool ShowPage(Control page, Form frame)
         {
-            Form frame = new Form { Text = page.GetType().Name, ClientSize = new System.Drawing.Size(page.Width + 24, page.Height + 56) };
+            frame.ClientSize = new System.Drawing.Size(page.Width + 24, page.Height + 56);
             page.Location = new System.Drawing.Point(12, 12);
             Button ok = new Button { Text = "OK", Location = new System.Drawing.Point(frame.ClientSize.Width - 168, frame.ClientSize.Height - 34) };
             Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(frame.ClientSize.Width - 87, frame.ClientSize.Height - 34) };
@@ -152,7 +170,9 @@ namespace ConfigMgrConsole.Example
             frame.Controls.Add(ok);
             frame.Controls.Add(cancel);
             frame.CancelButton = cancel;
-            Console.WriteLine("page closed: " + frame.ShowDialog());
+            DialogResult result = frame.ShowDialog();
+            Console.WriteLine("page closed: " + result);
+            return result == DialogResult.OK;
         }
     }
 }
