@@ -291,7 +291,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                         //
                         // Search for all additional variable sets
                         //
-                        XmlNodeList propValues = IntegrationKitUtilities.GetXmlNodeList(propertiesXml, @"//Value[@taskName='AddlVariable']");
+                        XmlNodeList propValues = IntegrationKitUtilities.GetXmlNodeList(propertiesXml, @"//Value[@name='AddlVariable']");
                         if (propValues != null)
                         {
                             foreach (XmlNode node in propValues)
@@ -321,7 +321,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                                     setTSVariable.SetAttributeNode(setAsTypeValue);
 
                                     XmlAttribute varName      = taskFile.CreateAttribute(@"VarName");
-                                    varName.Value             = nameValuePair[0];
+                                    // The stored name is "[type]name" (GetAdditionalVariablesList); the variable is the name.
+                                    varName.Value             = nameValuePair[0].Substring(nameValuePair[0].IndexOf(']') + 1);
                                     setTSVariable.SetAttributeNode(varName);
 
                                     XmlAttribute varType      = taskFile.CreateAttribute(@"VarType");
@@ -772,7 +773,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                 for (int row = 0; row < dataGrid.Rows.Count -1; row++ )
                 {
                     string propertyName  = dataGrid.Rows[row].Cells[0].Value.ToString().Trim();
-                    string propertyValue = dataGrid.Rows[row].Cells[1].Value.ToString().Trim();
+                    string propertyValue = Convert.ToString(dataGrid.Rows[row].Cells[1].Value).Trim();
                     string taskName      = dataGrid.Rows[row].Cells[2].Value.ToString().Trim();
 
                         try
