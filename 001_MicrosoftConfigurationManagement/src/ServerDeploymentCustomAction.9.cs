@@ -313,6 +313,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                 LogLine("RunFirstLoadActions: Opening " + overrideClass + " with the template " + templateFile);
                 SmsCustomDialog dialog = (SmsCustomDialog)Activator.CreateInstance(Type.GetType(overrideClass, true),
                     Connection, currentTaskSequenceXml, BaseRegistryKey64, templateFile);
+                // The dialog keeps the hardware steps and sets the account on the reboot steps of this page's classes.
+                dialog.GetType().GetProperty("DeploymentWmiClassName").SetValue(dialog, DeploymentWmiClassName, null);
+                dialog.GetType().GetProperty("RebootWmiClassName").SetValue(dialog, RebootWmiClassName, null);
                 string proposedName = SelectedTaskSequenceName + Resources.MergedCustomRebootTaskSequenceNameSuffix;
                 Control[] nameBoxes = dialog.Controls.Find("txtTaskSequenceName", true);
                 if (nameBoxes.Length > 0)
