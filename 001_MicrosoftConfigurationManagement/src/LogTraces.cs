@@ -29,7 +29,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 		{
 			// Registry lookup on every call lets debug logging be switched on or off without a
 			// restart; a missing key or value means no output.
-			RegistryKey regKey = Registry.LocalMachine.OpenSubKey(Resources.Registry_BaseSCCMKey + Settings.RegVendorKey);
+			RegistryKey regKey = Registry.LocalMachine.OpenSubKey(Path.Combine(Resources.Registry_BaseSCCMKey, Settings.RegVendorKey));
 			if (regKey != null)
 			{
 				object value = regKey.GetValue("DebugEnable");
