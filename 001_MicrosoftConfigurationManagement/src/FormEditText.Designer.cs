@@ -88,13 +88,15 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 			//
 			// textBox
 			//
-			this.textBox.ContextMenuStrip = this.contextMenu;
-			this.textBox.Dock = DockStyle.Fill;
-			this.textBox.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9F);
 			this.textBox.Multiline = true;
-			this.textBox.Name = "textBox";
 			this.textBox.ScrollBars = ScrollBars.Both;
 			this.textBox.WordWrap = false;
+			this.textBox.ContextMenuStrip = this.contextMenu;
+			this.textBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.textBox.Location = new System.Drawing.Point(6, 19);
+			this.textBox.Size = new System.Drawing.Size(548, 355);
+			this.textBox.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 9F);
+			this.textBox.Name = "textBox";
 			this.textBox.TextChanged += new EventHandler(this.textBox_TextChanged);
 			//
 			// contextMenu

@@ -4,7 +4,10 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
+using System.Xml;
+using AdminUI.TaskSequenceEditor;
 using Microsoft.ConfigurationManagement.AdminConsole;
 using Microsoft.ConfigurationManagement.AdminConsole.TaskSequenceEditor;
 using Microsoft.ConfigurationManagement.IntegrationDevelopmentKit;
@@ -21,6 +24,11 @@ namespace ConfigMgrConsole.Example
     /// open in the task sequence editor that frames the page), shows it, then prints what it added
     /// to or changed on the site. OK on a page applies it to the step and, in the editor, saves the
     /// task sequence to its package.
+    /// A plug-in of the older task sequence editor (a type with GetTSEditorPackages) is registered:
+    /// its actions are listed and the first one edits the first step of its type in the task sequence
+    /// of --ts (or a new step), opened in the plug-in's task sequence information; --form and --file
+    /// then open a form of the plug-in on a file (constructed with the file, its content and that
+    /// task sequence information).
     /// Under Mono the registry values of the site file go to ./registry unless MONO_REGISTRY_PATH
     /// names another folder.
     /// </summary>
@@ -33,6 +41,7 @@ namespace ConfigMgrConsole.Example
             {
                 Console.WriteLine("usage: ConfigMgrConsole.Example.exe <site data file> <Namespace.Type,Assembly> [Property=Value ...]");
                 Console.WriteLine("       [--folder <ContainerNodeID>] [--step <step class>] [--ts <task sequence PackageID>] [--save <site data file>]");
+                Console.WriteLine("       [--form <Namespace.Type,Assembly> --file <file>]");
                 return 1;
             }
             if (Type.GetType("Mono.Runtime") != null && Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
@@ -62,6 +71,10 @@ namespace ConfigMgrConsole.Example
                 dialog.UpdateInvoked += delegate { Console.WriteLine("console refresh: " + dialog.RefreshRequests.Count + " object(s)"); };
                 dialog.Initialize();
                 Console.WriteLine("dialog closed: " + dialog.ShowDialog());
+            }
+            else if (type.GetMethod("GetTSEditorPackages") != null)
+            {
+                RunOlderEditor(type, connection, taskSequenceId, Option(args, "--form"), Option(args, "--file"));
             }
             else
             {
@@ -104,6 +117,55 @@ namespace ConfigMgrConsole.Example
                 site.Save(save);
             }
             return 0;
+        }
+
+        /// <summary>The older task sequence editor with the plug-in loaded.</summary>
+        static void RunOlderEditor(Type pluginType, WqlConnectionManager connection, string taskSequenceId, string form, string file)
+        {
+            object plugin = Activator.CreateInstance(pluginType);
+            ActionInformation action = null;
+            foreach (TSEditorPackage package in (IList<TSEditorPackage>)pluginType.GetMethod("GetTSEditorPackages").Invoke(plugin, null))
+            {
+                foreach (TaskSequenceActionInformation information in package.TaskSequenceActionInformations)
+                {
+                    ActionInformation actionInformation = information as ActionInformation;
+                    Console.WriteLine(actionInformation == null ? "category: " + information.Name : "action:   " + information.Name + " (" + actionInformation.ActionType.FullName + ")");
+                    action = action ?? actionInformation;
+                }
+            }
+
+            IResultObject taskSequencePackage = taskSequenceId == null ? null : connection.QueryProcessor.ExecuteQuery(
+                "SELECT * FROM SMS_TaskSequencePackage WHERE PackageID = '" + taskSequenceId + "'").Cast<IResultObject>().Single();
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(taskSequencePackage != null ? taskSequencePackage["Sequence"].StringValue : "<sequence version=\"3.00\" />");
+            Type informationType = pluginType.Assembly.GetTypes().FirstOrDefault(t => t.IsSubclassOf(typeof(TaskSequenceInformation)));
+            TaskSequenceInformation taskSequence = informationType != null
+                ? (TaskSequenceInformation)Activator.CreateInstance(informationType, document) : new TaskSequenceInformation(document);
+            if (action != null)
+            {
+                string stepType = ((RunCmdLineActionBase)Activator.CreateInstance(action.ActionType)).ExecutableName;
+                XmlElement step = (XmlElement)document.SelectSingleNode("//step[@type='" + stepType + "']");
+                DialogHandleInformation parent = new DialogHandleInformation(null, action, step);
+                if (action.Handler(parent, action.ActionType, step == null))
+                {
+                    Console.WriteLine("step stored: " + parent.ActionElement.OuterXml);
+                    if (taskSequencePackage != null)
+                    {
+                        taskSequencePackage["Sequence"].StringValue = document.DocumentElement.OuterXml;
+                        taskSequencePackage.Put();
+                    }
+                }
+                else
+                {
+                    Console.WriteLine("step not stored");
+                }
+            }
+            if (form != null && file != null)
+            {
+                StringBuilder content = new StringBuilder(File.ReadAllText(file));
+                Form editor = (Form)Activator.CreateInstance(Type.GetType(form, true), file, content, taskSequence);
+                Console.WriteLine("form closed: " + editor.ShowDialog());
+            }
         }
 
         static string Option(string[] args, string name)

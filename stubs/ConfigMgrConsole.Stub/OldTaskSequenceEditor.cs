@@ -112,7 +112,7 @@ namespace AdminUI.TaskSequenceEditor
 
         public XmlDocument TaskSequenceDocument { get; private set; }
 
-        /// <summary>A step element of the document; empty names and descriptions are left out.</summary>
+        /// <summary>A step element of the document (properties in the order of their names); empty names and descriptions are left out.</summary>
         public XmlElement CreateActionElement(string type, string name, string description, Hashtable properties)
         {
             XmlElement step = TaskSequenceDocument.CreateElement("step");
@@ -121,11 +121,11 @@ namespace AdminUI.TaskSequenceEditor
                 step.SetAttribute("name", name);
             if (!string.IsNullOrEmpty(description))
                 step.SetAttribute("description", description);
-            foreach (DictionaryEntry entry in properties)
+            foreach (string key in properties.Keys.Cast<object>().Select(k => Convert.ToString(k)).OrderBy(k => k, StringComparer.Ordinal))
             {
                 XmlElement property = TaskSequenceDocument.CreateElement("property");
-                property.SetAttribute("name", Convert.ToString(entry.Key));
-                property.SetAttribute("value", Convert.ToString(entry.Value));
+                property.SetAttribute("name", key);
+                property.SetAttribute("value", Convert.ToString(properties[key]));
                 step.AppendChild(property);
             }
             return step;
