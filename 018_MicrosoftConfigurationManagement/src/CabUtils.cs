@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Xml;
@@ -313,14 +314,14 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 {
                     throw new NotSupportedException("LZX and Quantum compressed cabinets are not supported");
                 }
-                Inflater output = new Inflater();
+                MemoryStream output = new MemoryStream();
                 for (int i = 0; i < blocks; i++)
                 {
                     int compressedSize = BitConverter.ToUInt16(cab, pos + 4);
                     int start = pos + 8 + dataReserve;
                     if (compression == 0)
                     {
-                        output.Append(cab, start, compressedSize);
+                        output.Write(cab, start, compressedSize);
                     }
                     else
                     {
@@ -328,243 +329,34 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                         {
                             throw new InvalidDataException("Bad MSZIP block");
                         }
-                        output.Inflate(cab, start + 2, start + compressedSize);
+                        Inflate(output, cab, start + 2, compressedSize - 2);
                     }
                     pos = start + compressedSize;
                 }
                 return output.ToArray();
             }
-        }
 
-        /// <summary>
-        /// Deflate decoder (RFC 1951) that keeps everything it decoded, so a later MSZIP block can
-        /// refer back into the blocks before it.
-        /// </summary>
-        private class Inflater
-        {
-            private static readonly int[] LengthBase = { 3, 4, 5, 6, 7, 8, 9, 10, 11, 13, 15, 17, 19, 23, 27, 31, 35, 43, 51, 59, 67, 83, 99, 115, 131, 163, 195, 227, 258 };
-            private static readonly int[] LengthExtra = { 0, 0, 0, 0, 0, 0, 0, 0, 1, 1, 1, 1, 2, 2, 2, 2, 3, 3, 3, 3, 4, 4, 4, 4, 5, 5, 5, 5, 0 };
-            private static readonly int[] DistanceBase = { 1, 2, 3, 4, 5, 7, 9, 13, 17, 25, 33, 49, 65, 97, 129, 193, 257, 385, 513, 769, 1025, 1537, 2049, 3073, 4097, 6145, 8193, 12289, 16385, 24577 };
-            private static readonly int[] DistanceExtra = { 0, 0, 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8, 9, 9, 10, 10, 11, 11, 12, 12, 13, 13 };
-            private static readonly int[] CodeOrder = { 16, 17, 18, 0, 8, 7, 9, 6, 10, 5, 11, 4, 12, 3, 13, 2, 14, 1, 15 };
-
-            private byte[] output = new byte[65536];
-            private int count;
-            private byte[] input;
-            private int inPos, inEnd, bitBuffer, bitCount;
-
-            private class Huffman
+            /// <summary>
+            /// Inflates one MSZIP block onto the output. A block may refer back into the 32 KiB
+            /// decoded before it, so those bytes go first, as a stored deflate block, and are
+            /// dropped from what comes out.
+            /// </summary>
+            private static void Inflate(MemoryStream output, byte[] cab, int start, int length)
             {
-                public int[] Count = new int[16];
-                public int[] Symbol;
-            }
-
-            public void Append(byte[] data, int start, int length)
-            {
-                for (int i = 0; i < length; i++)
+                int window = (int)Math.Min(output.Length, 32768);
+                MemoryStream input = new MemoryStream();
+                input.WriteByte(0);
+                input.Write(BitConverter.GetBytes((ushort)window), 0, 2);
+                input.Write(BitConverter.GetBytes((ushort)~window), 0, 2);
+                input.Write(output.GetBuffer(), (int)output.Length - window, window);
+                input.Write(cab, start, length);
+                input.Position = 0;
+                MemoryStream inflated = new MemoryStream();
+                using (DeflateStream deflate = new DeflateStream(input, CompressionMode.Decompress))
                 {
-                    Put(data[start + i]);
+                    deflate.CopyTo(inflated);
                 }
-            }
-
-            public byte[] ToArray()
-            {
-                byte[] result = new byte[count];
-                Buffer.BlockCopy(output, 0, result, 0, count);
-                return result;
-            }
-
-            private void Put(byte value)
-            {
-                if (count == output.Length)
-                {
-                    Array.Resize(ref output, output.Length * 2);
-                }
-                output[count++] = value;
-            }
-
-            private int Bits(int need)
-            {
-                while (bitCount < need)
-                {
-                    if (inPos >= inEnd)
-                    {
-                        throw new InvalidDataException("Deflate data ends early");
-                    }
-                    bitBuffer |= input[inPos++] << bitCount;
-                    bitCount += 8;
-                }
-                int value = bitBuffer & ((1 << need) - 1);
-                bitBuffer >>= need;
-                bitCount -= need;
-                return value;
-            }
-
-            public void Inflate(byte[] data, int start, int end)
-            {
-                input = data;
-                inPos = start;
-                inEnd = end;
-                bitBuffer = bitCount = 0;
-                int last;
-                do
-                {
-                    last = Bits(1);
-                    int type = Bits(2);
-                    if (type == 0)
-                    {
-                        Stored();
-                    }
-                    else if (type == 1)
-                    {
-                        Fixed();
-                    }
-                    else if (type == 2)
-                    {
-                        Dynamic();
-                    }
-                    else
-                    {
-                        throw new InvalidDataException("Bad deflate block type");
-                    }
-                } while (last == 0);
-            }
-
-            private void Stored()
-            {
-                bitBuffer = bitCount = 0;
-                int length = input[inPos] | (input[inPos + 1] << 8);
-                inPos += 4;
-                Append(input, inPos, length);
-                inPos += length;
-            }
-
-            private static Huffman Build(int[] lengths, int offset, int n)
-            {
-                Huffman h = new Huffman { Symbol = new int[n] };
-                for (int i = 0; i < n; i++)
-                {
-                    h.Count[lengths[offset + i]]++;
-                }
-                int[] offsets = new int[16];
-                for (int len = 1; len < 15; len++)
-                {
-                    offsets[len + 1] = offsets[len] + h.Count[len];
-                }
-                for (int i = 0; i < n; i++)
-                {
-                    if (lengths[offset + i] != 0)
-                    {
-                        h.Symbol[offsets[lengths[offset + i]]++] = i;
-                    }
-                }
-                return h;
-            }
-
-            private int Decode(Huffman h)
-            {
-                int code = 0, first = 0, index = 0;
-                for (int len = 1; len <= 15; len++)
-                {
-                    code |= Bits(1);
-                    int n = h.Count[len];
-                    if (code - n < first)
-                    {
-                        return h.Symbol[index + (code - first)];
-                    }
-                    index += n;
-                    first = (first + n) << 1;
-                    code <<= 1;
-                }
-                throw new InvalidDataException("Bad deflate code");
-            }
-
-            private void Codes(Huffman lengthCode, Huffman distanceCode)
-            {
-                int symbol;
-                while ((symbol = Decode(lengthCode)) != 256)
-                {
-                    if (symbol < 256)
-                    {
-                        Put((byte)symbol);
-                        continue;
-                    }
-                    symbol -= 257;
-                    if (symbol >= 29)
-                    {
-                        throw new InvalidDataException("Bad deflate length");
-                    }
-                    int length = LengthBase[symbol] + Bits(LengthExtra[symbol]);
-                    int distanceSymbol = Decode(distanceCode);
-                    int distance = DistanceBase[distanceSymbol] + Bits(DistanceExtra[distanceSymbol]);
-                    if (distance > count)
-                    {
-                        throw new InvalidDataException("Bad deflate distance");
-                    }
-                    for (int i = 0; i < length; i++)
-                    {
-                        Put(output[count - distance]);
-                    }
-                }
-            }
-
-            private void Fixed()
-            {
-                int[] lengths = new int[288 + 30];
-                for (int i = 0; i < 288; i++)
-                {
-                    lengths[i] = i < 144 ? 8 : i < 256 ? 9 : i < 280 ? 7 : 8;
-                }
-                for (int i = 288; i < lengths.Length; i++)
-                {
-                    lengths[i] = 5;
-                }
-                Codes(Build(lengths, 0, 288), Build(lengths, 288, 30));
-            }
-
-            private void Dynamic()
-            {
-                int lengthCount = Bits(5) + 257, distanceCount = Bits(5) + 1, codeCount = Bits(4) + 4;
-                int[] lengths = new int[320];
-                for (int i = 0; i < codeCount; i++)
-                {
-                    lengths[CodeOrder[i]] = Bits(3);
-                }
-                Huffman codeCode = Build(lengths, 0, 19);
-                Array.Clear(lengths, 0, 19);
-                int index = 0;
-                while (index < lengthCount + distanceCount)
-                {
-                    int symbol = Decode(codeCode);
-                    if (symbol < 16)
-                    {
-                        lengths[index++] = symbol;
-                        continue;
-                    }
-                    int repeat, value = 0;
-                    if (symbol == 16)
-                    {
-                        if (index == 0)
-                        {
-                            throw new InvalidDataException("Bad deflate repeat");
-                        }
-                        value = lengths[index - 1];
-                        repeat = 3 + Bits(2);
-                    }
-                    else
-                    {
-                        repeat = symbol == 17 ? 3 + Bits(3) : 11 + Bits(7);
-                    }
-                    if (index + repeat > lengthCount + distanceCount)
-                    {
-                        throw new InvalidDataException("Bad deflate lengths");
-                    }
-                    while (repeat-- > 0)
-                    {
-                        lengths[index++] = value;
-                    }
-                }
-                Codes(Build(lengths, 0, lengthCount), Build(lengths, lengthCount, distanceCount));
+                output.Write(inflated.GetBuffer(), window, (int)inflated.Length - window);
             }
         }
     }
