@@ -1147,7 +1147,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                 this.txtPassword2.Enabled = true;
             }
 
-            this.ValidateUserName();
+            this.ValidatePassword();
         }
 
         private void txtPassword2_Enter(object sender, EventArgs e)
