@@ -321,7 +321,6 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine
             this.queryProcessor = new WqlQueryProcessor(this);
             NamedValueDictionary["ServerName"] = site.ServerName;
             NamedValueDictionary["ConnectedSiteCode"] = site.SiteCode;
-            NamedValueDictionary["ConnectedServerVersion"] = site.Version;
             Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.IntegrationKitUtilities.SetSiteVersion(site.Version);
         }
 

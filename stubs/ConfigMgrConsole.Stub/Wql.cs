@@ -1,15 +1,12 @@
 // Stand-in for the site provider's WQL engine: parses the SELECT statements the console code sends
-// and tests site objects against their WHERE clause.
-//   SELECT * | Prop[, Prop...] FROM Class [WHERE condition]
-//   condition: Prop op value | value op Prop | Prop IS [NOT] NULL | Prop [NOT] LIKE 'pattern'
-//              | NOT c | c AND c | c OR c | (c);  op: = != <> < > <= >=
+// and tests site objects against their WHERE clause, in the one form the code writes:
+//   SELECT * | Prop[, Prop...] FROM Class [WHERE Prop = value [AND Prop = value ...]]
 // Strings ('...' or "...", backslash escapes) compare without regard to case, as the site does;
-// two values that both read as numbers compare as numbers. LIKE takes % and _.
+// a number compares as a number with a value that reads as one.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using System.Text.RegularExpressions;
 
 namespace Microsoft.ConfigurationManagement.ManagementProvider
 {
@@ -17,7 +14,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
     {
         public string ClassName;
         public List<string> Properties;     // null for *
-        Node where;
+        readonly List<KeyValuePair<string, Token>> conditions = new List<KeyValuePair<string, Token>>();
 
         List<Token> tokens;
         int pos;
@@ -30,74 +27,25 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             public string Value;
         }
 
-        abstract class Node
-        {
-            public abstract bool Test(IDictionary<string, object> values);
-        }
-
-        class Logic : Node
-        {
-            public string Op;
-            public Node Left, Right;
-
-            public override bool Test(IDictionary<string, object> values)
-            {
-                if (Op == "NOT")
-                    return !Left.Test(values);
-                if (Op == "AND")
-                    return Left.Test(values) && Right.Test(values);
-                return Left.Test(values) || Right.Test(values);
-            }
-        }
-
-        class Compare : Node
-        {
-            public string Property;
-            public string Op;
-            public string Value;        // null for NULL
-            public bool ValueIsText;
-
-            public override bool Test(IDictionary<string, object> values)
-            {
-                object raw;
-                values.TryGetValue(Property, out raw);
-                string actual = raw == null ? null : Convert.ToString(raw, CultureInfo.InvariantCulture);
-                if (Op == "ISNULL")
-                    return actual == null;
-                if (Op == "NOTNULL")
-                    return actual != null;
-                if (actual == null || Value == null)
-                    return false;
-                if (Op == "LIKE" || Op == "NOTLIKE")
-                {
-                    string pattern = "^" + Regex.Escape(Value).Replace("%", ".*").Replace("_", ".") + "$";
-                    bool like = Regex.IsMatch(actual, pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                    return Op == "LIKE" ? like : !like;
-                }
-                int order;
-                double a, b;
-                if (!ValueIsText && double.TryParse(actual, NumberStyles.Float, CultureInfo.InvariantCulture, out a)
-                    && double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out b))
-                    order = a.CompareTo(b);
-                else if (raw is bool)
-                    order = string.Compare(actual, Value == "1" ? "True" : Value == "0" ? "False" : Value, StringComparison.OrdinalIgnoreCase);
-                else
-                    order = string.Compare(actual, Value, StringComparison.OrdinalIgnoreCase);
-                switch (Op)
-                {
-                    case "=": return order == 0;
-                    case "!=": case "<>": return order != 0;
-                    case "<": return order < 0;
-                    case ">": return order > 0;
-                    case "<=": return order <= 0;
-                    default: return order >= 0;
-                }
-            }
-        }
-
         public bool Matches(IDictionary<string, object> values)
         {
-            return where == null || where.Test(values);
+            foreach (KeyValuePair<string, Token> condition in conditions)
+            {
+                object raw;
+                values.TryGetValue(condition.Key, out raw);
+                if (raw == null)
+                    return false;
+                string actual = Convert.ToString(raw, CultureInfo.InvariantCulture);
+                double a, b;
+                bool equal = condition.Value.Kind == Kind.Number
+                    && double.TryParse(actual, NumberStyles.Float, CultureInfo.InvariantCulture, out a)
+                    && double.TryParse(condition.Value.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out b)
+                    ? a == b
+                    : string.Equals(actual, condition.Value.Value, StringComparison.OrdinalIgnoreCase);
+                if (!equal)
+                    return false;
+            }
+            return true;
         }
 
         public static WqlQuery Parse(string text)
@@ -111,11 +59,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
         void ParseSelect()
         {
             ExpectWord("SELECT");
-            if (Peek.Kind == Kind.Symbol && Peek.Value == "*")
-            {
-                pos++;
-            }
-            else
+            if (!TakeSymbol("*"))
             {
                 Properties = new List<string>();
                 do
@@ -127,119 +71,20 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             ClassName = Identifier();
             if (IsWord("WHERE"))
             {
-                pos++;
-                where = ParseOr();
+                do
+                {
+                    pos++;
+                    string property = Identifier();
+                    if (!TakeSymbol("="))
+                        throw new FormatException("expected '=' after " + property);
+                    Token value = Next();
+                    if (value.Kind != Kind.Text && value.Kind != Kind.Number)
+                        throw new FormatException("'" + value.Value + "' is no value");
+                    conditions.Add(new KeyValuePair<string, Token>(property, value));
+                } while (IsWord("AND"));
             }
             if (Peek.Kind != Kind.End)
                 throw new FormatException("unexpected '" + Peek.Value + "'");
-        }
-
-        Node ParseOr()
-        {
-            Node left = ParseAnd();
-            while (IsWord("OR"))
-            {
-                pos++;
-                left = new Logic { Op = "OR", Left = left, Right = ParseAnd() };
-            }
-            return left;
-        }
-
-        Node ParseAnd()
-        {
-            Node left = ParseNot();
-            while (IsWord("AND"))
-            {
-                pos++;
-                left = new Logic { Op = "AND", Left = left, Right = ParseNot() };
-            }
-            return left;
-        }
-
-        Node ParseNot()
-        {
-            if (IsWord("NOT"))
-            {
-                pos++;
-                return new Logic { Op = "NOT", Left = ParseNot() };
-            }
-            if (TakeSymbol("("))
-            {
-                Node inner = ParseOr();
-                if (!TakeSymbol(")"))
-                    throw new FormatException("missing ')'");
-                return inner;
-            }
-            return ParseCompare();
-        }
-
-        Node ParseCompare()
-        {
-            Token first = Next();
-            if (first.Kind == Kind.Word)
-            {
-                if (IsWord("IS"))
-                {
-                    pos++;
-                    bool not = false;
-                    if (IsWord("NOT"))
-                    {
-                        pos++;
-                        not = true;
-                    }
-                    ExpectWord("NULL");
-                    return new Compare { Property = first.Value, Op = not ? "NOTNULL" : "ISNULL" };
-                }
-                if (IsWord("LIKE") || IsWord("NOT"))
-                {
-                    string op = Next().Value.ToUpperInvariant() == "NOT" ? "NOTLIKE" : "LIKE";
-                    if (op == "NOTLIKE")
-                        ExpectWord("LIKE");
-                    Token pattern = Next();
-                    return new Compare { Property = first.Value, Op = op, Value = pattern.Value, ValueIsText = true };
-                }
-                string comparison = Operator();
-                Token value = Next();
-                return Make(first.Value, comparison, value);
-            }
-            // value op Property
-            string reversed = Operator();
-            Token property = Next();
-            if (property.Kind != Kind.Word)
-                throw new FormatException("a comparison needs a property name");
-            return Make(property.Value, Flip(reversed), first);
-        }
-
-        static Compare Make(string property, string op, Token value)
-        {
-            if (value.Kind == Kind.Word && string.Equals(value.Value, "NULL", StringComparison.OrdinalIgnoreCase))
-                return new Compare { Property = property, Op = op == "=" ? "ISNULL" : "NOTNULL" };
-            if (value.Kind == Kind.Word && (string.Equals(value.Value, "TRUE", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(value.Value, "FALSE", StringComparison.OrdinalIgnoreCase)))
-                return new Compare { Property = property, Op = op, Value = value.Value, ValueIsText = true };
-            if (value.Kind != Kind.Text && value.Kind != Kind.Number)
-                throw new FormatException("'" + value.Value + "' is no value");
-            return new Compare { Property = property, Op = op, Value = value.Value, ValueIsText = value.Kind == Kind.Text };
-        }
-
-        static string Flip(string op)
-        {
-            switch (op)
-            {
-                case "<": return ">";
-                case ">": return "<";
-                case "<=": return ">=";
-                case ">=": return "<=";
-                default: return op;
-            }
-        }
-
-        string Operator()
-        {
-            Token t = Next();
-            if (t.Kind != Kind.Symbol || Array.IndexOf(new[] { "=", "!=", "<>", "<", ">", "<=", ">=" }, t.Value) < 0)
-                throw new FormatException("expected a comparison, found '" + t.Value + "'");
-            return t.Value;
         }
 
         Token Peek { get { return tokens[pos]; } }
@@ -309,7 +154,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
                     i++;
                     tokens.Add(new Token { Kind = Kind.Text, Value = value.ToString() });
                 }
-                else if (char.IsDigit(c) || (c == '-' && i + 1 < text.Length && char.IsDigit(text[i + 1])))
+                else if (char.IsDigit(c))
                 {
                     int start = i++;
                     while (i < text.Length && (char.IsDigit(text[i]) || text[i] == '.'))
@@ -323,14 +168,14 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
                         i++;
                     tokens.Add(new Token { Kind = Kind.Word, Value = text.Substring(start, i - start) });
                 }
+                else if ("=*,".IndexOf(c) >= 0)
+                {
+                    tokens.Add(new Token { Kind = Kind.Symbol, Value = c.ToString() });
+                    i++;
+                }
                 else
                 {
-                    string two = i + 1 < text.Length ? text.Substring(i, 2) : "";
-                    string symbol = two == "!=" || two == "<>" || two == "<=" || two == ">=" ? two : c.ToString();
-                    if ("=<>!*,()".IndexOf(symbol[0]) < 0 || symbol == "!")
-                        throw new FormatException("unexpected '" + c + "'");
-                    tokens.Add(new Token { Kind = Kind.Symbol, Value = symbol });
-                    i += symbol.Length;
+                    throw new FormatException("unexpected '" + c + "'");
                 }
             }
             tokens.Add(new Token { Kind = Kind.End, Value = "" });
