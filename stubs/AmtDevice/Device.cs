@@ -147,8 +147,8 @@ namespace AmtDevice
         /// Runs a method of the first instance the reference matches, with its input parameters
         /// (text, CimRef or the text of an endpoint reference; an array is several values), and
         /// returns its output parameters, ReturnValue among them. The methods: RequestPowerStateChange,
-        /// ChangeBootOrder, SetBootConfigRole, SetPowerScheme, RequestStateChange, SetLinkPreference,
-        /// GetProvisioningAuditRecord and SetBIOSAttribute. Another method throws a DeviceException (400).
+        /// ChangeBootOrder, SetBootConfigRole, SetPowerScheme, RequestStateChange, SetLinkPreference and
+        /// GetProvisioningAuditRecord. Another method throws a DeviceException (400).
         /// </summary>
         public Dictionary<string, List<object>> Invoke(CimRef reference, string method, IDictionary<string, List<object>> input)
         {
@@ -189,9 +189,6 @@ namespace AmtDevice
                         break;
                     case "GetProvisioningAuditRecord":
                         result = GetProvisioningAuditRecord(output);
-                        break;
-                    case "SetBIOSAttribute":
-                        result = SetBIOSAttribute(arg("AttributeName"), arg("AttributeValue"));
                         break;
                     default:
                         throw new DeviceException(400, "The action is not supported by the service: " + target.ClassName + "." + method);
@@ -250,8 +247,7 @@ namespace AmtDevice
 
         // CIM_PowerManagementService.RequestPowerStateChange: the power state of the managed
         // element (of every one the service provides for, when none is named) becomes the one
-        // asked for; a power cycle or reset ends powered on, and a start applies the BIOS changes
-        // waiting for it.
+        // asked for; a power cycle or reset ends powered on.
         private uint RequestPowerStateChange(CimInstance service, string state, CimInstance element)
         {
             int requested;
@@ -283,16 +279,10 @@ namespace AmtDevice
             }
             foreach (CimInstance association in associations)
             {
-                int before;
-                int.TryParse(association["PowerState"], out before);
                 association["PowerState"] = reached.ToString(CultureInfo.InvariantCulture);
                 if (association.Has("RequestedPowerState"))
                 {
                     association["RequestedPowerState"] = requested.ToString(CultureInfo.InvariantCulture);
-                }
-                if (reached == 2 && (before != 2 || requested != 2))
-                {
-                    ApplyPendingBIOSAttributes();
                 }
             }
             return Completed;
@@ -441,38 +431,6 @@ namespace AmtDevice
                 output["ProvisioningTime"] = new List<object> { ((uint)(created - new DateTime(1970, 1, 1)).TotalSeconds).ToString(CultureInfo.InvariantCulture) };
             }
             return Completed;
-        }
-
-        // CIM_BIOSService.SetBIOSAttribute: the attribute's PendingValue becomes the value; the BIOS
-        // takes it at the next start (see ApplyPendingBIOSAttributes).
-        private uint SetBIOSAttribute(string name, string value)
-        {
-            CimInstance attribute = Of("CIM_BIOSAttribute").FirstOrDefault(a => a["AttributeName"] == name);
-            if (attribute == null)
-            {
-                return InvalidParameter;
-            }
-            attribute["PendingValue"] = value ?? string.Empty;
-            return Completed;
-        }
-
-        // At a start, each BIOS attribute with a PendingValue takes it: a password attribute (one
-        // with IsSet) becomes set when the value is not empty, another gets it as CurrentValue.
-        private void ApplyPendingBIOSAttributes()
-        {
-            foreach (CimInstance attribute in Of("CIM_BIOSAttribute").Where(a => a.Has("PendingValue")).ToList())
-            {
-                string pending = attribute["PendingValue"];
-                if (attribute.Has("IsSet"))
-                {
-                    attribute["IsSet"] = pending.Length > 0 ? "true" : "false";
-                }
-                else
-                {
-                    attribute["CurrentValue"] = pending;
-                }
-                attribute["PendingValue"] = null;
-            }
         }
     }
 }

@@ -87,14 +87,5 @@ namespace AmtDevice
             }
             return grouped;
         }
-
-        /// <summary>The root element's local name of a document, e.g. the class of an instance.</summary>
-        public static string RootName(string xml)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.XmlResolver = null;
-            doc.LoadXml(xml);
-            return doc.DocumentElement.LocalName;
-        }
     }
 }
