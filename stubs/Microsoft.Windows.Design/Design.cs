@@ -67,7 +67,7 @@ namespace Microsoft.Windows.Design.Model
                 ModelProperty property;
                 if (!_properties.TryGetValue(name, out property))
                 {
-                    property = new ModelProperty(name);
+                    property = new ModelProperty();
                     _properties.Add(name, property);
                 }
                 return property;
@@ -78,13 +78,10 @@ namespace Microsoft.Windows.Design.Model
     /// <summary>One property of an item: a value, or a collection of items (such as Columns).</summary>
     public class ModelProperty
     {
-        public ModelProperty(string name)
+        public ModelProperty()
         {
-            Name = name;
             Collection = new ModelItemCollection();
         }
-
-        public string Name { get; private set; }
 
         public object Value { get; private set; }
 

@@ -11,10 +11,6 @@ namespace System.Management.Automation
         private readonly PSMemberInfoCollection<PSPropertyInfo> properties = new PSMemberInfoCollection<PSPropertyInfo>();
         private readonly object baseObject;
 
-        public PSObject()
-        {
-        }
-
         public PSObject(object obj)
         {
             baseObject = obj;
@@ -28,18 +24,17 @@ namespace System.Management.Automation
         public override bool Equals(object obj)
         {
             PSObject other = obj as PSObject;
-            object value = other != null ? other.baseObject : obj;
-            return baseObject == null ? ReferenceEquals(this, obj) : baseObject.Equals(value);
+            return baseObject.Equals(other != null ? other.baseObject : obj);
         }
 
         public override int GetHashCode()
         {
-            return baseObject == null ? base.GetHashCode() : baseObject.GetHashCode();
+            return baseObject.GetHashCode();
         }
 
         public override string ToString()
         {
-            return baseObject == null ? string.Empty : baseObject.ToString();
+            return baseObject.ToString();
         }
     }
 
