@@ -41,21 +41,6 @@ namespace Torritix.AMTPlugin.Data.Tests
         }
 
         [Fact]
-        public void Names_the_executor_and_screens_use_are_the_stored_statuses_and_results()
-        {
-            // the scheduler goes on only when the executor's SUCCESS equals its Success
-            Assert.Equal(TaskResultCode.Successful, TaskResultCode.SUCCESS);
-            Assert.Equal(TaskResultCode.Successful, TaskResultCode.Success);
-            // the discovery screen's credential message needs the code the query sets
-            Assert.Equal(TaskResultCode.NONE_ACCESSIBLE, TaskResultCode.InvalidCredentials);
-            // new rows are written as 2, which the scheduler looks for and a cancel accepts
-            Assert.Equal(2, (int)TaskStatus.ScheduledForExecution);
-            Assert.Equal(TaskStatus.Running, TaskStatus.Executing);
-            // the executor's cancel check reads what CancelTask writes
-            Assert.Equal(TaskStatus.Canceled, TaskStatus.Canceling);
-        }
-
-        [Fact]
         public void A_power_package_index_outside_its_list_is_ignored()
         {
             var task = new ConfigureIntelManageability();

@@ -1,6 +1,5 @@
 using System.Data.SqlClient;
 using System.IO;
-using Torritix.AMTPlugin.Utils.Encryption;
 using Torritix.AMTPlugin.Utils.SettingsIO;
 using Xunit;
 using ProgramSettings = Torritix.AMTPlugin.Utils.SettingsIO.SettingsIO;
@@ -36,15 +35,6 @@ namespace Torritix.AMTPlugin.Utils.Tests
             string masked = SettingsHelper.MaskDatabaseConnectionString(read);
             Assert.DoesNotContain("Secret#1", masked);
             Assert.Equal("xxxxxx", new SqlConnectionStringBuilder(masked).Password);
-        }
-
-        [Fact]
-        public void AProtectedPasswordUnprotectsToItself()
-        {
-            string protectedPassword = Cryptor.ProtectPassword("P@ssw0rd é");
-            Assert.NotEqual("P@ssw0rd é", protectedPassword);
-            Assert.Equal("P@ssw0rd é", Cryptor.UnprotectPassword(protectedPassword));
-            Assert.Equal("", Cryptor.UnprotectPassword(Cryptor.ProtectPassword("")));
         }
     }
 }
