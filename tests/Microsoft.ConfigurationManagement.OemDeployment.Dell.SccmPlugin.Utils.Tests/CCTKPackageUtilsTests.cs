@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using Ionic.Zip;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
@@ -9,8 +12,8 @@ using Xunit;
 namespace SccmPluginUtils.Tests
 {
     /// <summary>
-    /// The toolkit package import's check of the vendor's SCE archive (the import itself is run by
-    /// the 016 dialog's tests).
+    /// The toolkit package import: preparing the package from the vendor's SCE archive, then the
+    /// work that puts it on the site and its distribution points.
     /// </summary>
     public class CCTKPackageUtilsTests
     {
@@ -21,15 +24,25 @@ namespace SccmPluginUtils.Tests
             Directory.CreateDirectory(Root);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
             Environment.SetEnvironmentVariable("SystemDrive", Root);
+            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\ConfigMgr10\Identification", "Installation Directory", Path.Combine(Root, "site"));
+            Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\ConfigMgr10\Setup", "UI Installation Directory", Path.Combine(Root, "console"));
         }
 
-        /// <summary>An archive shaped as the vendor ships it, without the toolkit: its package description and the apply script.</summary>
-        static string MakeSceWithoutToolkit(string name)
+        static WqlConnectionManager Connect(out SiteData site)
+        {
+            site = SiteData.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site.xml"));
+            return new WqlConnectionManager(site);
+        }
+
+        /// <summary>An SCE archive as the vendor ships it: the toolkit, its package description and the apply script.</summary>
+        static string MakeSce(string name, bool withToolkit)
         {
             string path = Path.Combine(Root, Guid.NewGuid().ToString("N"), name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (ZipFile zip = new ZipFile())
             {
+                if (withToolkit)
+                    zip.AddEntry("x86/cctk.exe", new byte[] { 0x4D, 0x5A });
                 zip.AddEntry("package.xml", "<Package><SoftwareComponent vendorVersion=\"2.1.0\" dellVersion=\"A00\" /></Package>");
                 zip.AddEntry("applyconfig.bat", "cctk.exe -i settings.ini");
                 using (FileStream file = File.Create(path))
@@ -39,13 +52,74 @@ namespace SccmPluginUtils.Tests
         }
 
         [Fact]
+        public void PreparesThePackageFromTheSceArchive()
+        {
+            SiteData site;
+            CCTKPackageUtils utils = new CCTKPackageUtils(Connect(out site));
+            string sce = MakeSce("bios.exe", true);
+
+            SoftwarePackage package = utils.CreateCCTKPackage(sce);
+            Assert.False(utils.isInvalidSCE(package));
+            utils.PopulateInformation(package, sce);
+
+            Assert.Equal("CCTK-_bios", package.PackageName);
+            Assert.Equal(new Version(2, 1, 0), package.VersionInfo);
+            Assert.Equal("CCTKSCEWrapper.bat", package.CommandLineToLaunch);
+            Assert.True(File.Exists(Path.Combine(package.PkgSourcePath, "x86", "cctk.exe")));
+            Assert.True(File.Exists(Path.Combine(package.PkgSourcePath, "bios.exe")));
+            Assert.Contains("applyconfig.bat /log=sce.log", File.ReadAllText(Path.Combine(package.PkgSourcePath, "CCTKSCEWrapper.bat")));
+            Assert.True(utils.IsPackagePresent(package.PackageName, utils.GetCCTKPackages()));
+        }
+
+        [Fact]
         public void AnArchiveWithoutTheToolkitIsInvalid()
         {
-            CCTKPackageUtils utils = new CCTKPackageUtils(new WqlConnectionManager(new SiteData("TST", "CM01", "5.00.7958.1000")));
+            SiteData site;
+            CCTKPackageUtils utils = new CCTKPackageUtils(Connect(out site));
 
-            SoftwarePackage package = utils.CreateCCTKPackage(MakeSceWithoutToolkit("other.exe"));
+            SoftwarePackage package = utils.CreateCCTKPackage(MakeSce("other.exe", false));
 
             Assert.True(utils.isInvalidSCE(package));
+        }
+
+        [Fact]
+        public void WorkReplacesThePackageAndDistributesItToTheChosenPoints()
+        {
+            SiteData site;
+            WqlConnectionManager connection = Connect(out site);
+            CCTKPackageUtils utils = new CCTKPackageUtils(connection);
+            string sce = MakeSce("bios.exe", true);
+            SoftwarePackage package = utils.CreateCCTKPackage(sce);
+            utils.PopulateInformation(package, sce);
+            string temp = package.PkgSourcePath;
+            List<string> points = new DistributionPoint(connection).GetDistributionPointName();
+            Assert.Equal(new[] { @"\\DP01\", @"\\DP02\" }, points);
+
+            List<ProgressInformation> progress = new List<ProgressInformation>();
+            BackgroundWorker worker = new BackgroundWorker { WorkerReportsProgress = true };
+            worker.DoWork += delegate { utils.Work(package, true, points, worker); };
+            worker.ProgressChanged += (s, e) => { lock (progress) progress.Add((ProgressInformation)e.UserState); };
+            worker.RunWorkerAsync();
+            for (int i = 0; i < 100 && !progress.Any(p => p.Status.StartsWith("CCTK Package successfully created")); i++)
+                System.Threading.Thread.Sleep(50);
+
+            SiteInstance created = site.InstancesOf("SMS_Package").Single(p => p["Name"] == "CCTK-_bios");
+            Assert.NotEqual("TST00001", created["PackageID"]);
+            Assert.Equal("2.1.0", created["Version"]);
+            Assert.Equal(@"\\CM01\SMS_TST\" + Path.Combine(@"OSD\lib\Packages\Deployment\Dell\Client", "CCTK-_bios"), created["PkgSourcePath"]);
+            Assert.Equal("2", created["SourceVersion"]);
+            SiteInstance program = site.InstancesOf("SMS_Program").Single();
+            Assert.Equal(created["PackageID"], program["PackageID"]);
+            Assert.Equal("CCTKSCEWrapper.bat", program["CommandLine"]);
+            Assert.Equal(new[] { @"\\DP01\", @"\\DP02\" }, site.InstancesOf("SMS_DistributionPoint")
+                .Where(d => d["PackageID"] == created["PackageID"]).Select(d => d["ServerNALPath"].Substring(d["ServerNALPath"].LastIndexOf(']') + 1)));
+            Assert.True(File.Exists(Path.Combine(Root, "site", "OSD", "lib", "Packages", "Deployment", "Dell", "Client", "CCTK-_bios", "x86", "cctk.exe")));
+            Assert.False(Directory.Exists(temp));
+            DetailsSection distributed;
+            lock (progress)
+                distributed = progress.Where(p => p.DetailsSectionList != null).SelectMany(p => p.DetailsSectionList)
+                    .Single(d => d.SectionTitle.StartsWith("Distributed Package Content"));
+            Assert.Equal("(1)\\\\DP01\\\n(2)\\\\DP02\\\n", distributed.SectionContent);
         }
     }
 }
