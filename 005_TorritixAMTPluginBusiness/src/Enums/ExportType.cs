@@ -8,14 +8,7 @@ namespace Torritix.AMTPlugin.Business.Enums
         IntelManageability = 1,
         Provisioning,
         BattHealth,
-        HardwareInventory,
-
-        // Other names that the report screens ask for each report with (a report's name is shown
-        // only as the export file name when its title gives none)
-        INTEL_ME_REPORT3 = IntelManageability,
-        Provision = Provisioning,
-        BatteryHealthTask = BattHealth,
-        HARDWARE_INVENTORY_REPORT = HardwareInventory
+        HardwareInventory
     }
 
     public enum TaskMode

@@ -5,11 +5,6 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Enums
         IntelManageability = 0x01,
         Provisioning = 0x02,
         BattHealth = 0x03,
-        HardwareInventory = 0x04,
-        // second names used by callers
-        Manageability = IntelManageability,
-        PROVISIONING = Provisioning,
-        BatteryHealth = BattHealth,
-        HARDWAREINVENTORY = HardwareInventory
+        HardwareInventory = 0x04
     }
 }

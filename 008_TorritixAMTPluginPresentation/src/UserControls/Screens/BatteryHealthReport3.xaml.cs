@@ -64,7 +64,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             if (!IsVisible)
                 return;
 
-            rpt = ReportHelper.GetReport(viewModel.Task, ReportType.BatteryHealthTask);
+            rpt = ReportHelper.GetReport(viewModel.Task, ReportType.BattHealth);
             // With no report, the viewer stays empty, CanExport keeps its earlier value and rpt
             // stays null for Export.
             if (rpt == null)

@@ -61,7 +61,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 
             // The rendered report is kept in the field, but Export builds a separate export report
             // from the task's clients instead of reusing it.
-            rpt = ReportHelper.GetReport((Task)model.Task, ReportType.HARDWARE_INVENTORY_REPORT);
+            rpt = ReportHelper.GetReport((Task)model.Task, ReportType.HardwareInventory);
 
             // Return if the report cannot be generated.
             if (null == rpt) { return; }

@@ -46,7 +46,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             // rendered only while visible.
             if (!IsVisible) 
                 return;
-            rpt = ReportHelper.GetReport(model.Task, ReportType.INTEL_ME_REPORT3);
+            rpt = ReportHelper.GetReport(model.Task, ReportType.IntelManageability);
             // With no report, rpt stays null and CanExport is left unchanged, so Export passes
             // null to the export service.
             if (rpt == null) return;

@@ -38,7 +38,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 
             // only load the report while the screen is visible
             if (!this.IsVisible) return;
-            rpt = ReportHelper.GetReport(model.Task, ReportType.Provision);
+            rpt = ReportHelper.GetReport(model.Task, ReportType.Provisioning);
             if (rpt == null) return;
          
             ReportHelper.RenderReport(documentViewer, rpt);

@@ -44,7 +44,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             if (!IsVisible)
                 return;
             
-            rpt = ReportHelper.GetReport(vm.Task, Business.Enums.ReportType.BatteryHealth);
+            rpt = ReportHelper.GetReport(vm.Task, Business.Enums.ReportType.BattHealth);
             if (rpt == null)
                 return;
 

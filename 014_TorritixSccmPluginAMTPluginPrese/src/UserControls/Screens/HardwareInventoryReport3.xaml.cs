@@ -48,7 +48,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             if (!this.IsVisible) // performance enhancement
                 return;
 
-            rpt = ReportHelper.GetReport(viewModel.Task, ReportType.HARDWAREINVENTORY);
+            rpt = ReportHelper.GetReport(viewModel.Task, ReportType.HardwareInventory);
             if (rpt == null) return;
             ReportHelper.RenderReport(documentViewer, rpt);
 

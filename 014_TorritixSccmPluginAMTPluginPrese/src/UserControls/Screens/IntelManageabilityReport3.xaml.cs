@@ -43,7 +43,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
                 return;
 
             //generate report and set to document view
-            rpt = ReportHelper.GetReport(viewModel.Task, ReportType.Manageability);
+            rpt = ReportHelper.GetReport(viewModel.Task, ReportType.IntelManageability);
             if (rpt == null)
                 return;
 

@@ -57,7 +57,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
 
             if (!IsVisible) return;
 
-            rpt = ReportHelper.GetReport(vm.Task, ReportType.PROVISIONING);
+            rpt = ReportHelper.GetReport(vm.Task, ReportType.Provisioning);
             if (rpt == null) return;
 
             ReportHelper.RenderReport(documentViewer, rpt);
