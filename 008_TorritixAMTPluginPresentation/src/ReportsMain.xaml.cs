@@ -221,6 +221,7 @@ namespace Torritix.AMTPlugin.Presentation
     public void ProvisioningReportSchedule()
     {
       SetReportViewModel(ReportTypes.Provisioning, true);
+      this.ResetBreadCrumbs();
       this.BuildScheduleBreadCrumbs("localReportProvisioning");
       WirePreviewMouseDown(this.uiBreadcrumb.Items);
       this.uiBreadItemWelcome.Tag = "First";
