@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Extended WPF Toolkit's TimePicker (assembly WPFToolkit.Extended), which no served
- * package holds. The schedule page reads Value.Value without a check, so the picker always holds a
- * time: it starts at midnight today. It is a text box: a time typed in (as DateTime parses it, e.g.
+ * package holds. Like the real one it starts with no value; the schedule page binds Value to its
+ * model's Time. It is a text box: a time typed in (as DateTime parses it, e.g.
  * "14:30" or "2:30 PM") becomes Value; text that is no time leaves Value as it was.
  */
 using System;
@@ -16,11 +16,6 @@ namespace Microsoft.Windows.Controls
 
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(DateTime?), typeof(TimePicker),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
-
-        public TimePicker()
-        {
-            Value = DateTime.Today;
-        }
 
         public DateTime? Value
         {
