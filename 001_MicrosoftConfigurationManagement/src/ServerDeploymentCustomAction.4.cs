@@ -667,9 +667,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 					}
 
 					LogLine("SaveControlsToXml: Saving add'l command line");
-					// A hidden checkbox counts as unchecked, so a hidden but checked option saves
-					// no extra command line.
-					if (checkBoxCmdLineParameters.Visible && checkBoxCmdLineParameters.Checked)
+					// A disabled checkbox (the configuration offers no extra parameters) counts as
+					// unchecked, so a disabled but checked option saves no extra command line.
+					if (checkBoxCmdLineParameters.Enabled && checkBoxCmdLineParameters.Checked)
 					{
 						string commandLine = IntegrationKitUtilities.GetComboBoxControlValue(comboBoxAddlCmdLine);
 						doc = PutValueInPropertiesXml(doc, "CkAddlCmdLine", "true");

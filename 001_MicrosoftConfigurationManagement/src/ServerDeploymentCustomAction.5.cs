@@ -481,7 +481,21 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 
         private void checkBoxReplaceVariablesInFiles_CheckedChanged(object sender, EventArgs e)
         {
-            // The box has no controls of its own; the variables grid follows checkBoxAddlVariables.
+            // This reads checkBoxAddlVariables, not a replace-variables box, so it does the same
+            // as the handler below it.
+            if (checkBoxAddlVariables.Checked)    // Use AddlVariables?
+            {
+                dataGridAddlVariables.Visible = true;
+                dataGridAddlVariables.Enabled = true;
+            }
+            else
+            {
+                dataGridAddlVariables.Visible = false;
+                dataGridAddlVariables.Enabled = false;
+                // Unchecking deletes all rows, so the variables are not kept when the box is
+                // checked again.
+                dataGridAddlVariables.Rows.Clear();
+            }
             SetMyDirtyFlag(true);     // always force validate to enable save buttons...
         }
 

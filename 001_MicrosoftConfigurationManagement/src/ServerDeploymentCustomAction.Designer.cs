@@ -610,7 +610,6 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
             this.buttonParametersHelp.Size = new Size(120, 23);
             this.buttonParametersHelp.TabIndex = 2;
             this.buttonParametersHelp.Text = "Parameters Help";
-            this.buttonParametersHelp.Visible = false;
             this.buttonParametersHelp.Click += new System.EventHandler(this.buttonParametersHelp_Click);
             // 
             // ServerDeploymentCustomAction

@@ -92,6 +92,8 @@ namespace OemDeployment.Tests
                 TestConsole.Find<CheckBox>(page, "checkBoxCmdLineParameters").Checked = true;
                 Assert.False(page.IsValidTab1);
                 TestConsole.Find<ComboBox>(page, "comboBoxAddlCmdLine").SelectedItem = "--noreboot";
+                // OK pressed from another tab keeps the choice made on the configuration tab.
+                TestConsole.Find<TabControl>(page, "tabControl1").SelectedTab = TestConsole.Find<TabPage>(page, "tabPage3");
 
                 Assert.True(TestConsole.Apply(page));
             }
