@@ -67,13 +67,19 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 					XmlElement configRoot = taskInfo.OEMConfigurationRoot;
 
 					//clear out the old values; doesn't matter if there are any new ones that need to be added
+					List<XmlNode> oldSteps = new List<XmlNode>();
 					foreach (XmlNode node in tsRoot.SelectNodes("//step[@type='" + Settings.ActionToolName + "']"))
+					{
+						oldSteps.Add(node);
+					}
+					foreach (XmlNode node in oldSteps)
 					{
 						while (node.HasChildNodes)
 						{
 							node.RemoveChild(node.FirstChild);
 						}
 						node.Attributes.RemoveAll();
+						node.ParentNode.RemoveChild(node);
 					}
 
 					//add the task steps to the task sequence
@@ -81,7 +87,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 					{
 						//Get the task step name
 						string stepName = "";
-						tempString = node.Attributes["name"].InnerXml;
+						tempString = GetAttributeText(node, "name");
 						if (!string.IsNullOrEmpty(tempString))
 						{
 							stepName = tempString;
@@ -89,33 +95,33 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 
 						//Get the task step description
 						string stepDescription = "";
-						if (!string.IsNullOrEmpty(node.Attributes["description"].InnerXml))
+						if (!string.IsNullOrEmpty(GetAttributeText(node, "description")))
 						{
-							stepDescription = node.Attributes["description"].InnerXml;
+							stepDescription = GetAttributeText(node, "description");
 						}
 
 						//Get the task step properties
 						Hashtable properties = new Hashtable();
-						tempString = node.Attributes["configFile"].InnerXml;
+						tempString = GetAttributeText(node, "configFile");
 						if (!string.IsNullOrEmpty(tempString))
 						{
 							properties.Add("ConfigFile", tempString);
 						}
 
-						tempString = node.Attributes["package"].InnerXml;
+						tempString = node.Attributes["package"].Value;
 
 						//the mandatory property that will be used for variable substitution
 						properties.Add("Package", tempString);
 
 						//pass on the default command line properties as well
-						tempString = node.Attributes["arguments"].InnerXml;
+						tempString = GetAttributeText(node, "arguments");
 						if (!string.IsNullOrEmpty(tempString))
 						{
 							properties.Add("CommandLine", tempString);
 						}
 
 						//pass on the timeout only if it has been specified
-						tempString = node.Attributes["timeout"].InnerXml;
+						tempString = GetAttributeText(node, "timeout");
 						if (!string.IsNullOrEmpty(tempString))
 						{
 							properties.Add("TimeOut", tempString);
@@ -146,6 +152,12 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 			//indicate success
 			return true;
 		} // DoOEMPostSave
+
+		private static string GetAttributeText(XmlNode node, string name)
+		{
+			XmlAttribute attribute = node.Attributes[name];
+			return (attribute == null) ? string.Empty : attribute.Value;
+		}
 
 		/// <summary>
 		/// Called from the customization method to display the customized editor step
