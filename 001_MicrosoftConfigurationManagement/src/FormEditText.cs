@@ -64,9 +64,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 				//continue saving data
 				if (!string.IsNullOrEmpty(filename))
 				{
-					// Overwrites any existing file; the writer is not disposed if Write throws,
+					// Overwrites any existing file; the writer is disposed even if Write throws,
 					// and the exception is shown to the user.
-					StreamWriter newFileStream = new StreamWriter(filename, false);
+					using (StreamWriter newFileStream = new StreamWriter(filename, false))
 					if (newFileStream != null)
 					{
 						//create all text lines from the newmodel combo box entries
