@@ -33,6 +33,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 			if (regKey != null)
 			{
 				object value = regKey.GetValue("DebugEnable");
+				regKey.Close();
 				if (value != null)
 				{
 					// The cast assumes a DWORD value; a value of another type throws here.
