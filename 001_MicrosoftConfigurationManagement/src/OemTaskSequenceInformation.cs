@@ -68,6 +68,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 					}
 				}
 				XmlElement result = TaskSequenceDocument.CreateElement(Settings.DefaultPackageName);
+				result.SetAttribute("name", Settings.DefaultPackageName);
 				oemConfigRoot.AppendChild(result);
 				return result;
 			}
