@@ -32,6 +32,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 						// An empty registry value is treated the same as a missing one.
 						if (pathValue.Length < 1) pathValue = null;
 					}
+					key.Close();
 				}
 			}
 
