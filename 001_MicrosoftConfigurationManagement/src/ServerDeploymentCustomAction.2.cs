@@ -518,12 +518,15 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                     {
                         //ok, the textbox only has the action type and config type - so it's not
                         //a user-set-value so go ahead and switch it out
-                        if (!String.IsNullOrEmpty(operationName))
+                        if (String.Compare(textBoxName.Text, TaskStepName, StringComparison.OrdinalIgnoreCase) == 0)
+                        {
+                            // The default step name is replaced with the selected config type.
+                            curOperation = IntegrationKitUtilities.GetComboBoxControlValue(comboBoxConfigType);
+                        }
+                        else if (!String.IsNullOrEmpty(operationName))
                         {
                             // This strips the action prefix. For example, with "Set" selected,
-                            // "Set RAID" becomes "RAID". When the name equals the default step
-                            // name instead, Substring still cuts operationName.Length characters,
-                            // and it throws if the name is shorter than that.
+                            // "Set RAID" becomes "RAID".
                             curOperation = curOperation.Substring(operationName.Length).Trim();
                         }
 
@@ -837,7 +840,10 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                     IsValidPackage = false;
                     // Clearing PackageID in the property manager keeps the step from holding a
                     // package that belongs to a different type.
-                    myPropertyManager["PackageID"].ObjectValue = null;
+                    if (myPropertyManager != null)
+                    {
+                        myPropertyManager["PackageID"].ObjectValue = null;
+                    }
                     return;
                 }
 
@@ -995,7 +1001,10 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
             {
                 LogException(exc);
                 // Any failure leaves the page blocked, with no package ID stored.
-                myPropertyManager["PackageID"].ObjectValue = null;
+                if (myPropertyManager != null)
+                {
+                    myPropertyManager["PackageID"].ObjectValue = null;
+                }
                 IsValidPackage = false;
                 disableAllControls();
             }
