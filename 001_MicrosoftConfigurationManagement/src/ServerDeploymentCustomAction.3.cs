@@ -764,8 +764,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                 }
 
                 // if there's a saved value present for this action, and it's for the same action as is selected, fill it in
-                if (string.Compare(GetPropertyFromValuesXml(PropertiesXml, "ConfigType"),
-                    IntegrationKitUtilities.GetComboBoxControlValue(comboBoxConfigType), StringComparison.CurrentCultureIgnoreCase) == 0)
+                if (ConfigurationAndActionSelectedAreSavedValues())
                 {
                     itemsInComboBox = GetPropertyFromValuesXml(PropertiesXml, "AddlCmdLine");
                 }
@@ -894,7 +893,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                 string taskSecurePW = IntegrationKitUtilities.GetPropertyManagerStringProperty(MyPropertyManager, "TaskPassword");
 
                 // if the one from the package is not null, show it
-                if ((taskSecurePW != null) || (!string.IsNullOrEmpty(taskSecurePW)))
+                if ((taskSecurePW != null) && (!string.IsNullOrEmpty(taskSecurePW)))
                 {
                     enablePasswordControls();
                     checkBoxReplacePassword.Checked = true;
