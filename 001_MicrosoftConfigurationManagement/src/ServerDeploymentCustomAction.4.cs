@@ -504,7 +504,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 				MyPropertyManager["Name"].StringValue = textBoxName.Text;
 				MyPropertyManager["PackageId"].StringValue = PackageId;
 				// Save the password if entered:
-				if (checkBoxReplacePassword.Checked)
+				if (checkBoxReplacePassword.Enabled && checkBoxReplacePassword.Checked)
 				{
 					LogLine("SetProperties:\tSaving the password replacement value to 'TaskPassword' variable in WMI");
 					MyPropertyManager["TaskPassword"].StringValue = textBoxReplacePW.Text;
@@ -547,13 +547,14 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 				else
 				{
 					LogLine("SetProperties:   Failed to save properties XML to property manager!");
-					return;
+					throw new InvalidOperationException("Failed to save properties XML to property manager.");
 				}
 				LogLine("SetProperties:   Ending...");
 			}
 			catch (Exception ex)
 			{
 				LogException(ex);
+				throw;
 			}
 		}
 		
@@ -724,7 +725,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 
 					LogLine("SaveControlsToXml: Saving password checkbox");
 					// A disabled password checkbox saves "false" even if it is still checked,
-					// matching SetProperties only when the box is enabled.
+					// matching SetProperties.
 					if (checkBoxReplacePassword.Enabled && checkBoxReplacePassword.Checked)
 					{
 						doc = PutValueInPropertiesXml(doc, "CkUsePassword", "true");
@@ -865,8 +866,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 				if (AllControlsAreValid())
 				{
 					LogLine("ApplyChanges:   >> no errors - calling SetProperties.");
-					// SetProperties catches its own exceptions, so the base ApplyChanges still
-					// runs even if saving failed.
+					// SetProperties throws if saving failed, so the base ApplyChanges runs only
+					// after a successful save.
 					SetProperties();
 					LogLine("ApplyChanges:\t<<<\treturned from SetProperties to ApplyChanges.");
 					return base.ApplyChanges(out errorControl, out showError);
