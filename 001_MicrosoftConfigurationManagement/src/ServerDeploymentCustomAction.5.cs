@@ -71,7 +71,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                         }
                         TxtEd.ShowDialog();
                     }
-                    else if (ContentType == "CHM")
+                    else if (ContentType.ToUpperInvariant() == "CHM")
                     {
                         // The help file path and topic are read from the HelpFile and HelpTopic
                         // attributes of the same ParamsHelpText node.
@@ -580,16 +580,17 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
         /// </summary>
         private void dataGridAdditionalVariables_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            // This clears the row's ErrorText, while CellValidating set the cell's ErrorText, so a
-            // cell error can remain after the edit ends.
+            // This clears the row's ErrorText and the cell's ErrorText that CellValidating set, so
+            // no cell error remains after the edit ends.
             dataGridAddlVariables.Rows[e.RowIndex].ErrorText = String.Empty;
+            dataGridAddlVariables.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = String.Empty;
             epAddlVarList.SetError(dataGridAddlVariables, "");
             SetMyDirtyFlag(true);     // always force validate to enable save buttons...
         }
 
         private void dataGridAdditionalVariables_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (dataGridAddlVariables.Columns[e.ColumnIndex].Name == "varDelete")
+            if ((e.RowIndex >= 0) && (e.ColumnIndex >= 0) && (dataGridAddlVariables.Columns[e.ColumnIndex].Name == "varDelete"))
             {
                 // EndEdit commits any pending edit before the current row is removed or checked.
                 dataGridAddlVariables.EndEdit();
