@@ -526,8 +526,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                             XmlNode m_ConfigXml = MasterConfigurationXml.DocumentElement.SelectSingleNode(xmlQuery);
 
                             // When IsControlDisabled reports the viewer button as disabled for
-                            // this configuration, IsValidCmdLine and the error icon keep whatever
-                            // state they already had, because neither branch below runs.
+                            // this configuration, the selection is accepted and any earlier
+                            // error icon is cleared.
                             if (!IsControlDisabled(buttonLaunchViewer, m_ConfigXml))
                             {
                                 // The Create and Import entries are placeholders. The user still
@@ -560,6 +560,12 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                                         buttonLaunchViewer.Visible = false;
                                     }
                                 }
+                            }
+                            else
+                            {
+                                epCmdLine.SetError(comboBoxCmdLine, "");
+                                IsValidCmdLine = true;
+                                LogLine("ValidateCommandLine:\tValid");
                             }
                         }
                         else
@@ -622,7 +628,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                         // For list-style combos a real selected item is required. For other styles
                         // the typed text is checked, and any text other than the default text
                         // passes, including an empty string.
-                        if (comboBoxAddlCmdLine.DropDownStyle == ComboBoxStyle.DropDownList || comboBoxAddlCmdLine.DropDownStyle == ComboBoxStyle.DropDown)
+                        if (comboBoxAddlCmdLine.DropDownStyle == ComboBoxStyle.DropDownList)
                         {
                             if (comboBoxAddlCmdLine.SelectedIndex > -1 && String.Compare(IntegrationKitUtilities.GetComboBoxControlValue(comboBoxAddlCmdLine), Resources.TSA_AddlCmdLineDefaultText, StringComparison.CurrentCultureIgnoreCase) != 0)
                             {
