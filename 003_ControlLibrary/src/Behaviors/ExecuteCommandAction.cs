@@ -15,7 +15,7 @@ namespace ControlLibrary.Behaviors
         public static readonly DependencyProperty ParameterProperty =
             DependencyProperty.Register("Parameter", typeof(object), typeof(ExecuteCommandAction));
         public static readonly DependencyProperty TargetCommandProperty =
-            DependencyProperty.Register("Target Command", typeof(RoutedCommand), typeof(ExecuteCommandAction),
+            DependencyProperty.Register("TargetCommand", typeof(RoutedCommand), typeof(ExecuteCommandAction),
             new PropertyMetadata(new PropertyChangedCallback(TargetCommandChanged)));
 
         public UIElement Target
