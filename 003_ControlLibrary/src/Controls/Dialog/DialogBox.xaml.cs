@@ -325,11 +325,13 @@ namespace ControlLibrary.Controls.Dialog
 
         // A fully transparent composition background lets the extended glass frame show through
         // the window.
+        System.Windows.Media.Color previousColor = mainWindowSrc.CompositionTarget.BackgroundColor;
         mainWindowSrc.CompositionTarget.BackgroundColor = System.Windows.Media.Color.FromArgb(0, 0, 0, 0);
 
         System.Drawing.Graphics dg = System.Drawing.Graphics.FromHwnd(hwnd);
         float DpiX = dg.DpiX;
         float DpiY = dg.DpiY;
+        dg.Dispose();
 
         MARGINS Margins = new MARGINS();
         // Half the window width in device-independent units, scaled by DPI/96 to physical pixels;
@@ -339,12 +341,16 @@ namespace ControlLibrary.Controls.Dialog
         Margins.cyTopHeight = System.Convert.ToInt32((this.ActualWidth / 2) * (DpiX / 96));
         Margins.cyBottomHeight = System.Convert.ToInt32((this.ActualWidth / 2) * (DpiX / 96));
         int hr = DwmExtendFrameIntoClientArea(mainWindowSrc.Handle, ref Margins);
+        if (hr < 0)
+        {
+          mainWindowSrc.CompositionTarget.BackgroundColor = previousColor;
+        }
       }
       catch (System.DllNotFoundException)
       {
-        // Without DwmApi.dll there is no glass, and the application's main window background is
+        // Without DwmApi.dll there is no glass, and the dialog's background is
         // set to white instead.
-        System.Windows.Application.Current.MainWindow.Background = System.Windows.Media.Brushes.White;
+        this.Background = System.Windows.Media.Brushes.White;
       }
     }
     #endregion
