@@ -116,7 +116,7 @@ namespace ControlLibrary.Controls.TorritixDataGrid
         }
 
         /// <summary>
-        /// Builds the cell as a Grid with two ColumnDefinition factories. The first TextBlock sits
+        /// Builds the cell as a Grid given two ColumnDefinitions on load. The first TextBlock sits
         /// in column 0 with an 8-unit right margin, and the second in column 1 with an 8-unit left
         /// margin, which leaves 16 units between the two values. A 1-unit-wide Border on the right
         /// edge serves as a vertical divider. Both values are always rendered into one template, so
@@ -126,11 +126,7 @@ namespace ControlLibrary.Controls.TorritixDataGrid
         {
             FrameworkElementFactory grid = new FrameworkElementFactory(typeof(Grid));
 
-            FrameworkElementFactory colDef1 = new FrameworkElementFactory(typeof(System.Windows.Controls.ColumnDefinition));
-            FrameworkElementFactory colDef2 = new FrameworkElementFactory(typeof(System.Windows.Controls.ColumnDefinition));
-
-            grid.AppendChild(colDef1);
-            grid.AppendChild(colDef2);
+            grid.AddHandler(FrameworkElement.LoadedEvent, new RoutedEventHandler(OnCellGridLoaded));
 
             FrameworkElementFactory textBlock1 = new FrameworkElementFactory(typeof(System.Windows.Controls.TextBlock));
             textBlock1.SetValue(Grid.ColumnProperty, 0);
@@ -186,17 +182,7 @@ namespace ControlLibrary.Controls.TorritixDataGrid
         {
             FrameworkElementFactory grid = new FrameworkElementFactory(typeof(Grid));
 
-            FrameworkElementFactory colDef1 = new FrameworkElementFactory(typeof(System.Windows.Controls.ColumnDefinition));
-            FrameworkElementFactory colDef2 = new FrameworkElementFactory(typeof(System.Windows.Controls.ColumnDefinition));
-
-            grid.AppendChild(colDef1);
-            grid.AppendChild(colDef2);
-
-            FrameworkElementFactory rowDef2 = new FrameworkElementFactory(typeof(RowDefinition));
-            FrameworkElementFactory rowDef3 = new FrameworkElementFactory(typeof(RowDefinition));
-
-            grid.AppendChild(rowDef2);
-            grid.AppendChild(rowDef3);
+            grid.AddHandler(FrameworkElement.LoadedEvent, new RoutedEventHandler(OnHeaderGridLoaded));
 
             FrameworkElementFactory textBlock1 = new FrameworkElementFactory(typeof(System.Windows.Controls.TextBlock));
             textBlock1.SetValue(Grid.ColumnSpanProperty, 2);
@@ -275,6 +261,27 @@ namespace ControlLibrary.Controls.TorritixDataGrid
         {
             Torritix_ColumnPaired current = (Torritix_ColumnPaired)d;
             current.CreateHeaderTemplate();
+        }
+
+        private static void OnCellGridLoaded(object sender, RoutedEventArgs e)
+        {
+            Grid g = (Grid)sender;
+            if (g.ColumnDefinitions.Count == 0)
+            {
+                g.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition());
+                g.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition());
+            }
+        }
+
+        private static void OnHeaderGridLoaded(object sender, RoutedEventArgs e)
+        {
+            Grid g = (Grid)sender;
+            OnCellGridLoaded(g, e);
+            if (g.RowDefinitions.Count == 0)
+            {
+                g.RowDefinitions.Add(new RowDefinition());
+                g.RowDefinitions.Add(new RowDefinition());
+            }
         }
     }
 }
