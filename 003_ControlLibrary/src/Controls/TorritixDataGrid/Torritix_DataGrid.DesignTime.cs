@@ -26,9 +26,8 @@ namespace ControlLibrary.Controls.TorritixDataGrid
             item.Properties["HorizontalAlignment"].SetValue(HorizontalAlignment.Stretch);
             item.Properties["VerticalAlignment"].SetValue(VerticalAlignment.Top);
 
-            // The ID column is a check-box column, so its cells render a check box for the bound
-            // value rather than text.
-            ModelItem customerID = ModelFactory.CreateItem(context, typeof(DataGridCheckBoxColumn));
+            // The ID column is a text column, so its cells render the bound value as text.
+            ModelItem customerID = ModelFactory.CreateItem(context, typeof(DataGridTextColumn));
             ModelItem companyName = ModelFactory.CreateItem(context, typeof(DataGridTextColumn));
             ModelItem contactName = ModelFactory.CreateItem(context, typeof(DataGridTextColumn));
 
