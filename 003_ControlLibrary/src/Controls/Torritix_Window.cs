@@ -187,6 +187,7 @@ namespace ControlLibrary.Controls
 
         float DpiX = graph.DpiX;
         float DpiY = graph.DpiY;
+        graph.Dispose();
 
         MARGINS marg;
 
@@ -198,12 +199,16 @@ namespace ControlLibrary.Controls
         marg.cyBottomHeight = Convert.ToInt32(ActualWidth / 2 * (DpiX / 96f));
 
         int success = DwmExtendFrameIntoClientArea(hs.Handle, ref marg);
+        if (success != 0)
+        {
+          hs.CompositionTarget.BackgroundColor = System.Windows.Media.Colors.White;
+        }
       }
       catch (System.DllNotFoundException)
       {
-        // Without DwmApi.dll there is no glass, so the application's main window gets an opaque
+        // Without DwmApi.dll there is no glass, so this window gets an opaque
         // white background instead.
-        System.Windows.Application.Current.MainWindow.Background = System.Windows.Media.Brushes.White;
+        this.Background = System.Windows.Media.Brushes.White;
       }
     }
 
