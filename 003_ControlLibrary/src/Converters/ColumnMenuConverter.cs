@@ -36,7 +36,10 @@ namespace ControlLibrary.Converters
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {
-            _dataGrid.Columns.Move(3, 0);
+            if (value is bool && (bool)value)
+            {
+                _dataGrid.Columns.Move(_columnDisplayIndex, 0);
+            }
             return null;
         }
 
