@@ -33,7 +33,7 @@ namespace ControlLibrary.MVVM
     /// </summary>
     private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        if (_handlers.ContainsKey(e.PropertyName))
+        if (e.PropertyName != null && _handlers.ContainsKey(e.PropertyName))
         {
             // Only exact name matches run; the sender must be a TSource or the cast throws.
             _handlers[e.PropertyName].Invoke((TSource)sender);
