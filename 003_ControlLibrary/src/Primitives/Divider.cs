@@ -4,7 +4,7 @@
  * shares one change callback, which rebuilds both pens through UpdateProperties and then
  * invalidates rendering, so OnRender only draws with pens prepared beforehand. UpdateProperties
  * parses the comma-separated Dashes string and applies thickness, caps and an optional dash style
- * to both pens. It also picks a half-unit offset from the thickness so the line edges fall on
+ * to both pens. It also sets the offset to half the thickness so the line edges fall on
  * whole units. The constructor calls UpdateProperties once, so the pens match the defaults before
  * the first render.
  */
@@ -112,7 +112,7 @@ namespace ControlLibrary.Primitives
         [Category("Common Properties")]
         public double LineThickness
         {
-            // Sets the width of both pens; its remainder when divided by 2 chooses _slip, and in
+            // Sets the width of both pens; half of it becomes _slip, and in
             // dashed mode the dash and gap lengths scale with it.
             get { return (double)GetValue(LineThicknessProperty); }
             set { SetValue(LineThicknessProperty, value); }
@@ -285,8 +285,8 @@ namespace ControlLibrary.Primitives
                 // -1 to 0, and pen2 is centered at 0.5 and covers 0 to 1, giving two adjacent
                 // one-unit columns that meet at x = 0.
                 drawingContext.DrawLine(_pen1, new Point(-_slip, 0), new Point(-_slip, this.ActualHeight));
-                // With an even thickness such as 2, _slip is 0, so both lines are centered at x =
-                // 0 over -1 to 1 and pen2 covers pen1 completely.
+                // With a thickness such as 2, _slip is 1, so pen1 covers -2 to 0 and pen2 covers
+                // 0 to 2.
                 drawingContext.DrawLine(_pen2, new Point(_slip, 0), new Point(_slip, this.ActualHeight));
             }
             else
@@ -355,16 +355,9 @@ namespace ControlLibrary.Primitives
 
             //The remaining code examines thickness to determine
             //the positioning of the lines.
-            if (LineThickness % 2 == 0)
-            {
-                // Examples: a thickness of 2 or 4 gives 0, while 1, 3 or 2.5 all leave a nonzero
-                // remainder and give 0.5.
-                _slip = 0;
-            }
-            else
-            {
-                _slip = .5;
-            }
+            // Examples: a thickness of 2 or 4 gives 1 or 2, while 1, 3 or 2.5 give 0.5, 1.5
+            // or 1.25.
+            _slip = LineThickness / 2;
 
             //The remaining code creates the dashed pattern.
             //the above line has to placed before this so the 
