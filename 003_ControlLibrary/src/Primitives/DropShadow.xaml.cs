@@ -175,7 +175,7 @@ namespace ControlLibrary.Primitives {
 
         /// <summary>
         /// Brushes are ordered outermost first. Since layers stack, each brush's alpha is the curve
-        /// value at its degree minus the alpha given to the previous brush.
+        /// value at its degree minus the alpha already given to all earlier brushes.
         /// </summary>
         private void BuildBrushes() {
             double newAlpha = ShadowColor.A;
@@ -190,7 +190,7 @@ namespace ControlLibrary.Primitives {
                 newAlpha -= alpha;
                 _brushes.Add( new SolidColorBrush(
                     Color.FromArgb( (byte)newAlpha, ShadowColor.R, ShadowColor.G, ShadowColor.B)));
-                alpha = newAlpha;
+                alpha += (byte)newAlpha;
             }
         }
 
