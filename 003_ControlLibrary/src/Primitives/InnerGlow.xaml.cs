@@ -154,6 +154,11 @@ namespace ControlLibrary.Primitives {
             return base.ArrangeOverride(arrangeSize);
         }
 
+        protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo) {
+            base.OnRenderSizeChanged(sizeInfo);
+            CalculateClippingRectangle();
+        }
+
         /// <summary>
         /// Chooses the cheapest clip. No rounding means no clip; equal radii use a rounded
         /// RectangleGeometry; anything else uses a path.
