@@ -241,6 +241,7 @@ namespace ControlLibrary.Primitives
             rectangularShape.ApplyOpacityToStroke();
             rectangularShape.UpdateStrokePen();
             rectangularShape.CalcStrokeOffsets();
+            rectangularShape.RectOrGeometry();
             rectangularShape.ShouldItDisplay();
             rectangularShape.Notify();
         }
@@ -306,6 +307,7 @@ namespace ControlLibrary.Primitives
             // the element's own opacity.
             rectangularShape.ApplyOpacityToFill();
             rectangularShape.ApplyOpacityToStroke();
+            rectangularShape.UpdateStrokePen();
             rectangularShape.ShouldItDisplay();
             rectangularShape.Notify();
         }
