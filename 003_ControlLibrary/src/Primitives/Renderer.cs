@@ -67,6 +67,7 @@ namespace ControlLibrary.Primitives {
         /// later shapes paint over earlier ones.
         /// </summary>
         protected override void OnRender(DrawingContext drawingContext) {
+            base.OnRender(drawingContext);
             Size size = this.RenderSize;
             if (size.Width < 4 || this.RenderSize.Height < 4)
                 return;
@@ -105,6 +106,9 @@ namespace ControlLibrary.Primitives {
         /// </summary>
         protected override void OnVisualChildrenChanged(DependencyObject visualAdded, DependencyObject visualRemoved) {
             base.OnVisualChildrenChanged(visualAdded, visualRemoved);
+
+            if (visualRemoved is RectangularShape)
+                ((RectangularShape) visualRemoved).PropertiesChanged -= Shapes_Invalidated;
 
             foreach (var item in Children) {
                 if (item is RectangularShape) {
