@@ -19,7 +19,19 @@ namespace ControlLibrary.Primitives
     public class ShadowedContentPresenter : ContentPresenter
     {
         public static readonly DependencyProperty HasShadowProperty =
-            DependencyProperty.Register("HasShadow", typeof(bool), typeof(ShadowedContentPresenter), new PropertyMetadata(true));
+            DependencyProperty.Register("HasShadow", typeof(bool), typeof(ShadowedContentPresenter), new PropertyMetadata(true, OnHasShadowChanged));
+
+        private static void OnHasShadowChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var presenter = (ShadowedContentPresenter)d;
+            var content = presenter.Content;
+            if (content is String)
+            {
+                // Passing the content through null marks the template stale, so ChooseTemplate runs again.
+                presenter.SetCurrentValue(ContentProperty, null);
+                presenter.SetCurrentValue(ContentProperty, content);
+            }
+        }
 
         /// <summary>
         /// The default brush is black with alpha 175 out of 255, about 69 percent opaque.
