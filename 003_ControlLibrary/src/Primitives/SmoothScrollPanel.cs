@@ -203,11 +203,11 @@ namespace ControlLibrary.Primitives
 
         /// <summary>
         /// Walks the children, summing sizes to find the leading edge (prevSum) and trailing edge
-        /// of the requested visual. An item cut off at the far edge is scrolled until its trailing
-        /// edge meets that edge; an item cut off at the near edge is scrolled until its leading
-        /// edge meets it. Example: viewport 300 wide at offset 50 gives a right bound of 350, so a
-        /// child spanning 300 to 400 yields a new offset of 400 - 300 = 100. A child wholly inside
-        /// or wholly outside the viewport matches neither case, and the rectangle is returned as
+        /// of the requested visual. An item cut off at or lying beyond the far edge is scrolled until
+        /// its trailing edge meets that edge; an item cut off at or lying before the near edge is
+        /// scrolled until its leading edge meets it. Example: viewport 300 wide at offset 50 gives a
+        /// right bound of 350, so a child spanning 300 to 400 yields a new offset of 400 - 300 = 100.
+        /// A child wholly inside the viewport matches neither case, and the rectangle is returned as
         /// given.
         /// </summary>
         public Rect MakeVisible(Visual visual, Rect rectangle)
@@ -225,13 +225,13 @@ namespace ControlLibrary.Primitives
                     if (InternalChildren[i] == visual)
                     {
                         double newOffset = 0;
-                        if ((prevSum < rightViewPortBounds) && (totalWidths > rightViewPortBounds))
+                        if (totalWidths > rightViewPortBounds)
                         {
                             newOffset = totalWidths - _viewport.Width;
                             this.SetHorizontalOffsetAnimated(newOffset);
                             break;
                         }
-                        else if ((totalWidths > leftViewPortBounds) && (prevSum < leftViewPortBounds))
+                        else if (prevSum < leftViewPortBounds)
                         {
                             newOffset = prevSum;
                             this.SetHorizontalOffsetAnimated(newOffset);
@@ -256,13 +256,13 @@ namespace ControlLibrary.Primitives
                     if (InternalChildren[i] == visual)
                     {
                         double newOffset = 0;
-                        if ((prevSum < bottomViewPortBounds) && (totalHeights > bottomViewPortBounds))
+                        if (totalHeights > bottomViewPortBounds)
                         {
                             newOffset = totalHeights - _viewport.Height;
                             this.SetVerticalOffsetAnimated(newOffset);
                             break;
                         }
-                        else if ((totalHeights > topViewPortBounds) && (prevSum < topViewPortBounds))
+                        else if (prevSum < topViewPortBounds)
                         {
                             newOffset = prevSum;
                             this.SetVerticalOffsetAnimated(newOffset);
