@@ -225,15 +225,17 @@ namespace ControlLibrary.Primitives.ViewSwitcher
         protected static void OnSelectedIndexChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // Setting -1 after an earlier switch plays no transition and raises no events; it only
-            // collapses the child at _prevIndex, the old index recorded by the last
-            // PlayTransition.
+            // collapses the child at the old index.
             ViewSwitcher vs = d as ViewSwitcher;
             if (vs != null)
             {
                 //ViewSwitcher will not work if no items or if setting selected index to -1
-				if (vs.SelectedIndex == -1 && vs._prevIndex != -1)
+				if (vs.SelectedIndex == -1)
 				{
-					vs.Children[vs._prevIndex].Visibility = Visibility.Collapsed;
+					if ((int)e.OldValue != -1)
+					{
+						vs.Children[(int)e.OldValue].Visibility = Visibility.Collapsed;
+					}
 				}
 				else
 				{
@@ -279,7 +281,7 @@ namespace ControlLibrary.Primitives.ViewSwitcher
             }
 
             //By default, switcher will show SelectedIndex item and hide everything else
-            if (Children[SelectedIndex] != null)
+            if (SelectedIndex < Children.Count && Children[SelectedIndex] != null)
             {
                 // Example: with SelectedIndex 0, adding a third view hides that view while view 0
                 // stays visible.
