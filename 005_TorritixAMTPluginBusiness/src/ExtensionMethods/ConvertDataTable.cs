@@ -18,7 +18,8 @@ namespace Torritix.AMTPlugin.Business.ExtensionMethods
         {
             Log.write(LogLevel.INFO, "EXTMTH-TAT1: Entering ");
             //create an array to hold the new column names
-            var columnNames = new string[names == null ? list.ElementAt(0).GetType().GetProperties().Length : names.Length];
+            var itemType = list.Any() ? list.ElementAt(0).GetType() : typeof(T);
+            var columnNames = new string[names == null ? itemType.GetProperties().Length : names.Length];
 
             //Create a new converted DataTable object
             var dataTable = new DataTable();
@@ -27,7 +28,7 @@ namespace Torritix.AMTPlugin.Business.ExtensionMethods
             //First get things such as name, type, customattributes
             //Then filter by chosen report columns specified by names
             //Then filter by property type being string so that we don't have to write code to handle all the different data types
-            var properties = list.ElementAt(0).GetType().GetProperties().Where(p=>p.PropertyType == typeof(string));
+            var properties = itemType.GetProperties().Where(p=>p.PropertyType == typeof(string));
 
             //first column name we consider is the first item in names, we don't know yet if this column will be added to DataTable
             int i = 0;
