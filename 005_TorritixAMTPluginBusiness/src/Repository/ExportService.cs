@@ -50,7 +50,11 @@ namespace Torritix.AMTPlugin.Business.Repository
                 // cancel or closing the window does nothing.
                 if (saveFileDialog.ShowDialog() == true)
                 {
-                    OpenXML(fName, saveFileDialog.FileName, rpt.Data, true);
+                    if (!OpenXML(fName, saveFileDialog.FileName, rpt.Data, true))
+                    {
+                        System.Windows.MessageBox.Show(String.Format("Could not save {0}.", saveFileDialog.FileName),
+                            saveFileDialog.Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    }
                 }
 
             }
@@ -79,12 +83,12 @@ namespace Torritix.AMTPlugin.Business.Repository
 
                     WorksheetPart worksheetPart = workbookpart.AddNewPart<WorksheetPart>();
                     // The workbook holds exactly one sheet with id 1, named after the passed
-                    // title.
+                    // title, cut to the 31 character sheet name limit.
                     Sheet sheet = new Sheet()
                     {
                         Id = document.WorkbookPart.GetIdOfPart(worksheetPart),
                         SheetId = (UInt32)1,
-                        Name = title
+                        Name = title.Length > 31 ? title.Substring(0, 31) : title
                     };
                     sheetsElement.Append(sheet);
 
