@@ -20,10 +20,9 @@ namespace Torritix.AMTPlugin.Business.Repository
             document.PagePadding = new Thickness(100);
 
             PrintDialog pd = new PrintDialog();
-            pd.ShowDialog();
-            // Printing runs whatever the dialog returned, so cancelling the dialog still sends the
-            // document to the default printer.
-            pd.PrintDocument(((IDocumentPaginatorSource)document).DocumentPaginator, printCaption);  
+            // Printing runs only when the dialog is confirmed.
+            if (pd.ShowDialog() == true)
+                pd.PrintDocument(((IDocumentPaginatorSource)document).DocumentPaginator, printCaption);  
         }
         #endregion
     }
