@@ -8,17 +8,16 @@ namespace Torritix.AMTPlugin.Business.Utilities
     public static class Logger
     {
         /// <summary>
-        /// Both overloads write at INFO level despite the method name, so error entries are
-        /// filtered like informational ones.
+        /// Both overloads write at ERROR level.
         /// </summary>
         public static void LogError(Exception ex)
         {
-            Log.write(LogLevel.INFO, ex, "");
+            Log.write(LogLevel.ERROR, ex, "");
         }
 
         public static void LogError(string message)
         {
-            Log.write(LogLevel.INFO, message);
+            Log.write(LogLevel.ERROR, message);
         }
     }
 }
