@@ -43,11 +43,11 @@ namespace Torritix.AMTPlugin.Data.Reports.BatteryHealth
         /// <returns></returns>
         public override string ToString()
         {
-            // SystemInfo and ColBatteryInfo must both be non-null here, since neither is checked
-            // before use.
+            // SystemInfo and ColBatteryInfo may still be null here if the query has not filled
+            // them, in which case they print as empty.
             return base.ToString()
-                + Utils.Logging.Log.STR_DELIM + "systemInfo: " + SystemInfo.ToString()
-                + Utils.Logging.Log.STR_DELIM + "batteryInfo: " + ToStringBatteryInfo()
+                + Utils.Logging.Log.STR_DELIM + "systemInfo: " + (SystemInfo == null ? string.Empty : SystemInfo.ToString())
+                + Utils.Logging.Log.STR_DELIM + "batteryInfo: " + (ColBatteryInfo == null ? string.Empty : ToStringBatteryInfo())
                 + Utils.Logging.Log.CLASS_END;
         }
 
