@@ -350,10 +350,17 @@ namespace Torritix.AMTPlugin.Data.Storage
         {
             try
             {
-                // force the properties that have been modified to 
-                // reflect the latest values in the database (i.e. hide concurrency violations)
-                dc.ChangeConflicts.ResolveAll(RefreshMode.OverwriteCurrentValues, true);
-                dc.SubmitChanges();
+                try
+                {
+                    dc.SubmitChanges(ConflictMode.ContinueOnConflict);
+                }
+                catch (ChangeConflictException)
+                {
+                    // refresh the conflicting properties with the latest values in the
+                    // database while keeping the local changes (i.e. hide concurrency violations)
+                    dc.ChangeConflicts.ResolveAll(RefreshMode.KeepChanges, true);
+                    dc.SubmitChanges();
+                }
             }
             catch (Exception ex)
             {
@@ -676,8 +683,8 @@ namespace Torritix.AMTPlugin.Data.Storage
                 ICollection<object> param = new List<object>();
                 string exeDir = Utils.SettingsIO.SettingsHelper.GetExecutionPath();
                 param.Add(exeDir);
-                param.Add(currentPassword);
-                param.Add(newPassword);
+                param.Add(QuoteArgument(currentPassword));
+                param.Add(QuoteArgument(newPassword));
                 param.Add(usbDrive);
                 param.Add(setupVersion);
                 param.Add(startOOBProv ? "1" : "0");
@@ -695,9 +702,8 @@ namespace Torritix.AMTPlugin.Data.Storage
                         param.Add(cert.HashAlgorithmStrings[(int)cert.HashAlgorithm]);
                     }
 
-            // The result is true whenever the script returns a non-null collection. Start-Process
-            // does not wait, so the exit status of USBFile is never checked.
-            result = PSScriptManager.runScript(@"
+            // The result is true only when USBFile has finished and reported exit code 0.
+            ICollection<PSObject> exportResults = PSScriptManager.runScript(@"
         # directory where USBFile.exe is located
         $exeDir = $args[0]
 
@@ -774,8 +780,11 @@ namespace Torritix.AMTPlugin.Data.Storage
         }
 
         # create the setup.bin file and write it to the USB key
-        Start-Process -FilePath $exePath -ArgumentList $arglist -WindowStyle Hidden -WorkingDirectory $exeDir
-        ", param) != null ? true : false;
+        $proc = Start-Process -FilePath $exePath -ArgumentList $arglist -WindowStyle Hidden -WorkingDirectory $exeDir -Wait -PassThru
+        return $proc.ExitCode
+        ", param);
+                PSObject exitCode = exportResults == null ? null : exportResults.LastOrDefault();
+                result = exitCode != null && exitCode.ToString() == "0";
             }
             Log.write(LogLevel.DEBUG_XVERBOSE, "STORG-ECH2: Exiting with result: {0}", result);
             return result;
@@ -802,7 +811,7 @@ namespace Torritix.AMTPlugin.Data.Storage
 
             // get the result
             ICollection<PSObject> results = PSScriptManager.runScript(@"
-        $result = 0
+        $result = -1
         $usbDrive = $args[0]
         $fileSystem = $args[1]
 
@@ -832,7 +841,7 @@ namespace Torritix.AMTPlugin.Data.Storage
             if (psObject != null)
             {
                 // A successful WMI Format call returns an object with ReturnValue. The script's
-                // own code 3, or 0 when no format happened, comes back as a plain number, which is
+                // own code 3, or -1 when no format happened, comes back as a plain number, which is
                 // parsed in the branch below.
                 object statusValue = PSScriptManager.getPSObjectProperty(psObject, "ReturnValue");
                 if (statusValue != null)
@@ -851,7 +860,7 @@ namespace Torritix.AMTPlugin.Data.Storage
             if (!result)
             {
                 // 3 is the value the script sets itself when the process lacks administrator
-                // rights. -1 means no status could be read at all.
+                // rights. -1 means no status could be read or no format was attempted.
                 if (status == 3)
                 {
                     Log.write(LogLevel.ERROR, "STORG-FTD2: Administrator rights required to format USB drive {0}", usbDrive);
