@@ -221,9 +221,9 @@ namespace Torritix.AMTPlugin.Data.Storage
                     dc.Torritix_OOBSystems.InsertOnSubmit(SBSNode);
                     // Splits at the first dot only, so "pc1.corp.local" gives host "pc1" and
                     // domain "corp.local". A name with no dot yields a one-element array, and
-                    // reading array[1] then throws, which the catch rethrows.
+                    // the domain is then left empty.
                     String[] array = item.HostName.Split(new Char[] { '.' }, 2);
-                    SBSNode.Domain = array[1].ToString();
+                    SBSNode.Domain = array.Length > 1 ? array[1].ToString() : "";
                     SBSNode.Host = array[0].ToString();
                     SBSNode.Machine_model = "";
                     SBSNode.Last_updated = DateTime.Now;
@@ -352,7 +352,7 @@ namespace Torritix.AMTPlugin.Data.Storage
                 // though it appears last in the text.
                 dc.ExecuteCommand("update Torritix_OOBCertificateLocation set IntermediateCA={1},SSLCertificatePath={2} where ID={0} ", cl.ID, cl.IntermediateCA, cl.SSLCertificatePath);
             }
-            if (EnableLogging) Log.write(LogLevel.Info,  "STORG-SCL2: Exiting with ID: {0}");
+            if (EnableLogging) Log.write(LogLevel.Info,  "STORG-SCL2: Exiting with ID: {0}", cl.ID);
         }
 
         public Torritix_OOBTaskList GetTaskList(int CategoryID)
