@@ -58,7 +58,7 @@ namespace Torritix.AMTPlugin.Data.Storage
                     (task.Status == (byte) TaskStatus.Cancelled && rerunAll != false))
                 {
                     // Set the time and the status
-                    task.Scheduled_time = (DateTime) scheduledTime;
+                    task.Scheduled_time = scheduledTime ?? DateTime.Now;
                     task.Status = (byte)TaskStatus.Pending;
                     // Clearing the execution time together with the Pending status makes the rerun
                     // look like a task that has not run yet.
@@ -93,7 +93,7 @@ namespace Torritix.AMTPlugin.Data.Storage
                         // parameter, so a rerun keeps the run-now choice the task was created
                         // with.
                         bool runNow = (task.Run_now == (byte) 1);
-                        Scheduler.ScheduleTask(taskID, runNow, scheduledTime, numClients);
+                        Scheduler.ScheduleTask(taskID, runNow, task.Scheduled_time, numClients);
                     }
                 }
             }
