@@ -599,6 +599,7 @@ namespace Torritix.AMTPlugin.Data.Storage
             String[] countries = country.Split('|');
             int id = 1;
             TorritixAMTPlugin dc = CreateDataContext();
+            if (dc == null) return;
             // Every existing row is deleted before the built-in list is inserted again, so ids
             // restart at 1 on each call and the table never holds duplicates from an earlier run.
             dc.ExecuteCommand("delete from Torritix_OOBCountryCode");
