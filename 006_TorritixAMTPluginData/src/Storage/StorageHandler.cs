@@ -640,16 +640,16 @@ namespace Torritix.AMTPlugin.Data.Storage
                 // unchanged.
                 task.AdminPasswordEncrypted = taskConfigRec.Admin_password;
                 task.AdminPasswordLengthSet = taskConfigRec.Admin_password_length_set == 1 ? true : false;
-                // The min and max columns are nullable. .Value throws InvalidOperationException
-                // when a row holds null, while the clear flags below treat null as false.
-                task.AdminPasswordMin = taskConfigRec.Admin_password_min.Value;
-                task.AdminPasswordMax = taskConfigRec.Admin_password_max.Value;
+                // The min and max columns are nullable. A null value reads as the type's default,
+                // in the same way as the clear flags below treat null as false.
+                task.AdminPasswordMin = taskConfigRec.Admin_password_min.GetValueOrDefault();
+                task.AdminPasswordMax = taskConfigRec.Admin_password_max.GetValueOrDefault();
                 task.AdminPasswordClear = taskConfigRec.Admin_password_clear.GetValueOrDefault() == 1 ? true : false;
                 task.SystemPasswordSet = taskConfigRec.System_password_set == 1 ? true : false;
                 task.SystemPasswordEncrypted = taskConfigRec.System_password;
                 task.SystemPasswordLengthSet = taskConfigRec.System_password_length_set == 1 ? true : false;
-                task.SystemPasswordMin = taskConfigRec.System_password_min.Value;
-                task.SystemPasswordMax = taskConfigRec.System_password_max.Value;
+                task.SystemPasswordMin = taskConfigRec.System_password_min.GetValueOrDefault();
+                task.SystemPasswordMax = taskConfigRec.System_password_max.GetValueOrDefault();
                 task.SystemPasswordClear = taskConfigRec.System_password_clear.GetValueOrDefault() == 1 ? true : false;
 
                 task.ContinueOnError = taskConfigRec.Continue_on_error == 1 ? true : false;
