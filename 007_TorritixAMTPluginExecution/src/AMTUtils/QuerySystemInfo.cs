@@ -69,9 +69,17 @@ namespace Torritix.AMTPlugin.Execution.AMTUtils
             Log.write(LogLevel.TRACE, "Entering QuerySystemInfo querySystemInfo ");
 
             Boolean retVal = false;
-            // The firmware version is read first and never affects the return value; a failed
-            // lookup leaves it as an empty string.
-            systemInfo.FirmwareVersion = GetFwVersion(wsmanClient);
+            // The firmware version is read first; a lookup that finds no version leaves it as an
+            // empty string, and a failed query makes this return false.
+            try
+            {
+                systemInfo.FirmwareVersion = GetFwVersion(wsmanClient);
+            }
+            catch (Exception e)
+            {
+                Log.write(LogLevel.INFO, "Error reading firmware version for host: ", wsmanClient.Connection.Host);
+                return false;
+            }
 
             // read all the cim objects
             if (GetHostAndDomainName(wsmanClient, systemInfo) &&
@@ -279,8 +287,8 @@ namespace Torritix.AMTPlugin.Execution.AMTUtils
 
             // Get the Firmware version
             String fwVersion = "";
-            // Unlike the other queries this call is not inside a try block, so a transport failure
-            // here leaves querySystemInfo through an exception rather than a false result.
+            // Unlike the other queries this call is not inside a try block; querySystemInfo catches
+            // a transport failure here and returns a false result.
             Collection<CimBase> associatedObjects = AssociationTraversalTypedUtils.EnumerateAssociated(wsmanClient,
                                       AssociationTraversalTypedUtils.DiscoverManagedHost(wsmanClient),
                                         typeof(CIM_SoftwareIdentity),
