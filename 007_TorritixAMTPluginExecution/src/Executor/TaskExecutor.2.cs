@@ -232,7 +232,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
                     ProcessorInfo temp = new ProcessorInfo(); // all fields are optional
 
                     // the first non-zero one seems to be a reliable indicator
-                    if (cimProcessor.CurrentClockSpeedExist)
+                    if (cimProcessor.CurrentClockSpeedExist && cimProcessor.CurrentClockSpeed != 0)
                     {
                         temp.ProcessorSpeed = (int)cimProcessor.CurrentClockSpeed;
                     }
