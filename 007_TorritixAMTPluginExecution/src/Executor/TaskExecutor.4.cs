@@ -92,13 +92,13 @@ namespace Torritix.AMTPlugin.Execution.Executor
                     taskResults.ResultDescription = Torritix.AMTPlugin.Execution.Properties.ResultDescription.Default.NO_CONFIGURATION_CHANGE;
                     return taskResults;
                 }
-                // Clearing the admin password also clears an existing system password. The second
-                // clear reuses the snapshot taken before the first, so it reads the system IsSet
-                // value from before the reboot. Its result code overwrites the one from the admin
-                // clear.
+                // Clearing the admin password also clears an existing system password, once the
+                // admin clear succeeded. The second clear reuses the snapshot taken before the
+                // first, so it reads the system IsSet value from before the reboot.
                 this.ClearBIOSPassword(wsmanClient, connection, BIOS_ADMIN_PASSWORD, scriptPath, false, biosAttributes, taskResults);
                 Log.write(LogLevel.INFO, "EXECUT-CBD3: CLEAR ADMIN PASSWORD operation complete. Checking if system password is set and needs to be cleared");
-                if (GetBIOSAttributePropertyValue(biosAttributes, BIOS_SYSTEM_PASSWORD, BIOS_IS_SET).IsSet == "true")
+                if (taskResults.ResultCode == TaskResultCode.SUCCESS
+                    && GetBIOSAttributePropertyValue(biosAttributes, BIOS_SYSTEM_PASSWORD, BIOS_IS_SET).IsSet == "true")
                 {
                     Log.write(LogLevel.INFO, "EXECUT-CBD4: CLEAR ADMIN PASSWORD - System password set. Attempting to clear system password");
                     this.ClearBIOSPassword(wsmanClient, connection, BIOS_SYSTEM_PASSWORD, scriptPath, false, biosAttributes, taskResults);
