@@ -77,9 +77,10 @@ namespace Torritix.AMTPlugin.Execution.Executor
                     }
                     else
                     {
-                        // An empty pending value sets the code to SUCCESS and only logs that the
-                        // attribute could not be set.
-                        taskResults.ResultCode = TaskResultCode.SUCCESS;
+                        // An empty pending value sets the code to SUCCESS, unless an earlier
+                        // attribute failed, and only logs that the attribute could not be set.
+                        if (taskResults.ResultCode != TaskResultCode.FAILURE)
+                            taskResults.ResultCode = TaskResultCode.SUCCESS;
                         Log.write(LogLevel.DEBUG, "EXECUT-VBA5: Unable to set BIOS Attribute: {0} | Requested: {1}", biosAttribute.AttributeName, biosAttribute.AttributeValue);
                     }
                 }
