@@ -277,7 +277,9 @@ namespace Torritix.AMTPlugin.Execution.Executor
 
                 searcher = new ManagementObjectSearcher(scope, query);
 
-                foreach (ManagementObject wmiItem in searcher.Get())
+                using (searcher)
+                using (ManagementObjectCollection results = searcher.Get())
+                foreach (ManagementObject wmiItem in results)
                 {
                     // powerState names the WMI method to invoke, for example "Reboot", and it is
                     // called with no arguments; with several instances the last return value wins.
@@ -326,7 +328,9 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 query = new ObjectQuery("SELECT * FROM Win32_Service");
                 searcher = new ManagementObjectSearcher(scope, query);
 
-                foreach (ManagementObject wmiItem in searcher.Get())
+                using (searcher)
+                using (ManagementObjectCollection results = searcher.Get())
+                foreach (ManagementObject wmiItem in results)
                 {
                     // Compares exact service names, case-sensitive; the loop stops at the first
                     // match.
@@ -756,8 +760,8 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 {
                     IWsmanEnumeration enumeration = wsmanClient.NewReference("CIM_Battery").Enumerate("http://schemas.dmtf.org/wbem/wscim/1/cim-schema/2", null);
 
-                    // A null enumeration sets the result to false, but the loop below would then
-                    // throw and land in the catch, which logs without changing rc.
+                    // A null enumeration sets the result to false, and the loop below then throws
+                    // and lands in the catch, which logs it.
                     if (enumeration == null)
                     {
                         rc = false;
@@ -774,8 +778,8 @@ namespace Torritix.AMTPlugin.Execution.Executor
                 }
                 catch (Exception exc)
                 {
-                    // Enumeration errors are only logged and rc stays true, so a failure can still
-                    // be reported as success with no batteries added.
+                    // Enumeration errors are logged and reported as a failure.
+                    rc = false;
                     Log.write(LogLevel.INFO, "EXECUT-GBJ2: Error enumerating BIOS" + exc.Message);
                 }
             }
