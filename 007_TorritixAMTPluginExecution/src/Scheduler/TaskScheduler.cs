@@ -100,10 +100,11 @@ namespace Torritix.AMTPlugin.Execution.Scheduler
                     {
                         //Change the task status to Canceled for the task with 0 clients
                         this.UpdateTaskStatus(task.TaskID, Torritix.AMTPlugin.Data.Tasks.TaskStatus.Canceled);
+                        continue;
                     }
-                    // Reached only for a due task with at least one client. A null task, and a
-                    // task that was just canceled for having no clients, both fall through to the
-                    // else branch and end the loop.
+                    // Reached only for a due task with at least one client. A null task falls
+                    // through to the else branch and ends the loop; a task just canceled for
+                    // having no clients moves on to the next pass.
                     if (task != null && task.Clients.Count > 0)
                     {
                         switch (task.TaskType)
@@ -141,7 +142,7 @@ namespace Torritix.AMTPlugin.Execution.Scheduler
                             case Torritix.AMTPlugin.Data.Tasks.TaskType.RetreiveHDD:
                                 // Simulator mode is read from the program settings each time. If
                                 // the settings cannot be loaded, neither branch runs and the task
-                                // is left in whatever status it already had.
+                                // is marked Halted.
                                 if (SettingsIO.loadProgramSettings())
                                 {
                                     // In simulator mode the disk status comes from XML files
@@ -150,6 +151,11 @@ namespace Torritix.AMTPlugin.Execution.Scheduler
                                         this.ExecuteStatus(task, true);
                                     else
                                         this.ExecuteRetrieveHddStatus(task);
+                                }
+                                else
+                                {
+                                    Log.write(LogLevel.ERROR, "SCHEDL-STS3: Unable to load program settings for task: " + task.TaskID);
+                                    this.UpdateTaskStatus(task.TaskID, Torritix.AMTPlugin.Data.Tasks.TaskStatus.Halted);
                                 }
                                 break;
                             default:
@@ -897,6 +903,10 @@ namespace Torritix.AMTPlugin.Execution.Scheduler
                         // by the current element carry over from the previous one.
                         taskResults.ResultUnavailableAttributes = "";
 
+                        if (this.IsErrorLevelCode(taskResults.ResultCode))
+                        {
+                            errorCount++;
+                        }
 
                         this.UpdateTaskResults(task.TaskID, taskResults);
 
@@ -904,8 +914,8 @@ namespace Torritix.AMTPlugin.Execution.Scheduler
 
                     reader.Close();
                 }
-                // errorCount is never raised in this method, so the task ends Complete unless it
-                // was canceled, whatever statuses the simulator reported.
+                // errorCount counts the error-level statuses the simulator reported, so the task
+                // ends CompletedWithErrors when any were reported, unless it was canceled.
                 this.SetCompletionStatus(task.TaskID, canceled, errorCount, true);
 
                 int elapsedSeconds = (int)DateTime.Now.Subtract(start).TotalSeconds;
