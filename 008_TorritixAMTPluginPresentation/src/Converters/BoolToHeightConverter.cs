@@ -20,7 +20,7 @@ namespace Torritix.AMTPlugin.Presentation.Converters
             // throws.
             string[] tokens = ((string)parameter).Split(':');
             // Expecting a parameter such as "0:100" - the first value for true, the second for false
-            return ((bool)value ? System.Convert.ToInt32(tokens[0]) : System.Convert.ToInt32(tokens[1]));
+            return new GridLength((bool)value ? System.Convert.ToInt32(tokens[0]) : System.Convert.ToInt32(tokens[1]));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
