@@ -25,9 +25,8 @@ namespace Torritix.AMTPlugin.Presentation.Converters
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The value is inverted and passed to Convert, so this returns a Visibility, not a
-            // bool.
-            return Convert(!System.Convert.ToBoolean(value), targetType, parameter, culture);
+            // Anything other than Visible maps back to true, mirroring Convert.
+            return value is Visibility ? (Visibility)value != Visibility.Visible : System.Convert.ToBoolean(value);
         }
     }
 }
