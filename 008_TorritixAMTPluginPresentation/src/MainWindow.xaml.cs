@@ -118,9 +118,10 @@ namespace Torritix.AMTPlugin.Presentation
             if (SettingsIO.loadProgramSettings() == false)
             {
                 System.Windows.MessageBox.Show(Properties.Settings.Default.Err_ProgramSettings, Properties.Settings.Default.Err_CriticalErrorCaption, MessageBoxButton.OK, MessageBoxImage.Stop);
-                // Shutdown does not stop this constructor, so the steps below still run after a
-                // settings failure.
+                // Shutdown does not stop this constructor, so it returns here and the steps below
+                // do not run after a settings failure.
                 System.Windows.Application.Current.Shutdown();
+                return;
             }
 
             var repositoryConnectionString = SettingsHelper.GetDatabaseConnectionString();
