@@ -96,8 +96,8 @@ namespace Torritix.AMTPlugin.Presentation
         #endregion
 
         /// <summary>
-        /// Shared change callback for all four report radio properties. Each change sets the action
-        /// row from that one property's new value, so the last change applied wins.
+        /// Shared change callback for all four report radio properties. The action row stays visible
+        /// while any of the four report properties is checked.
         /// </summary>
         private static void UpdateReportActionVisibility(DependencyObject instance, DependencyPropertyChangedEventArgs args)
         {
@@ -115,7 +115,9 @@ namespace Torritix.AMTPlugin.Presentation
 
                 // Reached when a radio is cleared. Collapsed frees the row's layout space, while
                 // the Hidden default keeps it reserved before any choice is made.
-                sender.ReportActionsVisibility = Visibility.Collapsed;
+                if (!sender.IsPowerProfileChecked && !sender.IsProvisioningChecked
+                    && !sender.IsBatteryHealthChecked && !sender.IsHardwareInventoryChecked)
+                    sender.ReportActionsVisibility = Visibility.Collapsed;
             }
         }
 
