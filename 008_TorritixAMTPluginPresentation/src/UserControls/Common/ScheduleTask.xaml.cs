@@ -89,8 +89,8 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
         /// <returns></returns>
         public DateTime GetScheduledDateTime(bool returnNowIfUndefined)
         {
-            // With no calendar date the time picker is ignored entirely.
-            if (!this.cal.SelectedDate.HasValue)
+            // With no calendar date or no time, the task counts as not scheduled.
+            if (!this.cal.SelectedDate.HasValue || !this.tpTime.Value.HasValue)
             {
                 if (returnNowIfUndefined)
                 {
@@ -108,8 +108,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
             // 00:00:00. Milliseconds are not removed.
             combinedWithDate = temp.Subtract(new TimeSpan(temp.Hour, temp.Minute, temp.Second));
 
-            // Assumes the time picker has a value; an empty picker throws
-            // InvalidOperationException here.
+            // The time picker is known to have a value here.
             temp = this.tpTime.Value.Value;
             // Only hour, minute and second are taken, e.g. 5 Mar 00:00 plus 09:15:00 gives 5 Mar
             // 09:15:00.
