@@ -291,17 +291,17 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
                                 matches = matches.Where(c => CompareNoCase(c.ServiceTag, sText)).ToList();
                                 break;
                             case 2: // contains
-                                matches = matches.Where(c => c.ServiceTag.ToUpper().Contains(sText)).ToList();
+                                matches = matches.Where(c => (c.ServiceTag ?? string.Empty).ToUpper().Contains(sText)).ToList();
                                 break;
                             case 3: // starts with
                                 matches =
                                     matches.Where(
-                                        c => c.ServiceTag.StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.ServiceTag ?? string.Empty).StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                             case 4: // ends with
                                 matches =
-                                    matches.Where(c => c.ServiceTag.EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                    matches.Where(c => (c.ServiceTag ?? string.Empty).EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                         }
@@ -314,18 +314,18 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
                                 matches = matches.Where(c => CompareNoCase(c.OSName, sText)).ToList();
                                 break;
                             case 2: // contains
-                                matches = matches.Where(c => c.OSName.ToUpper().Contains(sText)).ToList();
+                                matches = matches.Where(c => (c.OSName ?? string.Empty).ToUpper().Contains(sText)).ToList();
                                 break;
                             case 3: // starts with
                                 matches =
                                     matches.Where(
-                                        c => c.OSName.StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.OSName ?? string.Empty).StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                             case 4: // ends with
                                 matches =
                                     matches.Where(
-                                        c => c.OSName.EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.OSName ?? string.Empty).EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                         }
@@ -337,18 +337,18 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
                                 matches = matches.Where(c => CompareNoCase(c.HostName, sText)).ToList();
                                 break;
                             case 2: // contains
-                                matches = matches.Where(c => c.HostName.ToUpper().Contains(sText)).ToList();
+                                matches = matches.Where(c => (c.HostName ?? string.Empty).ToUpper().Contains(sText)).ToList();
                                 break;
                             case 3: // starts with
                                 matches =
                                     matches.Where(
-                                        c => c.HostName.StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.HostName ?? string.Empty).StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                             case 4: // ends with
                                 matches =
                                     matches.Where(
-                                        c => c.HostName.EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.HostName ?? string.Empty).EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                         }
@@ -360,19 +360,19 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
                                 matches = matches.Where(c => CompareNoCase(c.DomainName, sText)).ToList();
                                 break;
                             case 2: // contains
-                                matches = matches.Where(c => c.DomainName.ToUpper().Contains(sText)).ToList();
+                                matches = matches.Where(c => (c.DomainName ?? string.Empty).ToUpper().Contains(sText)).ToList();
                                 break;
                             case 3: // starts with
                                 matches =
                                     matches.Where(
                                         c =>
-                                        c.DomainName.StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        (c.DomainName ?? string.Empty).StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                             case 4: // ends with
                                 matches =
                                     matches.Where(
-                                        c => c.DomainName.EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.DomainName ?? string.Empty).EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                         }
@@ -384,18 +384,18 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Common
                                 matches = matches.Where(c => CompareNoCase(c.Model, sText)).ToList();
                                 break;
                             case 2: // contains
-                                matches = matches.Where(c => c.Model.ToUpper().Contains(sText)).ToList();
+                                matches = matches.Where(c => (c.Model ?? string.Empty).ToUpper().Contains(sText)).ToList();
                                 break;
                             case 3: // starts with
                                 matches =
                                     matches.Where(
-                                        c => c.Model.StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.Model ?? string.Empty).StartsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                             case 4: // ends with
                                 matches =
                                     matches.Where(
-                                        c => c.Model.EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
+                                        c => (c.Model ?? string.Empty).EndsWith(sText, System.StringComparison.CurrentCultureIgnoreCase))
                                            .ToList();
                                 break;
                         }
