@@ -33,6 +33,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             InitializeComponent();
             win = (MainWindow)System.Windows.Application.Current.MainWindow;
             this.Loaded += new RoutedEventHandler(AdvancedBIOSConfiguration_Loaded);
+            this.Unloaded += new RoutedEventHandler(AdvancedBIOSConfiguration_Unloaded);
         }
 
         #endregion Constructor
@@ -88,9 +89,19 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             // Save the model
             this.DataContext = viewModel;
 
-            // The handler is added on every load, so a control loaded more than once gets one more
-            // subscription each time.
+            // The handler is added on every load and removed first, so a control loaded more than once
+            // keeps a single subscription.
+            viewModel.PropertyChanged -= ModelPropertyChanged;
             viewModel.PropertyChanged += ModelPropertyChanged;
+        }
+
+        private void AdvancedBIOSConfiguration_Unloaded(object sender, RoutedEventArgs e)
+        {
+            AdvancedBIOSConfigurationModel viewModel = this.DataContext as AdvancedBIOSConfigurationModel;
+            if (viewModel != null)
+            {
+                viewModel.PropertyChanged -= ModelPropertyChanged;
+            }
         }
 
         private void ModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
