@@ -78,7 +78,7 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 
             // Moves that would leave the list are ignored, e.g. moving up from row 0 gives -1 and
             // does nothing.
-            if (newIndex >= 0 && newIndex < uiDataGrid.Items.Count)
+            if (curIndex >= 0 && newIndex >= 0 && newIndex < uiDataGrid.Items.Count)
             {
                 // Check if current item and prev/next items have the same Enabled value.
                 // We allow dragging only if they are the same.
@@ -157,8 +157,8 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             int selectedRIndex;
             int firstUnCheckedIndex;
 
-            // Uses the grid's selected row, not the row whose checkbox raised the event.
-            selectedRIndex = uiDataGrid.SelectedIndex;
+            // Uses the row whose checkbox raised the event, not the grid's selected row.
+            selectedRIndex = uiDataGrid.Items.IndexOf(item);
             firstUnCheckedIndex = GetFirstUnCheckedItem();
             // A newly checked row below the first unchecked row is moved up to that position,
             // keeping checked rows contiguous at the top.
@@ -182,8 +182,8 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
             int selectedIndex;
             int lastCheckedIndex;
 
-            selectedIndex = uiDataGrid.SelectedIndex;
-            // Uses the grid's selected row, not the row whose checkbox raised the event.
+            // Uses the row whose checkbox raised the event, not the grid's selected row.
+            selectedIndex = uiDataGrid.Items.IndexOf(item);
             lastCheckedIndex = GetLastCheckedItem();
 
             // A newly unchecked row above the last checked row is moved down to that position, so
