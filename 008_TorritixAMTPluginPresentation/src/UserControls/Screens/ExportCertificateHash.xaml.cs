@@ -169,14 +169,14 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
                 win.ShowMessageBox(Properties.Settings.Default.Err_NoCurrentPW, true, pbCurrentPwd);
                 retVal = false;
             }
-            else if (!AMTStrongPassword.IsAMTStrongPassword(model.NewPassword))
-            {
-                win.ShowMessageBox(Properties.Settings.Default.Err_AMTStrongPW, true, pbNewPwd);
-                retVal = false;
-            }
             else if (String.IsNullOrEmpty(model.NewPassword))
             {
                 win.ShowMessageBox(Properties.Settings.Default.Err_NoNewPW, true, pbNewPwd);
+                retVal = false;
+            }
+            else if (!AMTStrongPassword.IsAMTStrongPassword(model.NewPassword))
+            {
+                win.ShowMessageBox(Properties.Settings.Default.Err_AMTStrongPW, true, pbNewPwd);
                 retVal = false;
             }
             else if (!model.NewPassword.Equals(model.ConfirmPassword))
@@ -396,8 +396,9 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
         private string FormatDrive(string drive)
         {
             // Only the first character is kept, so "E:\folder" becomes "e:\" to match
-            // DriveInfo.Name in lower case; an empty or all-space string throws here.
+            // DriveInfo.Name in lower case; an empty or all-space string gives an empty result.
             string temp = drive.Trim().ToLower();
+            if (temp.Length == 0) return string.Empty;
             return string.Format(@"{0}:\", temp.Substring(0, 1));
         }
 
