@@ -179,11 +179,11 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
         {
             get
             {
-                // Sends each option's display text, whereas UpdateTask sends the raw value from
-                // Tag. Throws if an applied row has no options, because Options is then null.
+                // Sends each option's raw value from Tag, as UpdateTask does.
+                // Throws if an applied row has no options, because Options is then null.
                 return Rows.Where(row => row.Apply).Select(row =>
                 {
-                    return new BIOSAttribute(row.BiosAttribute, row.Options[row.SelectedIndex].Content.ToString());
+                    return new BIOSAttribute(row.BiosAttribute, row.Options[row.SelectedIndex].Tag.ToString());
                 });
             }
         }
