@@ -21,8 +21,8 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
             {                
                 if (SettingsIO.loadProgramSettings())
                 {
-                    // A missing setting makes the cast result null, and ToUpper then throws.
-                    if (((string)SettingsIO.readProgramSetting("PluginSelectionMode")).ToUpper() == (PluginModeSelectionType.Basic.ToString().ToUpper()))
+                    // A missing setting makes the cast result null, so the comparison yields false.
+                    if (((string)SettingsIO.readProgramSetting("PluginSelectionMode"))?.ToUpper() == (PluginModeSelectionType.Basic.ToString().ToUpper()))
                     {
                         return true;
                     }
