@@ -401,21 +401,20 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
             try
             {
 
-                SqlConnection cnn = new SqlConnection(connectionString);
-                cnn.Open();
-
-                // System databases are excluded and names come back sorted.
-                SqlCommand cmd = new SqlCommand("SELECT NAME FROM SYS.DATABASES WHERE NAME NOT IN ('master','tempdb','model','msdb') ORDER BY NAME", cnn);
-
-                using (SqlDataReader reader = cmd.ExecuteReader())
+                using (SqlConnection cnn = new SqlConnection(connectionString))
                 {
-                    while (reader.Read())
+                    cnn.Open();
+
+                    // System databases are excluded and names come back sorted.
+                    using (SqlCommand cmd = new SqlCommand("SELECT NAME FROM SYS.DATABASES WHERE NAME NOT IN ('master','tempdb','model','msdb') ORDER BY NAME", cnn))
+                    using (SqlDataReader reader = cmd.ExecuteReader())
                     {
-                        databases.Add(reader[0].ToString());
+                        while (reader.Read())
+                        {
+                            databases.Add(reader[0].ToString());
+                        }
                     }
                 }
-
-                cnn.Dispose();
             }
             catch (Exception e)
             {
