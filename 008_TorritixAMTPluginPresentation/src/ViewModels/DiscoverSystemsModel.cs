@@ -159,10 +159,6 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
         public bool addSystemsDB(bool clear)
         {
             Storage store = new Storage();
-            if (clear)
-            {
-                store.ClearTorritix_OOBSystems();
-            }
 
             int progress = 0;
             updateProgressBar(SelectedClients.Count, progress);
@@ -225,14 +221,19 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                                 //populate host name and domain name for some potential legacy systems
                                 if (string.IsNullOrEmpty(sinfo.HostName) || string.IsNullOrEmpty(sinfo.DomainName)) { 
                                     // Splits at the first dot only: "pc1.corp.local" gives host
-                                    // "pc1" and domain "corp.local". A name with no dot throws,
-                                    // and the catch below logs it and moves to the next system.
+                                    // "pc1" and domain "corp.local". A name with no dot gets an
+                                    // empty domain.
                                     string[] hostname = sinfo.NetworkAddress.Split(new Char[] { '.' }, 2);
-                                    sinfo.DomainName = hostname[1].ToString();
+                                    sinfo.DomainName = hostname.Length > 1 ? hostname[1].ToString() : string.Empty;
                                     sinfo.HostName = hostname[0].ToString();
                                 }
                     //END FIX 02274700 
                                 //good data - store the info into the DB
+                                if (clear)
+                                {
+                                    store.ClearTorritix_OOBSystems();
+                                    clear = false;
+                                }
                                 if (store.GetSystemInfo(sinfo.NetworkAddress.ToString()) == null)
                                 {
                                     store.SetSystemInfo(sinfo);//Fix 10/20/2015
@@ -339,10 +340,9 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                             discover = new AmtDiscovery();
                             _discoveredClients = new List<DiscoveredSystem>();
                             SelectedClients.Clear();
-                            // The handler is attached after Start; events raised before the
-                            // subscription are not received.
-                            discover.Start(start, end);
+                            // The handler is attached before Start so early events are received.
                             discover.OnDiscoveryEvent += discover_OnDiscoveryEvent;
+                            discover.Start(start, end);
                         }
                         else
                         {
@@ -408,9 +408,10 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                 DirectorySearcher search = new DirectorySearcher(entry);
 
                 search.Filter = "(objectClass=computer)";
-                // Adds 1000 seconds to the current client timeout so large directories can return
-                // every computer object.
-                search.ClientTimeout = search.ClientTimeout.Add(TimeSpan.FromSeconds(1000));//Fix - 02269919 (to wait longer to capture all systems)• Available Systems window does not display all systems when options selected are: Enter FQDN (Using local DNS) and click Search
+                // Adds 1000 seconds to a finite client timeout so large directories can return
+                // every computer object; the unlimited default is kept.
+                if (search.ClientTimeout >= TimeSpan.Zero)
+                    search.ClientTimeout = search.ClientTimeout.Add(TimeSpan.FromSeconds(1000));//Fix - 02269919 (to wait longer to capture all systems)• Available Systems window does not display all systems when options selected are: Enter FQDN (Using local DNS) and click Search
 
                 //Get a list of computers from the Active Directory
                 SearchResultCollection searchResultCollection = search.FindAll();
@@ -418,11 +419,14 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                 // Disposing the searcher leaves the results collection readable.
                 search.Dispose();
                 SortedList sortedNamesAndAddrs = new System.Collections.SortedList();
+                using (searchResultCollection)
                 foreach (SearchResult sr in searchResultCollection)
                 {
                     //fix: AMTInvR-6 3/26/2014
                     //get rid of first 3 chars of resolved host names   
-                    string hostName = sr.GetDirectoryEntry().Name.ToString().Remove(0, 3);
+                    string hostName;
+                    using (DirectoryEntry srEntry = sr.GetDirectoryEntry())
+                        hostName = srEntry.Name.ToString().Remove(0, 3);
                     //fix 1933208
                     string fqdn = hostName + "." + currentDomainName;
                     fqdn = fqdn.ToLower();
@@ -466,13 +470,14 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                             _discoveredClients = new List<DiscoveredSystem>();
                             SelectedClients.Clear();
 
-                            // Sweeps from the first to the last key. Because keys sort as strings,
-                            // this spans every address in between, not only the resolved ones.
-                            IPAddress start = IPAddress.Parse(sortedNamesAndAddrs.GetKey(0).ToString());
-                            IPAddress end = IPAddress.Parse(sortedNamesAndAddrs.GetKey(sortedNamesAndAddrs.Count - 1).ToString());
+                            // Sweeps from the numerically lowest to the highest resolved address,
+                            // so it spans every address in between, not only the resolved ones.
+                            List<IPAddress> byValue = sortedNamesAndAddrs.Keys.Cast<object>().Select(k => IPAddress.Parse(k.ToString())).OrderBy(a => string.Concat(a.GetAddressBytes().Select(b => b.ToString("D3")))).ToList();
+                            IPAddress start = byValue.First();
+                            IPAddress end = byValue.Last();
 
-                            discover.Start(start, end);
                             discover.OnDiscoveryEvent += discover_OnDiscoveryEvent;
+                            discover.Start(start, end);
                         }
                         catch (SocketException ex)
                         {
@@ -648,16 +653,13 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                         computer.Hostname.ToString(),
                         computer.State.ToString());
 
-                    // This list is changed on the event thread while updateList may read it on the
-                    // UI thread.
-                    _discoveredClients.Add(sys);
-
-                    _dispatcher.BeginInvoke((Action)(() => { updateList(); }));
+                    // This list is changed on the UI thread, where updateList also reads it.
+                    _dispatcher.BeginInvoke((Action)(() => { _discoveredClients.Add(sys); updateList(); }));
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                Log.write(LogLevel.Debug, "VIEWM-DOE1: Discovery event not handled: " + ex.Message);
             }
         }
 
@@ -667,8 +669,8 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
         }
 
         /// <summary>
-        /// Each validation query resets and then sets whether Discover can run, so the last
-        /// property checked decides it.
+        /// Each validation query resets and then sets whether Discover can run, from the state
+        /// of both addresses.
         /// </summary>
         public string this[string propertyName]
         {
@@ -689,8 +691,8 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
 
                 }
 
-                if (result != string.Empty)
-                    _canDiscoverExecute = false;
+                _canDiscoverExecute = string.IsNullOrEmpty(((IDataErrorInfo)_startIP)["StartIP"])
+                    && string.IsNullOrEmpty(((IDataErrorInfo)_endIP)["EndIP"]);
 
                 return result;
             }
