@@ -19,7 +19,7 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
                     string scheduleTime = SettingsHelper.GetDefaultScheduleTime();
                     // A saved default time wins over the current clock; Convert.ToDateTime throws
                     // if the saved text does not parse.
-                    this.Time = String.IsNullOrEmpty(scheduleTime) ? new DateTime(1900, 1, 1, now.Hour, now.Minute, now.Second) : Convert.ToDateTime(scheduleTime);
+                    this.Time = String.IsNullOrEmpty(scheduleTime) ? new DateTime(1900, 1, 1, now.Hour, now.Minute, now.Second) : new DateTime(1900, 1, 1).Add(Convert.ToDateTime(scheduleTime).TimeOfDay);
                     // An unscheduled task gets today's date, and the editor supplies the time.
                     task.ScheduledTime = DateTime.Now.Date;
                 }
