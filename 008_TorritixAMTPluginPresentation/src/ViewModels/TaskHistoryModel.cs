@@ -36,7 +36,7 @@ namespace Torritix.AMTPlugin.Presentation.ViewModels
         {
             // Only the limit and auto-refresh are persisted; LimitTaskQueue is not saved on its
             // own.
-            SettingsHelper.SetTaskHistoryLimit(this.Limit);
+            SettingsHelper.SetTaskHistoryLimit(this.LimitTaskQueue ? this.Limit : 0);
             SettingsHelper.SetTaskQueueAutoRefresh(this.AutoRefresh);
         }
     }
