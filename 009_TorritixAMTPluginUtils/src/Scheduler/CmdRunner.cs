@@ -69,10 +69,11 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
                     RunProcess.StartInfo = psi;
                     RunProcess.Start();
 
-                    // Reading all of stdout before stderr can block if the child fills the stderr
-                    // buffer first.
+                    // stderr is read in the background while stdout is read, so neither pipe
+                    // buffer can fill up and block the child.
+                    var errorTask = RunProcess.StandardError.ReadToEndAsync();
                     results.StandardOutput = RunProcess.StandardOutput.ReadToEnd();
-                    results.StandardError = RunProcess.StandardError.ReadToEnd();
+                    results.StandardError = errorTask.Result;
 
                     // don't currently use the ExitCode because the plugin may be scheduling
                     // something to run later (like the execution module).
