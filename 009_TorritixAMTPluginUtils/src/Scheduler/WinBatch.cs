@@ -33,8 +33,8 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
 
       /// <summary>
       /// GetTempFileName creates an empty .tmp file; changing the extension writes to a new .bat
-      /// path, so the .tmp file is left behind. Returns the .bat path even if the write fails, and
-      /// null only if no temp name was obtained.
+      /// path, so the .tmp file is deleted. Returns the .bat path, or null if no temp name was
+      /// obtained or the write fails.
       /// </summary>
       public static string CreateTempScriptFile(string script)
       {
@@ -42,7 +42,9 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
          try
          {
             tempFilePath = Path.GetTempFileName();
+            string tmpFile = tempFilePath;
             tempFilePath = Path.ChangeExtension(tempFilePath, ".bat");
+            DeleteFile(tmpFile);
 
             File.AppendAllText(tempFilePath, script);
          }
@@ -50,6 +52,11 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
          {
             Log.write(LogLevel.NORMAL, "USCHED-CTS1: Unable to create temporary file.");
             Log.write(LogLevel.NORMAL, e, "");
+            if (tempFilePath != null)
+            {
+               DeleteFile(tempFilePath);
+               tempFilePath = null;
+            }
          }
          return tempFilePath;
       }
