@@ -57,8 +57,10 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
         {
             try
             {
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(SubKey, true);
-                key.SetValue(keypath, result, resultKind);
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(SubKey, true))
+                {
+                    key.SetValue(keypath, result, resultKind);
+                }
                 return true;
             }
             catch
