@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml;
 using System.Xml.Linq;
 using Torritix.AMTPlugin.Utils.Logging;
 using Torritix.AMTPlugin.Utils.Encryption;
@@ -76,7 +77,7 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
         /// </summary>
         public static bool loadProgramSettings()
         {
-            programSettings = new Dictionary<string, object>();
+            IDictionary<string, object> loadedSettings = new Dictionary<string, object>();
             XDocument programSettingsXML;
             try
             {
@@ -114,7 +115,7 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
                     {
                         DecryptDatabasePassword(ref value);
                     }
-                    programSettings.Add(name, value);
+                    loadedSettings.Add(name, value);
                 }
             }
             catch (Exception ex)
@@ -123,6 +124,7 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
                 return false;
             }
 
+            programSettings = loadedSettings;
             initialized = true;
             return true;
         }
@@ -235,7 +237,7 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
                     name = keyValue.Key;
                     type = getDataType(keyValue.Value);
                     // A null value here throws, which the save does not catch.
-                    value = keyValue.Value.ToString();
+                    value = keyValue.Value is double ? XmlConvert.ToString((double)keyValue.Value) : keyValue.Value.ToString();
 
                     if (name.Equals(KEY_DATABASE_CONNECTION))
                     {
