@@ -303,7 +303,7 @@ namespace Torritix.AMTPlugin.Utils.XML
                 }
                 else
                 {
-                    using (RegistryKey valKey = root.OpenSubKey(rl.Key, true))
+                    using (RegistryKey valKey = root.OpenSubKey(rl.Key, false))
                     {
                         if (valKey == null)
                         {
@@ -333,7 +333,7 @@ namespace Torritix.AMTPlugin.Utils.XML
                 }
                 else
                 {
-                    using (RegistryKey valKey = root.OpenSubKey(rl.Key, true))
+                    using (RegistryKey valKey = root.OpenSubKey(rl.Key, false))
                     {
                         if (valKey == null)
                         {
@@ -363,8 +363,12 @@ namespace Torritix.AMTPlugin.Utils.XML
                 }
                 else
                 {
-                    using (RegistryKey valKey = root.OpenSubKey(rl.Key, true))
+                    using (RegistryKey valKey = root.OpenSubKey(rl.Key, false))
                     {
+                        if (valKey == null)
+                        {
+                            throw new SystemException("Registry Key Path Invalid");
+                        }
                         return valKey.GetValueKind(rl.Value);
                     }
                 }                
