@@ -101,6 +101,10 @@ namespace Torritix.CommonFramework.Registry
                 {
                     key = rootKey.CreateSubKey(subKey);
                 }
+                if (key != null)
+                {
+                    key.Close();
+                }
                 return true;
             }
             catch
@@ -130,11 +134,12 @@ namespace Torritix.CommonFramework.Registry
         {
             try
             {
-                RegistryKey key = rootKey.OpenSubKey(keyPath, true);
+                RegistryKey key = rootKey.OpenSubKey(keyPath, false);
                 if (key == null)
                 {
                     return false;
                 }
+                key.Close();
                 
                 return true;
             }
@@ -149,12 +154,14 @@ namespace Torritix.CommonFramework.Registry
         #region RegistryValueExists
         public bool RegistryValueExists(string keyPath, string key)
         {
-            RegistryKey rk = rootKey.OpenSubKey(keyPath, true);
-            if (rk == null || rk.GetValue(key) == null)
+            using (RegistryKey rk = rootKey.OpenSubKey(keyPath, false))
             {
-                return false;
+                if (rk == null || rk.GetValue(key) == null)
+                {
+                    return false;
+                }
+                return true;
             }
-            return true;
         }
 
         #endregion
@@ -318,6 +325,7 @@ namespace Torritix.CommonFramework.Registry
                         resultValues.Add(valueNames[i], key.GetValue(valueNames[i]));
                     }
                 }
+                key.Close();
             }
 
             return resultValues;
@@ -331,8 +339,10 @@ namespace Torritix.CommonFramework.Registry
             {
                 if (this.CreateSubKey())
                 {
-                    RegistryKey key = rootKey.OpenSubKey(this.subKey, true);
-                    key.SetValue(keypath, result, resultKind);
+                    using (RegistryKey key = rootKey.OpenSubKey(this.subKey, true))
+                    {
+                        key.SetValue(keypath, result, resultKind);
+                    }
                     return true;
                 }
                 else
