@@ -25,6 +25,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.ExtensionMethods
         {
             DataTable dt = new DataTable();
             
+            if (!list.Any())
+                return dt;
             var testRow = list.ElementAt(0);
             var propList = testRow.GetType().GetProperties().Where(p => p.PropertyType == typeof(String));
             String[] names2 = new String[names == null ? propList.Count() : names.Length];
