@@ -44,7 +44,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Repository
                 if (saveDlg.ShowDialog().GetValueOrDefault())
                 {
                     //if user clicked OK
-                    ExportService.OpenXML(filename, saveDlg.FileName, rpt.Data, true);
+                    if (!ExportService.OpenXML(filename, saveDlg.FileName, rpt.Data, true))
+                        System.Windows.MessageBox.Show("The report could not be exported to " + saveDlg.FileName + ".", "Save " + rpt.Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 }
             }
             finally
