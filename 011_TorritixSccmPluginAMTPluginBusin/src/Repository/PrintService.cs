@@ -14,7 +14,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Repository
             doc.PagePadding = new Thickness(100);
             // Create the Print Dialog object and show it
             PrintDialog printDlg = new PrintDialog();
-            printDlg.ShowDialog();
+            if (printDlg.ShowDialog() != true)
+                return;
             // print the document
             printDlg.PrintDocument(((IDocumentPaginatorSource)doc).DocumentPaginator, printCaption);
         }
