@@ -63,7 +63,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Repository
                         // which could give inconsistent results in the repository
                         storage.UpdateTaskEnd(task.TaskID);
                     }
-                    else Logger.LogError(string.Format("Failed updateTask for Task #{0} {2} {1}",
+                    else throw new Exception(string.Format("Failed updateTask for Task #{0} {2} {1}",
                                 task.TaskID, task.TaskType, task.Description));
                 }
             }
