@@ -19,8 +19,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Reports.Provisioning
         public override string ToString()
         {
             return base.ToString() + Log.STR_DELIM + 
-                "systemInfo: " + SystemInfo.ToString() + Log.STR_DELIM + 
-                "provisioningInfo: " + this.ProvisioningInfo.ToString() +
+                "systemInfo: " + SystemInfo + Log.STR_DELIM + 
+                "provisioningInfo: " + this.ProvisioningInfo +
                 Log.CLASS_END;
         }
     }
