@@ -49,6 +49,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                     break;
             }
 
+            torritix_OOBDataContext.Dispose();
+
             Log.write(LogLevel.FINE, "Exiting getReportContent with report count: {0}", result.Count);
             return result;
         }
@@ -89,6 +91,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                                                      (Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory.HardwareInventory)report);
                     break;
             }
+
+            torritix_OOBDataContext.Dispose();
 
             Log.write(LogLevel.FINE, "Exiting getReportContent with result: " + result);
 
