@@ -147,10 +147,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
             IEnumerable<int> tasks = null;
             try
             {
-                tasks = from t in dc.Torritix_OOBTasks
+                tasks = (from t in dc.Torritix_OOBTasks
                         orderby t.scheduled_time
                         where t.status >= (byte)Task.PostrunMin
-                        select t.pk_id;
+                        select t.pk_id).ToList();
             }
             catch
             {
