@@ -79,7 +79,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                     arguments.Add(c.HashAlgorithmStrings[(int)c.HashAlgorithm]);
                 }
 
-                result = PSScriptManager.runScript(@"
+                ICollection<PSObject> exportOutput = PSScriptManager.runScript(@"
         # directory where USBFile.exe is located
         $exeDir = $args[0]
 
@@ -156,8 +156,12 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
         }
 
         # create the setup.bin file and write it to the USB key
-        Start-Process -FilePath $exePath -ArgumentList $arglist -WindowStyle Hidden -WorkingDirectory $exeDir
-        ", arguments) != null;
+        $proc = Start-Process -FilePath $exePath -ArgumentList $arglist -WindowStyle Hidden -WorkingDirectory $exeDir -Wait -PassThru
+        return $proc.ExitCode
+        ", arguments);
+                PSObject exitObject = exportOutput != null ? exportOutput.LastOrDefault() : null;
+                int exitCode;
+                result = exitObject != null && Int32.TryParse(exitObject.ToString(), out exitCode) && exitCode == 0;
             }
             Log.write(LogLevel.TRACE, "Exiting exportCertificateHash with result: {0}", result);
             return result;
