@@ -587,11 +587,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
 
                     if (!dbAlreadyInitialized)
                     {
+                        ctx.Connection.Open();
+                        ctx.Transaction = ctx.Connection.BeginTransaction();
                         ctx.ExecuteCommand(CreateVersionTableSql);
                         ctx.ExecuteCommand(SetVersionRow);
                         ctx.ExecuteCommand(CreateSCCMSystemsViewSql);
                         ctx.ExecuteCommand(CreateSCCMSystemTableIndexes);
                         ctx.ExecuteCommand(InitDatabaseScript);
+                        ctx.Transaction.Commit();
                     }
                 }
                 catch (Exception ex)
@@ -599,6 +602,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                     Log.write(LogLevel.ERROR, "Error initializing database using connection string: " + SettingsHelper.MaskDatabaseConnectionString(ctx.Connection.ConnectionString));
                     Log.write(LogLevel.ERROR, ex);
                     success = false; 
+                }
+                finally
+                {
+                    ctx.Dispose();
                 }
             }
             else
