@@ -128,9 +128,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
 
                     if (dictionary.ContainsKey(OP_STATUS))
                     {
+                        object opStatus = dictionary[OP_STATUS];
+                        if (opStatus is object[])
+                        {
+                            opStatus = ((object[])opStatus)[0];
+                        }
                         battery.OpStatus = 
                             (BatteryInfo.OperationalStatus)Enum.ToObject(typeof(BatteryInfo.OperationalStatus), 
-                            ConvertToInt((string)dictionary[OP_STATUS]));
+                            ConvertToInt(Convert.ToString(opStatus)));
                     }
 
                     if (dictionary.ContainsKey(HEALTH_STATE))
@@ -296,8 +301,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
                                     if (package.ModelExist)
                                     {
                                         hddInfo.HddModel = package.Model.Trim();
-                                        hddInfo.HddSize = (Int32)hddSize;
                                     }
+                                    hddInfo.HddSize = (Int32)hddSize;
                                     colHddInfo.Add(hddInfo);
                                 }
                                 bDeviceInfoFound = true; 
