@@ -364,6 +364,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
                     result = false;
                 }
             }
+            else
+            {
+                result = false;
+            }
 
             return result;
         }
