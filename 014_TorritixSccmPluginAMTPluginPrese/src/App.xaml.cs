@@ -67,7 +67,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             }
 
             // Bring focus to the application (and main window).
-            MainWindow.Activate();            
+            if (MainWindow != null)
+                MainWindow.Activate();            
         }
 
         #endregion
