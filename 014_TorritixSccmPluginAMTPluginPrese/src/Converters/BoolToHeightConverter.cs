@@ -20,11 +20,13 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (targetType != typeof(GridLength))
+            if (targetType != typeof(bool))
             {
-                throw new InvalidOperationException("The target must be a height");
+                throw new InvalidOperationException("The target must be a boolean");
             }
-            return Convert(!(bool)value, targetType, parameter, culture);
+            string[] heights = ((string)parameter).Split(':');
+            double height = value is GridLength ? ((GridLength)value).Value : System.Convert.ToDouble(value);
+            return height == System.Convert.ToInt32(heights[0]);
         }
     }
 }
