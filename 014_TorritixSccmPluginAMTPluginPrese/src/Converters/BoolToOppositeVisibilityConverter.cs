@@ -20,7 +20,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return Convert(!System.Convert.ToBoolean(value), targetType, parameter, culture);
+            return !(value is Visibility && (Visibility)value == Visibility.Visible);
         }
         #endregion
     }
