@@ -22,11 +22,20 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.Converters
                 tmpVal = values;
             }
             Dictionary<int, string> dict = tmpVal[0] as Dictionary<int, string>;
+            if (dict == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
 
             int enumValue = 0;
             enumValue = System.Convert.ToInt32(tmpVal[1]);
 
-            return dict[enumValue];
+            string result;
+            if (!dict.TryGetValue(enumValue, out result))
+            {
+                return DependencyProperty.UnsetValue;
+            }
+            return result;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
