@@ -27,6 +27,11 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.Converters
 
             XElement searchElement = doc.Descendants("Option").Where(a => (int)a.Attribute("selValue") == enumValue).SingleOrDefault();
 
+            if (searchElement == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
+
             return searchElement.Attribute("display").Value;
         }
 
