@@ -92,6 +92,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             {
                 MessageBox.Show(Presentation.Properties.Settings.Default.Err_ProgramSettings, Presentation.Properties.Settings.Default.Err_CriticalErrorCaption, MessageBoxButton.OK, MessageBoxImage.Stop);
                 Application.Current.Shutdown();
+                return;
             }
 
             var connectionString = SettingsHelper.GetDatabaseConnectionString();
@@ -100,6 +101,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
                 if (!ConfigureFirstRunDatabaseAndPasswords())
                 {
                     Application.Current.Shutdown();
+                    return;
                 }                                
             }
             if(SettingsHelper.GetWindowState() == WindowState.Maximized.ToString())
