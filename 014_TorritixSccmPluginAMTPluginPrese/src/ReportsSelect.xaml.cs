@@ -63,7 +63,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             ReportsSelect reportsSelect = instance as ReportsSelect;
             if (reportsSelect != null)
             {
-                if (((bool?)args.NewValue).GetValueOrDefault() == true)
+                if (reportsSelect.IsPowerProfileChecked || reportsSelect.IsProvisioningChecked || reportsSelect.IsBatteryHealthChecked || reportsSelect.IsHardwareInventoryChecked)
                 {
                     reportsSelect.ReportActionsVisibility = Visibility.Visible;
                 }
