@@ -74,7 +74,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ScreenOptions
             get
             {
                 SccmSystem system = Info as SccmSystem;
-                if (!system.Resolved)
+                if (system == null || !system.Resolved)
                 {
                     return UnavailableIcon;
                 }
