@@ -230,13 +230,13 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common
                                     matches = matches.Where(c => CompareNoCase(c.ServiceTag, searchText)).ToList();
                                     break;
                                 case 2:
-                                    matches = matches.Where(c => c.ServiceTag.ToUpper().Contains(searchText)).ToList();
+                                    matches = matches.Where(c => (c.ServiceTag ?? string.Empty).ToUpper().Contains(searchText)).ToList();
                                     break;
                                 case 3:
-                                    matches = matches.Where(c => c.ServiceTag.StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.ServiceTag ?? string.Empty).StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                                 case 4:
-                                    matches = matches.Where(c => c.ServiceTag.EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.ServiceTag ?? string.Empty).EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                             }
                             break;
@@ -247,13 +247,13 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common
                                     matches = matches.Where(c => CompareNoCase(c.OSName, searchText)).ToList();
                                     break;
                                 case 2:
-                                    matches = matches.Where(c => c.OSName.ToUpper().Contains(searchText)).ToList();
+                                    matches = matches.Where(c => (c.OSName ?? string.Empty).ToUpper().Contains(searchText)).ToList();
                                     break;
                                 case 3:
-                                    matches = matches.Where(c => c.OSName.StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.OSName ?? string.Empty).StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                                 case 4:
-                                    matches = matches.Where(c => c.OSName.EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.OSName ?? string.Empty).EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                             }
                             break;
@@ -264,14 +264,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common
                                     matches = matches.Where(c => CompareNoCase(c.HostName, searchText)).ToList();
                                     break;
                                 case 2:
-                                    matches = matches.Where(c => c.HostName.ToUpper().Contains(searchText)).ToList();
+                                    matches = matches.Where(c => (c.HostName ?? string.Empty).ToUpper().Contains(searchText)).ToList();
 
                                     break;
                                 case 3:
-                                    matches = matches.Where(c => c.HostName.StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.HostName ?? string.Empty).StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                                 case 4:
-                                    matches = matches.Where(c => c.HostName.EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.HostName ?? string.Empty).EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                             }
                             break;
@@ -282,13 +282,13 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common
                                     matches = matches.Where(c => CompareNoCase(c.DomainName, searchText)).ToList();
                                     break;
                                 case 2:
-                                    matches = matches.Where(c => c.DomainName.ToUpper().Contains(searchText)).ToList();
+                                    matches = matches.Where(c => (c.DomainName ?? string.Empty).ToUpper().Contains(searchText)).ToList();
                                     break;
                                 case 3:
-                                    matches = matches.Where(c => c.DomainName.StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.DomainName ?? string.Empty).StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                                 case 4:
-                                    matches = matches.Where(c => c.DomainName.EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.DomainName ?? string.Empty).EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                             }
                             break;
@@ -299,13 +299,13 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common
                                     matches = matches.Where(c => CompareNoCase(c.Model, searchText)).ToList();
                                     break;
                                 case 2:
-                                    matches = matches.Where(c => c.Model.ToUpper().Contains(searchText)).ToList();
+                                    matches = matches.Where(c => (c.Model ?? string.Empty).ToUpper().Contains(searchText)).ToList();
                                     break;
                                 case 3:
-                                    matches = matches.Where(c => c.Model.StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.Model ?? string.Empty).StartsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                                 case 4:
-                                    matches = matches.Where(c => c.Model.EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
+                                    matches = matches.Where(c => (c.Model ?? string.Empty).EndsWith(searchText, StringComparison.CurrentCultureIgnoreCase)).ToList();
                                     break;
                             }
                             break;
