@@ -23,6 +23,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             InitializeComponent();
             win = (MainWindow)System.Windows.Application.Current.MainWindow;
             this.Loaded += new RoutedEventHandler(AdvancedBIOSConfiguration_Loaded);
+            this.Unloaded += new RoutedEventHandler(AdvancedBIOSConfiguration_Unloaded);
+        }
+
+        private void AdvancedBIOSConfiguration_Unloaded(object sender, RoutedEventArgs e)
+        {
+            var model = DataContext as AdvancedBIOSConfigurationModel;
+            if (model != null)
+                model.PropertyChanged -= new PropertyChangedEventHandler(ModelPropertyChanged);
         }
 
         private AdvancedBIOSConfigurationModel GetViewModel()
@@ -55,6 +63,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
                 return;
             }
             DataContext = model;
+            model.PropertyChanged -= new PropertyChangedEventHandler(ModelPropertyChanged);
             model.PropertyChanged += new PropertyChangedEventHandler(ModelPropertyChanged);
         }
 
