@@ -46,7 +46,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             int originalIndex = uiDataGrid.SelectedIndex;
 
             int destIndex = (originalIndex + direction);
-            if (destIndex >= 0 && destIndex < uiDataGrid.Items.Count)
+            if (originalIndex >= 0 && destIndex >= 0 && destIndex < uiDataGrid.Items.Count)
             {
                 BootConfigurationModel model = win.ViewModel as BootConfigurationModel;
                 BootDeviceItem item = model.BootDevices[originalIndex];
