@@ -272,13 +272,15 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             DataStorageModel viewModel = this.GetViewModel();
 
             // Dont need to save settings the viewModel is still present. 
-            FolderBrowserDialog fbd = new FolderBrowserDialog();            
-            fbd.RootFolder = Environment.SpecialFolder.MyComputer;
-            DialogResult dResult = fbd.ShowDialog();           
-            if (System.Windows.Forms.DialogResult.OK == dResult)
+            using (FolderBrowserDialog fbd = new FolderBrowserDialog())
             {
-                viewModel.StorageFileLocation = fbd.SelectedPath;
-            }                        
+                fbd.RootFolder = Environment.SpecialFolder.MyComputer;
+                DialogResult dResult = fbd.ShowDialog();
+                if (System.Windows.Forms.DialogResult.OK == dResult)
+                {
+                    viewModel.StorageFileLocation = fbd.SelectedPath;
+                }
+            }
 
         }//End btnBrowse_Click
 
