@@ -159,11 +159,11 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens {
             if (string.IsNullOrEmpty(model.CurrentPassword)) {
                 win.ShowMessageBox(Settings.Default.Err_NoCurrentPW, isFatal: true, focusedControl: this.pbCurrentPwd);
                 success = false;
-            } else  if (!AMTStrongPassword.IsAMTStrongPassword(model.NewPassword)) {
-                win.ShowMessageBox(Settings.Default.Err_AMTStrongPW, isFatal: true, focusedControl: this.pbNewPwd);
-                success = false;
-            } else if (string.IsNullOrEmpty(model.NewPassword)) {
+            } else  if (string.IsNullOrEmpty(model.NewPassword)) {
                 win.ShowMessageBox(Settings.Default.Err_NoNewPW, isFatal: true, focusedControl: this.pbNewPwd);
+                success = false;
+            } else if (!AMTStrongPassword.IsAMTStrongPassword(model.NewPassword)) {
+                win.ShowMessageBox(Settings.Default.Err_AMTStrongPW, isFatal: true, focusedControl: this.pbNewPwd);
                 success = false;
             } else if (!model.NewPassword.Equals(model.ConfirmPassword)) {
                 win.ShowMessageBox(Settings.Default.Err_PwdsNoMatch, isFatal: true, focusedControl: this.pbNewPwd);
