@@ -42,6 +42,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
                 this.win = (MainWindow)System.Windows.Application.Current.MainWindow;
 
                 this.Loaded += new RoutedEventHandler(TaskList_Loaded);
+                this.Unloaded += new RoutedEventHandler((s, args) => { _autoRefresh.Stop(); });
                 _autoRefresh.Tick += new EventHandler((s, args) => { RefreshTaskList(false); });
             }
         }
@@ -348,8 +349,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
 
             if (vm != null)
             {
-                vm.Tasks[index] = new ViewModel.TaskUI(updatedTask, originalTaskUI.StatusDictionary);
-                lvTasks.SelectedIndex = index;
+                ViewModel.TaskUI updatedTaskUI = new ViewModel.TaskUI(updatedTask, originalTaskUI.StatusDictionary);
+                vm.Tasks[vm.Tasks.IndexOf(originalTaskUI)] = updatedTaskUI;
+                lvTasks.SelectedItem = updatedTaskUI;
             }
         }
 
