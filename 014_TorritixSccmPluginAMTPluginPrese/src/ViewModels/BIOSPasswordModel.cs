@@ -32,6 +32,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels
                 Mode = BiosPasswordMode.Undefined;
             }
             Task = task;
+            RebootEnabled = !XamlCodeBehindHelper.AnyMatch(true, task.AdminPasswordClear, task.SystemPasswordClear, task.AdminPasswordSet, task.SystemPasswordSet);
             Task.PropertyChanged += task_PropertyChanged;
         }
 
