@@ -228,6 +228,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels
             set
             {
                 _sqlServers = value;
+                OnPropertyChanged("SqlServers");
             }
         }
 
@@ -243,6 +244,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels
             set
             {
                 _sqlDatabases = value;
+                OnPropertyChanged("SqlDatabases");
             }
         }
 
