@@ -26,7 +26,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels
             this.Certificate3 = new Certificate();
 
             var cn = Settings.Default.Default_CertName;
-            this.Certificate1.FriendlyName = String.Empty;
+            this.Certificate1.FriendlyName = string.Format(cn, 1);
             this.Certificate2.FriendlyName = string.Format(cn, 2);
             this.Certificate3.FriendlyName = string.Format(cn, 3);
         }
