@@ -57,7 +57,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels
 
         public void Save()
         {
-            SettingsHelper.SetTaskHistoryLimit(this.Limit);
+            SettingsHelper.SetTaskHistoryLimit(this.LimitTaskQueue ? this.Limit : 0);
             SettingsHelper.SetTaskQueueAutoRefresh(this.AutoRefresh);
         }
     }
