@@ -82,7 +82,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.PowerShell
         $exePath = $exeDir + ""\USBFile.exe""
 
         # create the list of arguments
-        $arglist = @((""-create "" + $usbDrive + ""\setup.bin "" + $curPwd + "" "" + $newPwd),
+        $arglist = @((""-create "" + $usbDrive + ""\setup.bin "" + '""' + $curPwd + '"" ""' + $newPwd + '""'),
                      (""-v "" + $setupVer), 
                       ""-amt"",
                       ""-ztc 1"",
