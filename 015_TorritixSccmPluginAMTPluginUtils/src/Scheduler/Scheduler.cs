@@ -257,6 +257,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
         /// <returns><c>true</c> if the task should run now; otherwise, <c>false</c>.</returns>
         private static bool shouldRunNow(DateTime? scheduledTime)
         {
+            if (scheduledTime.HasValue == false)
+            {
+                return true;
+            }
             DateTime scheduledDateTime = (DateTime) scheduledTime;
             DateTime now = DateTime.Now;
             DateTime thirtySeconds = now + new TimeSpan(0, 1, 30);
