@@ -3,6 +3,7 @@ using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
@@ -259,7 +260,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
                     // retrieve dictionary pair
                     string name = setting.Key;
                     string type = getDataType(setting.Value);
-                    string value = setting.Value.ToString();
+                    string value = Convert.ToString(setting.Value, CultureInfo.InvariantCulture);
 
                     if (name.Equals(KEY_DATABASE_CONNECTION))
                     {
@@ -300,7 +301,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
         {
             // encrypt password only if it is included in connection string;
             //  it is possible to have a trusted connection with no password
-            if (connectionString.IndexOf(ConStrPassword) == -1)
+            if (connectionString.IndexOf("Password", StringComparison.OrdinalIgnoreCase) == -1 &&
+                connectionString.IndexOf("Pwd", StringComparison.OrdinalIgnoreCase) == -1)
             {
                 return;
             }
