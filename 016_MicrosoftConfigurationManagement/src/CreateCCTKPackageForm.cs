@@ -180,6 +180,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                 // after OK succeeds.
                 Registry.SetValue(RegSettingType.User, Resources.Registry_LastDir, Path.GetDirectoryName(openFileDialog.FileName));
             }
+
+            openFileDialog.Dispose();
         }
 
         private void CreateCCTKDialog_Load(object sender, EventArgs e)
