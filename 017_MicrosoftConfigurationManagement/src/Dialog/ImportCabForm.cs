@@ -229,6 +229,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                 this.textBoxCabFile.Text = openFileDlg.FileName;
                 Registry.SetValue<string>(RegSettingType.Plugin, Resources.Registry_LastDir, Path.GetDirectoryName(openFileDlg.FileName));
             }
+            openFileDlg.Dispose();
         }
 
         public void InitializeFormData()
@@ -298,6 +299,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                 this.textBoxPackageSource.Text = fbdialog.SelectedPath;
                 Registry.SetValue<string>(RegSettingType.Plugin, Resources.Registry_LastDir, fbdialog.SelectedPath);
             }
+            fbdialog.Dispose();
         }
 
         private void ImportCabForm_Load(object sender, EventArgs e)
