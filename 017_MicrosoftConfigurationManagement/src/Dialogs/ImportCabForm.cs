@@ -536,6 +536,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
             catch (Exception ex)
             {
                 Log.Debug(ex);
+                MessageBox.Show(@"Error importing the driver cab: " + ex.Message, @"Error",
+                                MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
         }
