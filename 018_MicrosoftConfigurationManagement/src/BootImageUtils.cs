@@ -12,6 +12,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Text;
 using System.ComponentModel;
+using System.Security;
 using Ionic.Zip;
 
 namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
@@ -259,7 +260,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
 
             Log.Debug("SUTILS-CBP2: Creating boot image package xml");
             BootImageXmlContents = BootImageXmlContents.Replace("%NAME%", bootImage.Name);
-            BootImageXmlContents = BootImageXmlContents.Replace("%DESCRIPTION%", description);
+            BootImageXmlContents = BootImageXmlContents.Replace("%DESCRIPTION%", SecurityElement.Escape(description));
             BootImageXmlContents = BootImageXmlContents.Replace("%DRIVER_VERSION%", cabInformation.Version);
             BootImageXmlContents = BootImageXmlContents.Replace("%ARCHITECTURE%", bootImage.Architecture);
             // Driver source path is relative, "<OSName>\<Architecture>". The %RELATIVETO% replace
@@ -273,8 +274,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             // version of 2.1 gives "6.1".
             BootImageXmlContents = BootImageXmlContents.Replace("%MIN_OS_VERSION%", new Version(cabDriverInformation.OSVersion.Major + 4, cabDriverInformation.OSVersion.Minor).ToString());
 
-            BootImageXmlContents = BootImageXmlContents.Replace("%NEW_BOOT_IMAGE_PATH%", bootImage.PkgPath);
-            BootImageXmlContents = BootImageXmlContents.Replace("%BOOT_IMAGE_PACKAGE_SOURCE_PATH%", bootImage.PkgSourcePath);
+            BootImageXmlContents = BootImageXmlContents.Replace("%NEW_BOOT_IMAGE_PATH%", SecurityElement.Escape(bootImage.PkgPath));
+            BootImageXmlContents = BootImageXmlContents.Replace("%BOOT_IMAGE_PACKAGE_SOURCE_PATH%", SecurityElement.Escape(bootImage.PkgSourcePath));
 
             Log.Debug("SUTILS-CBP3: Boot image package xml information");
             Log.Debug("SUTILS-CBP4: Boot image name {0}", bootImage.Name);
@@ -454,11 +455,15 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             string uniquePAckageName = null;
             foreach (BootImage bImage in bootImageList)
             {
-                // Distribution runs for every image in bootImageList, including ones whose
-                // creation failed in the loop above.
+                // An image whose creation failed in the loop above has no package and is skipped.
                 if (distributionPoints.Count > 0)
                 {
                     bootImagePack = IntegrationKitUtilities.GetPackageByName(sccmObjectInstaller.Connection, bImage.Name, IntegrationKitUtilities.PackageType.BootImage, bImage.OSVersion.ToString());
+                    if (null == bootImagePack)
+                    {
+                        Log.Debug("SUTILS-CBI6: Package not found for boot image {0}", bImage.Name);
+                        continue;
+                    }
 
                     // FindAll returns an empty array rather than null when no match is found, so
                     // this check only logs. The PackageID is then read unconditionally below.
@@ -729,22 +734,42 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                     // Extra tools from the zip are copied into the new wim. Changes are committed
                     // only when the copy succeeds, and otherwise the wim is unmounted with the
                     // changes discarded.
-                    if (sccmObjectInstaller.MountWim(bootImage.PkgPath, tempDirectory))
+                    try
                     {
-                        if (sccmObjectInstaller.CopyFilesToMountedWim(tempDirectory, winPEZip))
+                        if (sccmObjectInstaller.MountWim(bootImage.PkgPath, tempDirectory))
                         {
-                            Log.Debug("SUTILS-CBJ3: Successfully extracted contents to wim");
-                            sccmObjectInstaller.UnMountWim(tempDirectory, true);
+                            bool copied;
+                            try
+                            {
+                                copied = sccmObjectInstaller.CopyFilesToMountedWim(tempDirectory, winPEZip);
+                            }
+                            catch
+                            {
+                                sccmObjectInstaller.UnMountWim(tempDirectory, false);
+                                throw;
+                            }
+                            if (copied)
+                            {
+                                Log.Debug("SUTILS-CBJ3: Successfully extracted contents to wim");
+                                sccmObjectInstaller.UnMountWim(tempDirectory, true);
+                            }
+                            else
+                            {
+                                Log.Debug("SUTILS-CBJ4: Unsucessful attempt to extract zip tools to wim. Unmount without changes. ");
+                                sccmObjectInstaller.UnMountWim(tempDirectory, false);
+                            }
                         }
                         else
                         {
-                            Log.Debug("SUTILS-CBJ4: Unsucessful attempt to extract zip tools to wim. Unmount without changes. ");
-                            sccmObjectInstaller.UnMountWim(tempDirectory, false);
+                            Log.Debug("SUTILS-CBJ5: Unable to mount wim to copy zip tools");
                         }
                     }
-                    else
+                    finally
                     {
-                        Log.Debug("SUTILS-CBJ5: Unable to mount wim to copy zip tools");
+                        if (Directory.Exists(tempDirectory))
+                        {
+                            cabUtils.RecursiveDeleteDirectory(tempDirectory);
+                        }
                     }
                 }
             }
@@ -759,6 +784,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 workSummary.Add(detailsSection);
 
                 backgroundWorker.ReportProgress(60, new ProgressInformation("Wim not created.", retMessage.Text, workSummary, 60));
+                throw new Exception("Wim not created: " + bootImageName + ". " + retMessage.Text);
             }
         }
 
@@ -907,13 +933,13 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 workSummary.Add(detailsSection);
                 backgroundWorker.ReportProgress(100, new ProgressInformation("Task Sequence", String.Empty, workSummary, 100));
 
-                // SectionContent is overwritten on each loop, so only the last successful
-                // distribution point appears, numbered by its position among all the points tried.
+                // Each successful distribution point is appended on its own line, numbered by its
+                // position among all the points tried.
                 foreach (var dPoints in assignPackageToDistributionPoints)
                 {
                     if (dPoints.Value)
                     {
-                        detailsSection.SectionContent = "(" + DpCount.ToString() + ")" + dPoints.Key;
+                        detailsSection.SectionContent += (string.IsNullOrEmpty(detailsSection.SectionContent) ? "" : Environment.NewLine) + "(" + DpCount.ToString() + ")" + dPoints.Key;
                     }
                     DpCount++;
                 }
