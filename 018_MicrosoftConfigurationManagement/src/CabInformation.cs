@@ -35,14 +35,14 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
 		public List<string> DriverCategories { get; set; }
 
 		/// <summary>
-		/// Returns the first entry with the boot image's architecture and a different OS major
+		/// Returns the first entry with the boot image's architecture and the same OS major
 		/// version, or null.
 		/// </summary>
 		public CabDriverInformation GetCabDriverInformation(BootImage bootImage)
 		{
 			foreach (CabDriverInformation cabDriverInformation in this.CabDriverInformationList)
 			{
-				if (bootImage.Architecture.Equals(cabDriverInformation.Architecture, StringComparison.InvariantCultureIgnoreCase) && bootImage.OSVersion.Major != cabDriverInformation.OSVersion.Major)
+				if (bootImage.Architecture.Equals(cabDriverInformation.Architecture, StringComparison.InvariantCultureIgnoreCase) && bootImage.OSVersion.Major == cabDriverInformation.OSVersion.Major)
 				{
 					return cabDriverInformation;
 				}
