@@ -252,7 +252,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         public int UnInstallMsi()
         {
             Log.Debug("MsiInfo.UnInstallMsi: Entering");
-            String arguments = " /qn /x " + "\"" + MsiPath;
+            String arguments = " /qn /x " + "\"" + MsiPath + "\"";
             int exitCode = 1;
             exitCode = ExecuteCommand("msiexec.exe", arguments);
             if (exitCode == 0 || exitCode == 3010)
@@ -319,22 +319,24 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             Log.Debug("MsiInfo.ExecuteCommand: Entering");
             try
             {
-                Process oProcess = new Process();
-                oProcess.StartInfo.FileName = strCommandName;
-                oProcess.StartInfo.Arguments = strCommandParameters;
-                oProcess.StartInfo.UseShellExecute = false;
-                oProcess.StartInfo.RedirectStandardOutput = true;
-                oProcess.Start();
+                using (Process oProcess = new Process())
+                {
+                    oProcess.StartInfo.FileName = strCommandName;
+                    oProcess.StartInfo.Arguments = strCommandParameters;
+                    oProcess.StartInfo.UseShellExecute = false;
+                    oProcess.StartInfo.RedirectStandardOutput = true;
+                    oProcess.Start();
 
-                // Standard output is read to the end before waiting for exit. If the child filled
-                // the redirected pipe, waiting first would block both processes.
-                String strOutput = oProcess.StandardOutput.ReadToEnd();
-                oProcess.WaitForExit();
-                // Returns the child's exit code, or -1 when starting or waiting throws, so -1
-                // cannot be told apart from a child that itself exited with -1.
-                int exitCode = oProcess.ExitCode;
-                Log.Debug("MsInfo ExecuteCommand success exitcode: " + exitCode.ToString());
-                return exitCode;
+                    // Standard output is read to the end before waiting for exit. If the child filled
+                    // the redirected pipe, waiting first would block both processes.
+                    String strOutput = oProcess.StandardOutput.ReadToEnd();
+                    oProcess.WaitForExit();
+                    // Returns the child's exit code, or -1 when starting or waiting throws, so -1
+                    // cannot be told apart from a child that itself exited with -1.
+                    int exitCode = oProcess.ExitCode;
+                    Log.Debug("MsInfo ExecuteCommand success exitcode: " + exitCode.ToString());
+                    return exitCode;
+                }
             }
             catch (Exception err)
             {
