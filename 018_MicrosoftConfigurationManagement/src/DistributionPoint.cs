@@ -110,6 +110,16 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             {
 
                 Log.Debug(e);
+                if (lst != null)
+                {
+                    foreach (string dpName in lst)
+                    {
+                        if (dpName != null && !assignmentDictionary.ContainsKey(dpName))
+                        {
+                            assignmentDictionary.Add(dpName, false);
+                        }
+                    }
+                }
             }
             return assignmentDictionary;
         }
