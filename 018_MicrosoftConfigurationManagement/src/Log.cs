@@ -149,9 +149,11 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             StackTrace stackTrace = new StackTrace();
             MethodBase methodBase = stackTrace.GetFrame(1).GetMethod();
             string source = string.Format("{0}.{1}", methodBase.ReflectedType.Name, methodBase.Name);
-            // String.Format throws if the placeholders exceed the values given, and this call is
-            // outside DebugWrite's catch.
-            string body = String.Format(message, values);
+            // String.Format throws if the placeholders exceed the values given; the raw message
+            // is written instead in that case.
+            string body;
+            try { body = String.Format(message, values); }
+            catch (FormatException) { body = message; }
             DebugWrite(body, source);
         }
     }
