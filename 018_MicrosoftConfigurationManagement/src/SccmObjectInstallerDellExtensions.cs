@@ -19,11 +19,16 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         public SccmObjectInstallerDellExtensions(WqlConnectionManager Connection)
         {
             Log.Debug("SUTILS-SDE1: Entering");
-            // getAdminUIPath can return null. Concatenation then leaves just the relative setup
-            // path, so the folder would be created relative to the current directory.
-            LogDir = getAdminUIPath() + DellSetupFolderPath;
-            System.IO.Directory.CreateDirectory(LogDir);
+            // getAdminUIPath returns null when no console folder is found; nothing is set up then.
+            string AdminUIPath = getAdminUIPath();
             this.Connection = Connection;
+            if (AdminUIPath == null)
+            {
+                Log.Debug("SUTILS-SDE0: Console install folder not found, setup skipped");
+                return;
+            }
+            LogDir = AdminUIPath + DellSetupFolderPath;
+            System.IO.Directory.CreateDirectory(LogDir);
             int UpCounter = 2;
             // Each context entry is logged with an increasing tag, starting at SDE2 right after
             // SDE1.
@@ -58,11 +63,14 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         {
             Log.Debug("SUTILS-GAP1: Entering");
             string Install_Location = string.Empty;
-            // On 2012 and later there is no fallback, and an empty registry value still returns
-            // just the separator.
+            // On 2012 and later there is no fallback, and an empty registry value returns null.
             if (IntegrationKitUtilities.IsConfigMgr2012AndAbove == true)
             {
                 Install_Location = IntegrationKitUtilities.GetSafeRegistryStringValue(@"HKEY_LOCAL_MACHINE", @"SOFTWARE\Microsoft\ConfigMgr10\Setup", "UI Installation Directory");
+                if (string.IsNullOrEmpty(Install_Location) == true)
+                {
+                    return null;
+                }
             }
             else
             {
