@@ -354,10 +354,10 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         public string DeleteSoftwarePackageXML(SoftwarePackage SoftwarePackage)
         {
             Log.Debug("SUTILS-DSP1: Entering");
-            string packageXML = _OMCICreatePackageTemplate;
+            string packageXML = _OMCIDeletePackageTemplate;
             
-            packageXML = packageXML.Replace("%OMCIPACAKGENAME%", SoftwarePackage.VersionInfo.ToString()).
-                                    Replace("%VERSION%", SoftwarePackage.PackageName).Replace("%SOURCEPATH%", SoftwarePackage.PkgSourcePath);
+            packageXML = packageXML.Replace("%OMCIPACAKGENAME%", SoftwarePackage.PackageName).
+                                    Replace("%VERSION%", SoftwarePackage.VersionInfo.ToString()).Replace("%SOURCEPATH%", SoftwarePackage.PkgSourcePath);
 
             FileInfo temp = new FileInfo(Path.GetTempFileName());
 
@@ -380,9 +380,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             string program = _ProgramTemplate;
             IResultObject package = IntegrationKitUtilities.GetPackageByName(Connection, objOMCISoftwarePackage.PackageName, IntegrationKitUtilities.PackageType.Software, objOMCISoftwarePackage.VersionInfo.ToString());
 
-            string[] props = package.PropertyNames;
+            string[] props = package == null ? new string[0] : package.PropertyNames;
 
-            if (Array.FindAll<string>(props, s => s.Equals("PackageID")) == null)
+            if (!props.Contains("PackageID"))
             {
                 return false;
             }
@@ -400,7 +400,14 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             temp.MoveTo(temp.FullName.Replace(".tmp", ".xml"));
 
             File.AppendAllText(temp.FullName, program);
-            return ProcessSoftwarePackage(temp.FullName);
+            try
+            {
+                return ProcessSoftwarePackage(temp.FullName);
+            }
+            finally
+            {
+                File.Delete(temp.FullName);
+            }
         }
 
         
@@ -438,18 +445,40 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             backgroundWorker.ReportProgress(35, new ProgressInformation("Deleting old Package", "", 35));
             if (toDelete)
             {
-                if (!ProcessSoftwarePackage(ProcessSoftwarePackageXML(objOMCISoftwarePackage, false)))
+                string deleteXml = ProcessSoftwarePackageXML(objOMCISoftwarePackage, false);
+                bool deleted;
+                try
                 {
-                    backgroundWorker.ReportProgress(50, new ProgressInformation("Successfully Deleted the Old Package", "", 50));
+                    deleted = ProcessSoftwarePackage(deleteXml);
                 }
+                finally
+                {
+                    File.Delete(deleteXml);
+                }
+                if (!deleted)
+                {
+                    throw new Exception("Error in deleting the old package");
+                }
+                backgroundWorker.ReportProgress(50, new ProgressInformation("Successfully Deleted the Old Package", "", 50));
             }
 
             //create a new software pacakge for the new uploaded version
             backgroundWorker.ReportProgress(65, new ProgressInformation("Creating the  New Package", "", 65));
-            if (!ProcessSoftwarePackage(ProcessSoftwarePackageXML(objOMCISoftwarePackage, true)))
+            string createXml = ProcessSoftwarePackageXML(objOMCISoftwarePackage, true);
+            bool created;
+            try
             {
-                backgroundWorker.ReportProgress(65, new ProgressInformation("Created the New Package", "", 65));
+                created = ProcessSoftwarePackage(createXml);
             }
+            finally
+            {
+                File.Delete(createXml);
+            }
+            if (!created)
+            {
+                throw new Exception("Error in creating the package");
+            }
+            backgroundWorker.ReportProgress(65, new ProgressInformation("Created the New Package", "", 65));
 
 
 
@@ -478,11 +507,12 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
 
                 IResultObject package = IntegrationKitUtilities.GetPackageByName(Connection, objOMCISoftwarePackage.PackageName, IntegrationKitUtilities.PackageType.Software, objOMCISoftwarePackage.VersionInfo.ToString());
 
-                string[] props = package.PropertyNames;
+                string[] props = package == null ? new string[0] : package.PropertyNames;
 
-                if (Array.FindAll<string>(props, s => s.Equals("PackageID")) == null)
+                if (!props.Contains("PackageID"))
                 {
                     Log.Debug("Error in retriving package ID");
+                    throw new Exception("Error in retriving package ID");
                 }
 
                 string packageID = package["PackageID"].StringValue;
