@@ -440,7 +440,15 @@ namespace Torritix.WarrantyInfo
                     dbCommand.CommandText = CreateDBUpdateStmt(assetData);
 
                     // Populate the sql parameters for insertion and update
-                    PopulateParametersForInsertionAndUpdate(assetData, dbCommand.Parameters, true);
+                    try
+                    {
+                        PopulateParametersForInsertionAndUpdate(assetData, dbCommand.Parameters, true);
+                    }
+                    catch (Exception Err)
+                    {
+                        Logger.log("WARRAN-WWD3: WARNING - The values for " + dbCondition + " could not be updated/inserted in the database: " + Err.Message, LoggingOption.ShowOnConsole);
+                        continue;
+                    }
 
                     int dbRowAffected = 0;
                     bool isUpdateError = false;
