@@ -61,8 +61,9 @@ namespace Torritix.WarrantyInfo
                                     SMS_G_System_SYSTEM_ENCLOSURE on SMS_G_System_COMPUTER_SYSTEM.ResourceID = SMS_G_System_SYSTEM_ENCLOSURE.ResourceID
                                     where  (SMS_G_System_COMPUTER_SYSTEM.Manufacturer LIKE 'torritix%') and (SMS_G_System_SYSTEM_ENCLOSURE.Tag = 'System Enclosure 0')";
 
-                ManagementObjectSearcher moSearcher = new ManagementObjectSearcher(WmiScope, WmiQuery);
-                foreach (ManagementObject moSearcherResult in moSearcher.Get())
+                using (ManagementObjectSearcher moSearcher = new ManagementObjectSearcher(WmiScope, WmiQuery))
+                using (ManagementObjectCollection moResults = moSearcher.Get())
+                foreach (ManagementObject moSearcherResult in moResults)
                 {
                     object moPropertyValue = (string)moSearcherResult["SerialNumber"];
                     // Null or empty serial numbers are skipped.
