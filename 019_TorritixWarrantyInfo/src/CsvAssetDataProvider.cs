@@ -28,12 +28,15 @@ namespace Torritix.WarrantyInfo {
 				//Open the file to write. Open in append mode.
 				streamWriter = File.AppendText(csvFile);
 
-				foreach (string serviceTag in serviceTagList) {
-					streamWriter.WriteLine(serviceTag);
-				}
+				try {
+					foreach (string serviceTag in serviceTagList) {
+						streamWriter.WriteLine(serviceTag);
+					}
 
-				streamWriter.Flush();
-				streamWriter.Close();
+					streamWriter.Flush();
+				} finally {
+					streamWriter.Close();
+				}
 			} catch (Exception exc) {
 				Console.WriteLine(exc.Message.ToString());
 				return false;
@@ -51,9 +54,10 @@ namespace Torritix.WarrantyInfo {
 				return false;
 			}
 
+			StreamReader streamReader = null;
 			try {
 				//Open the file to read.
-				StreamReader streamReader = new StreamReader(csvFile);
+				streamReader = new StreamReader(csvFile);
 				string assetData;
 
 				//Skip the first header line.
@@ -78,6 +82,9 @@ namespace Torritix.WarrantyInfo {
 			} catch (Exception exc) {
 				Console.WriteLine(exc.Message.ToString());
 				Logger.log("WARRAN-ECD4: Error in extraction: " + exc.Message.ToString());
+				if (streamReader != null) {
+					streamReader.Close();
+				}
 				return false;
 			}
 		}
@@ -137,11 +144,11 @@ namespace Torritix.WarrantyInfo {
 					// A quoted field with no closing quote runs past the end of the array and
 					// throws.
 					for (; !stringInFields[++i].EndsWith("\""); ) {
-						// The commas between the joined parts are dropped, so "a,b" is stored as
-						// "ab".
-						consolidatedString += Convert.ToString(stringInFields[i]);
+						// The commas between the joined parts are kept, so "a,b" is stored as
+						// "a,b".
+						consolidatedString += "," + Convert.ToString(stringInFields[i]);
 					}
-					consolidatedString += Convert.ToString(stringInFields[i]).Remove(Convert.ToString(stringInFields[i]).Length - 1, 1);
+					consolidatedString += "," + Convert.ToString(stringInFields[i]).Remove(Convert.ToString(stringInFields[i]).Length - 1, 1);
 					assetDataField[csvField++] = consolidatedString;
 				} else {
 					assetDataField[csvField++] = Convert.ToString(stringInFields[i]);
