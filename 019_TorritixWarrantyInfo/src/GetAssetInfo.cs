@@ -35,8 +35,8 @@ namespace Torritix.WarrantyInfo
 
             try
             {
-                Microsoft.Win32.RegistryKey myKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key);
-
+                using (Microsoft.Win32.RegistryKey myKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key))
+                {
                 if (myKey != null)
                 {
                     // When the key exists but BatchLength does not, GetValue returns null and
@@ -45,6 +45,7 @@ namespace Torritix.WarrantyInfo
 
                     batchLength = int.Parse(strBatchLength);
                 } 
+                }
             }
             catch(Exception error)
             {
