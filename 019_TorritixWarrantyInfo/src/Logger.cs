@@ -42,9 +42,9 @@ namespace Torritix.WarrantyInfo
             
             try
             {
-                // The key is opened writable although it is only read. An exception here skips the
+                // The key is opened read-only, as it is only read. An exception here skips the
                 // rest of the try block, leaving logging enabled with an empty LogFolder.
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(registrypath, true);
+                RegistryKey key = Registry.LocalMachine.OpenSubKey(registrypath, false);
                         if (key != null)
                         {
                             // A missing value defaults to "0". A string "1" or a DWORD 1, which
