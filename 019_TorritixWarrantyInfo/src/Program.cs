@@ -276,10 +276,10 @@ namespace Torritix.WarrantyInfo {
 					fileToWrite += INTERIM_FILE_EXT;
 				}
 
-				// A failed Initialize is only logged; retrieval still goes on with the same
-				// writer.
+				// A failed Initialize is logged and ends the run.
 				if (!userPreferenceWarrantyInfoWriter.Initialize(fileToWrite)) {
 					Logger.log("WARRAN-MAI18: An internal error encountered while initializing the warranty information writer.");
+					return;
 				}
 
 				DateTime dateTimeRetrievalStarted = DateTime.Now;
@@ -446,9 +446,9 @@ namespace Torritix.WarrantyInfo {
 				File.Delete(outFile + ".tmp");
 			} catch (Exception exc) {
 				Logger.log(exc.Message);
-				// Restores the earlier report, but File.Move throws if the copied template already
-				// exists at outFile.
+				// Restores the earlier report, replacing the copied template at outFile.
 				if (File.Exists(outFile + ".tmp")) {
+					File.Delete(outFile);
 					File.Move(outFile + ".tmp", outFile);
 				}
 			}
