@@ -32,8 +32,9 @@ namespace Torritix.WarrantyInfo
         private const string PROP_WMI_NAMESPACE = "WmiNamespaceToConnect";
         private const string PROP_WMI_COMPUTER = "WmiComputer";
         /// <summary>
-        /// Opened writable by LoadPreferences or SavePreferences. It stays null when the registry
-        /// key is missing, and then registry reads return "" and registry writes are skipped.
+        /// Opened read-only by LoadPreferences and writable by SavePreferences, and closed when
+        /// each is done. It stays null when the registry key is missing, and then registry reads
+        /// return "" and registry writes are skipped.
         /// </summary>
         private Microsoft.Win32.RegistryKey _userPrefsRegKey;
 
@@ -339,11 +340,11 @@ namespace Torritix.WarrantyInfo
                 }
                 else if (_config_file == "")//else read from the registry
                 {// read all of the user preferences from the system registry
-                    // The key is opened writable so SavePreferences can reuse the handle.
+                    // The key is opened read-only, since values are only read here.
                     // OpenSubKey returns null for a missing key, and then every value reads as "".
-                    // If write access is refused, the exception goes to the catch below and no
+                    // If read access is refused, the exception goes to the catch below and no
                     // values are read.
-                    _userPrefsRegKey = Registry.LocalMachine.OpenSubKey(registrypath, true);
+                    _userPrefsRegKey = Registry.LocalMachine.OpenSubKey(registrypath, false);
                     // The keys are copied to an array first, because assigning through the indexer
                     // while enumerating the Keys collection directly would invalidate the
                     // enumerator.
@@ -356,6 +357,11 @@ namespace Torritix.WarrantyInfo
                         {//the check for != PROP_PROXY_ENCRYPTED_PASSWORD redacts the proxy password from showing up in the log/console
                             Logger.log("WARRAN-LPF3: " + key + " : " + value + " USER PREFERENCE read from the registry.", LoggingOption.ShowOnConsole);
                         }
+                    }
+                    if (_userPrefsRegKey != null)
+                    {
+                        _userPrefsRegKey.Close();
+                        _userPrefsRegKey = null;
                     }
                 }
             }
@@ -377,13 +383,17 @@ namespace Torritix.WarrantyInfo
             if (_config_file != "")//this is the new way of saving the user preferences  - to a config file
             {
                 StreamWriter F = null;
+                bool movedToBackup = false;
                 try
                 {
                     // The current file is renamed to a .tmp backup and a new file is written. The
                     // backup is deleted only after the write succeeds; on failure the catch moves
                     // it back.
                     if(File.Exists(_config_file))
+                    {
                         File.Move(_config_file, _config_file + ".tmp");
+                        movedToBackup = true;
+                    }
                     // The old file was just moved away, so AppendText creates a new file and the
                     // whole table is rewritten rather than appended.
                     F = File.AppendText(_config_file);
@@ -396,6 +406,7 @@ namespace Torritix.WarrantyInfo
                         F.WriteLine(key + "=" + value);
                     }
                     F.Close();
+                    movedToBackup = false;
                     if(File.Exists(_config_file + ".tmp"))//delete the original file now, since we now have a nice looking new file
                         File.Delete(_config_file + ".tmp");
                 }
@@ -403,10 +414,16 @@ namespace Torritix.WarrantyInfo
                 {
                     Logger.log("WARRAN-SP2: An error occured while writing the preference values to the config file : " + ex.Message, LoggingOption.ShowOnConsole);
                     if(F != null)
-                        F.Close();
+                    {
+                        try { F.Close(); } catch (Exception) { }
+                    }
                     //replace the original backedup file
-                    if(File.Exists(_config_file + ".tmp"))
+                    if(movedToBackup && File.Exists(_config_file + ".tmp"))
+                    {
+                        if(File.Exists(_config_file))
+                            File.Delete(_config_file);
                         File.Move(_config_file + ".tmp", _config_file);
+                    }
                     return;
                 }
                 Logger.log("WARRAN-SPF3: The user preferences were successfully added/updated and saved to " + _config_file, LoggingOption.ShowOnConsole);
@@ -415,8 +432,8 @@ namespace Torritix.WarrantyInfo
             {
                 try
                 {
-                    // The handle from LoadPreferences is reused when present. If the key does not
-                    // exist, this still gives null, SetPreferenceValueToRegistry skips every
+                    // The key is opened writable here unless a handle is already held. If the key does not
+                    // exist, this gives null, SetPreferenceValueToRegistry skips every
                     // value, and the key is not created here.
                     if (_userPrefsRegKey == null)
                     {
@@ -427,6 +444,11 @@ namespace Torritix.WarrantyInfo
                     {
                         string value = propertiesTable[key].ToString();
                         SetPreferenceValueToRegistry(key, value);
+                    }
+                    if (_userPrefsRegKey != null)
+                    {
+                        _userPrefsRegKey.Close();
+                        _userPrefsRegKey = null;
                     }
                     Logger.log("WARRAN-SPF4: The user preferences were successfully added/updated and saved to the registry.", LoggingOption.ShowOnConsole);
                 }
