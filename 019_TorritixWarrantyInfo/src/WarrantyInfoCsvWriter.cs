@@ -80,29 +80,29 @@ namespace Torritix.WarrantyInfo
 
                 String nextStr;
                 nextStr = assetHeader.ServiceTag;
-                if (nextStr != null) nextStr.Trim();
+                if (nextStr != null) nextStr = nextStr.Trim();
 
                 String systemID = assetHeader.SystemID;
-                if (systemID != null) systemID.Trim();
+                if (systemID != null) systemID = systemID.Trim();
 
                 String nextChar = assetHeader.Buid;
-                if (nextChar != null) nextChar.Trim();
+                if (nextChar != null) nextChar = nextChar.Trim();
 
-                nextStr = assetHeader.Region;
-                if (nextStr != null) nextStr.Trim();
+                String region = assetHeader.Region;
+                if (region != null) region = region.Trim();
 
-                nextStr = assetHeader.SystemType;
-                if (nextStr != null) nextStr.Trim();
+                String systemType = assetHeader.SystemType;
+                if (systemType != null) systemType = systemType.Trim();
 
-                nextStr = assetHeader.SystemModel;
-                if (nextStr != null) nextStr.Trim();
+                String systemModel = assetHeader.SystemModel;
+                if (systemModel != null) systemModel = systemModel.Trim();
 
 
                 // The service tag and ship date are written unquoted. The five fields between them
                 // are wrapped in double quotes so commas inside them stay within one field. This
                 // builds the seven-field prefix shared by every row of the asset.
-                string header = assetHeader.ServiceTag + ",\"" + systemID + "\",\"" + nextChar + "\",\"" + assetHeader.Region +
-                    "\",\"" + assetHeader.SystemType + "\",\"" + assetHeader.SystemModel + "\"," + assetHeader.SystemShipDate.ToString("yyyy-MM-dd HH:mm:ss");
+                string header = nextStr + ",\"" + systemID + "\",\"" + nextChar + "\",\"" + region +
+                    "\",\"" + systemType + "\",\"" + systemModel + "\"," + assetHeader.SystemShipDate.ToString("yyyy-MM-dd HH:mm:ss");
 
                 string entitlementRows = "";
                 if (entitlements != null && entitlements.Length >= 1)//we dont want to write just the header..so we will have atleast 1 row of entitlement
@@ -113,20 +113,20 @@ namespace Torritix.WarrantyInfo
                             continue;
 
                         String nextStr1 = entitlement.ServiceLevelCode;
-                        if (nextStr1 != null) nextStr1.Trim();
+                        if (nextStr1 != null) nextStr1 = nextStr1.Trim();
 
-                        nextStr1 = entitlement.ServiceLevelDescription;
-                        if (nextStr1 != null) nextStr1.Trim();
+                        String serviceLevelDescription = entitlement.ServiceLevelDescription;
+                        if (serviceLevelDescription != null) serviceLevelDescription = serviceLevelDescription.Trim();
 
-                        nextStr1 = entitlement.Provider;
-                        if (nextStr1 != null) nextStr1.Trim();
+                        String provider = entitlement.Provider;
+                        if (provider != null) provider = provider.Trim();
 
                         // Each row is the asset prefix plus seven entitlement fields. The three
                         // text fields are quoted, and the dates, DaysLeft and EntitlementType are
                         // not.
-                        string entitlementRow = header + ",\"" + entitlement.ServiceLevelCode +
-                            "\",\"" + entitlement.ServiceLevelDescription +
-                            "\",\"" + entitlement.Provider +
+                        string entitlementRow = header + ",\"" + nextStr1 +
+                            "\",\"" + serviceLevelDescription +
+                            "\",\"" + provider +
                             "\"," + entitlement.StartDate.ToString("yyyy-MM-dd HH:mm:ss") +
                             "," + entitlement.EndDate.ToString("yyyy-MM-dd HH:mm:ss") +
                             "," + entitlement.DaysLeft.ToString() +
