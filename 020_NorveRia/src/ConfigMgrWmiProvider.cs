@@ -16,9 +16,9 @@ namespace NorveRia
                     string wmiScope = @"root\SMS";
                     string wmiQuery = @"select name from __NAMESPACE where name like 'site_%'";
 
-                    ManagementObjectSearcher mos = new ManagementObjectSearcher(wmiScope, wmiQuery);
-
-                    foreach (ManagementObject site in mos.Get())
+                    using (ManagementObjectSearcher mos = new ManagementObjectSearcher(wmiScope, wmiQuery))
+                    using (ManagementObjectCollection sites = mos.Get())
+                    foreach (ManagementObject site in sites)
                     {
                         object obj = (string)site["name"];
                         if (obj != null && obj.ToString() != "")
