@@ -63,11 +63,12 @@ namespace NorveRia
                 Logger.log("The file " + csvFile + " does not exist for extracting the data.");
                 return false;
             }
+            StreamReader sw = null;
             
             try
             {
 
-                StreamReader sw = new StreamReader(csvFile);
+                sw = new StreamReader(csvFile);
                 string fileLine = sw.ReadLine();// Skip the headers
                 
 
@@ -98,6 +99,11 @@ namespace NorveRia
                 Console.WriteLine(e.Message.ToString());
                 return false;
             }            
+            finally
+            {
+                if (sw != null)
+                    sw.Close();
+            }
         }
     }
 
@@ -165,11 +171,11 @@ namespace NorveRia
 				    // Find end quote
 				    while( !tempStrArray[j+1].EndsWith("\"") )
 				    {
-					    restoreData += tempStrArray[j+1];
+					    restoreData += "," + tempStrArray[j+1];
 					    ++j;
 				    }						
 
-                    restoreData += tempStrArray[j + 1].Remove(tempStrArray[j + 1].Length -1);
+                    restoreData += "," + tempStrArray[j + 1].Remove(tempStrArray[j + 1].Length -1);
 				    ++j;
 				    assetDataField[i++] = restoreData;
 			    }
