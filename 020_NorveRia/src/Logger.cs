@@ -38,7 +38,7 @@ namespace NorveRia
 
             try
             {
-                RegistryKey rk = Registry.LocalMachine.OpenSubKey(regKey, true);
+                RegistryKey rk = Registry.LocalMachine.OpenSubKey(regKey, false);
                 if (rk != null)
                 {
                     string result = rk.GetValue("DisableLogging", "0").ToString();
@@ -91,7 +91,7 @@ namespace NorveRia
             {
                 StreamWriter sw = File.AppendText(logFileName);
 
-                sw.WriteLine(currDateTimeObj.ToString("MM/dd hh:mm") + "> " + message);
+                sw.WriteLine(currDateTimeObj.ToString("MM/dd HH:mm") + "> " + message);
 
                 sw.Flush();
                 sw.Close();
