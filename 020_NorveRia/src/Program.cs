@@ -218,11 +218,12 @@ namespace NorveRia
             else
             {
                 //Retrieve service tags from the input file
+                StreamReader sr = null;
                 try
                 {
                     Logger.log("Attempting to retrieve service tags from the " + _csv_io_file + " file...");
                     _serviceTagList = new List<string>();
-                    StreamReader sr = new StreamReader(_csv_io_file);
+                    sr = new StreamReader(_csv_io_file);
                     String line = null;
                     // Read lines from the file until the end of the file is reached.
                     while ((line = sr.ReadLine()) != null)
@@ -234,6 +235,8 @@ namespace NorveRia
                 catch (Exception e)
                 {
                     Logger.log("An error occured while processing the input csv file : " + e.Message, LoggingOption.ShowOnConsole);
+                    if (sr != null)
+                        sr.Close();
                     return;
                 }
             }
@@ -285,6 +288,9 @@ namespace NorveRia
 
             if (!Program.RetrieveWarrantyInformation())
             {
+                if (_userPreferenceWarrantyInfoWriter != null)
+                    _userPreferenceWarrantyInfoWriter.Dispose();
+                CleanupIntermediateFiles();
                 return;
             }
 
@@ -425,10 +431,12 @@ namespace NorveRia
                 connStringNode.InnerText = connString;
                 isNode.InnerText = intSec;
                 doc.PreserveWhitespace = true;
-                XmlTextWriter printer = new XmlTextWriter(reportFile,
-                    System.Text.Encoding.UTF8);
-                doc.WriteTo(printer);
-                printer.Close();
+                using (XmlTextWriter printer = new XmlTextWriter(reportFile,
+                    System.Text.Encoding.UTF8))
+                {
+                    doc.WriteTo(printer);
+                    printer.Close();
+                }
 
                 Logger.log("The report file " + reportFile + " was generated for " + templateFile);
                 File.Delete(reportFile + ".tmp");
@@ -438,6 +446,8 @@ namespace NorveRia
                 Logger.log(e.Message);
                 if (File.Exists(reportFile + ".tmp"))
                 {
+                    if (File.Exists(reportFile))
+                        File.Delete(reportFile);
                     File.Move(reportFile + ".tmp", reportFile);
                 }
             }
