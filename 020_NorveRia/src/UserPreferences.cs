@@ -394,6 +394,10 @@ namespace NorveRia
                         // Moving rather than copying leaves the backup as the only copy of the old
                         // settings, so AppendText below starts a fresh file instead of appending
                         // to the old content.
+                        if (File.Exists(_config_file + ".tmp"))
+                        {
+                            File.Delete(_config_file + ".tmp");
+                        }
                         File.Move(_config_file, _config_file + ".tmp");
                     }
 
@@ -425,13 +429,17 @@ namespace NorveRia
                     //in case of an error, restore the back up and close the file being written to
                     if (sw != null)
                     {
-                        sw.Close();
+                        try { sw.Close(); } catch (Exception) { }
                     }
 
                     // Moving the backup back restores the previous settings file after a failed
                     // write.
                     if (File.Exists(_config_file + ".tmp"))
                     {
+                        if (File.Exists(_config_file))
+                        {
+                            File.Delete(_config_file);
+                        }
                         File.Move(_config_file + ".tmp", _config_file);
                     }
 
@@ -452,6 +460,11 @@ namespace NorveRia
                         // called. If the key does not exist, this stays null and nothing is
                         // written.
                         _userPrefsRegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registrypath, true);
+                    }
+                    if (_userPrefsRegKey == null)
+                    {
+                        Logger.log("The registry key " + registrypath + " was not found, so the user preferences were not saved.", LoggingOption.ShowOnConsole);
+                        return;
                     }
 
                     foreach (string propname in propertiesTable.Keys.ToArray())
