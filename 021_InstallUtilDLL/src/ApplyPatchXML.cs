@@ -93,6 +93,8 @@ namespace InstallUtilDLL
                     }
                 }
 
+                Directory.CreateDirectory(targetDir);
+
                 using (XmlTextWriter textWriter = new XmlTextWriter(upGradeTargetPath, System.Text.Encoding.UTF8))
                 {
                     // Indented means pretty printed.
@@ -192,7 +194,7 @@ namespace InstallUtilDLL
                 string[] patches = Directory.GetFiles(sourceDir,
                                             startsWithString,
                                             System.IO.SearchOption.AllDirectories);
-                Array.Sort(patches);
+                patches = patches.OrderBy(p => GetVersionFromName(p)).ThenBy(p => p).ToArray();
 
                 return patches;
             }
@@ -254,6 +256,10 @@ namespace InstallUtilDLL
 
                 string[] decomposedFileName = filenameWithoutPath.Split('_');
                 string strVersion = decomposedFileName[decomposedFileName.Length - 2];
+                if (!strVersion.Contains("."))
+                {
+                    strVersion += "." + decomposedFileName[decomposedFileName.Length - 1].Split('-')[0];
+                }
 
                 Version currentVersion = new Version();
                 Version.TryParse(strVersion, out currentVersion);
