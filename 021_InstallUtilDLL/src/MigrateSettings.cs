@@ -95,6 +95,11 @@ namespace InstallUtilDLL
             string sValue = GetNodeValue(xMLDoc, xmlNodeName);
             string sType = GetNodeType(xMLDoc, xmlNodeName);
 
+            if (sValue == null || sType == null)
+            {
+                return;
+            }
+
             if (String.Equals(sType.Trim().ToLower(), @"bool"))
             {
                 sValue = ConvertBoolToInt(sValue).ToString();
@@ -124,13 +129,13 @@ namespace InstallUtilDLL
         private static string GetNodeValue(XmlDocument xMLDoc, string xmlNodeName)
         {
             XmlNode nd = GetXmlNode(xMLDoc, "/ProgramSettings/Setting[Name=" + ToXPathLiteral(xmlNodeName) + "]/Value");
-            return nd.InnerText;
+            return nd == null ? null : nd.InnerText;
         }
 
         private static string GetNodeType(XmlDocument xMLDoc, string xmlNodeName)
         {
             XmlNode nd = GetXmlNode(xMLDoc, "/ProgramSettings/Setting[Name=" + ToXPathLiteral(xmlNodeName) + "]/Type");
-            return nd.InnerText;
+            return nd == null ? null : nd.InnerText;
         }
 
         /// <summary>
