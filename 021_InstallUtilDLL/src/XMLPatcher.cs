@@ -77,13 +77,13 @@ namespace InstallUtilDLL
                     foreach (XmlNode oNode in _ParentNode.ChildNodes)
                     {
                         //A node with the same name already exists in the output xml.
-                        if (oNode.FirstChild.InnerText == pNode.FirstChild.InnerText)
+                        if (oNode.FirstChild != null && pNode.FirstChild != null && oNode.FirstChild.InnerText == pNode.FirstChild.InnerText)
                         {
                             found = true;
                         }
                     }
                     // We can safely add the new node as it was not found.
-                    if (!found && !action.Equals("Remove", StringComparison.InvariantCultureIgnoreCase))
+                    if (!found && pNode.NodeType == XmlNodeType.Element && !action.Equals("Remove", StringComparison.InvariantCultureIgnoreCase))
                     {
                         AddNode(pNode);
                     }
@@ -119,7 +119,7 @@ namespace InstallUtilDLL
                     }
                     found = true;
                 }
-                else if (oNode.FirstChild.InnerText == pNode.FirstChild.InnerText)
+                else if (oNode.FirstChild != null && pNode.FirstChild != null && oNode.FirstChild.InnerText == pNode.FirstChild.InnerText)
                 {
                     if (!action.Equals("Remove", StringComparison.InvariantCultureIgnoreCase))
                     {
@@ -199,6 +199,13 @@ namespace InstallUtilDLL
         {
             try
             {
+                //A comment or other non-element node is copied as it is.
+                if (inputNode.NodeType != XmlNodeType.Element)
+                {
+                    _ParentNode.AppendChild(_OutputXMLDoc.ImportNode(inputNode, true));
+                    return;
+                }
+
                 //Copy node into the input XML node.
                 XmlNode imNode = _OutputXMLDoc.CreateElement(inputNode.Name);
                 AddAttributes(ref imNode, inputNode);
