@@ -70,7 +70,10 @@ namespace EldaLio.VNCViewerControl
 		/// </summary>
 		public void RefreshScreen()
 		{
-			pixelBufferPictureBox.Invalidate();
+			if (pixelBufferPictureBox != null)
+			{
+				pixelBufferPictureBox.Invalidate();
+			}
 		}
 
 		/// \page managed_docs Managed Documentation
@@ -565,7 +568,11 @@ namespace EldaLio.VNCViewerControl
 		/// <param name="text">Text from server.</param>
 		private void serverCutText(string text)
 		{
-			Clipboard.SetText(text);
+			if (!string.IsNullOrEmpty(text))
+			{
+				Clipboard.SetText(text);
+				lastClipboardText = text;
+			}
 		}
 
 		/// <summary>
@@ -621,10 +628,17 @@ namespace EldaLio.VNCViewerControl
 				viewer.OnImageRectangleCallback -= ImageRectangleCallback;
 				viewer.OnCopyRectangleCallback -= CopyRectangleCallback;
 				viewer.OnFillRectangleCallback -= FillRectangleCallback;
+				viewer.OnServerCutTextCallback -= ServerCutTextCallback;
 
 				viewer.Stop();
 				viewer.Dispose();
 				viewer = null;
+			}
+
+			if (pixelBuffer != null)
+			{
+				pixelBuffer.Dispose();
+				pixelBuffer = null;
 			}
 
 			if (invalidationTimer != null)
