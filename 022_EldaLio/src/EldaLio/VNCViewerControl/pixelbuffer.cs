@@ -148,7 +148,7 @@ namespace EldaLio.VNCViewerControl
         public PixelBuffer(VNCViewerControl control,
                            PixelBuffer other,
                            Size size)
-            : this(other.control, other.Image.PixelFormat, size)
+            : this(control, other.Image.PixelFormat, size)
         {
             // Copy the pixels from the other pixel buffer
             Rectangle area = new Rectangle(0, 0,
