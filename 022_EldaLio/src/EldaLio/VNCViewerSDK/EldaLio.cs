@@ -114,7 +114,7 @@ namespace EldaLio.VNCViewerSDK
             specialXKeySymbols[035] = 0xFF57;
             specialXKeySymbols[027] = 0xFF1B;
             specialXKeySymbols[043] = 0xFF62;
-            specialXKeySymbols[112] = 0xFF91;
+            specialXKeySymbols[112] = 0xFFBE;
             specialXKeySymbols[121] = 0xFFC7;
             specialXKeySymbols[122] = 0xFFC8;
             specialXKeySymbols[123] = 0xFFC9;
@@ -125,14 +125,14 @@ namespace EldaLio.VNCViewerSDK
             specialXKeySymbols[128] = 0xFFCE;
             specialXKeySymbols[129] = 0xFFCF;
             specialXKeySymbols[130] = 0xFFD0;
-            specialXKeySymbols[113] = 0xFF92;
+            specialXKeySymbols[113] = 0xFFBF;
             specialXKeySymbols[131] = 0xFFD1;
             specialXKeySymbols[132] = 0xFFD2;
             specialXKeySymbols[133] = 0xFFD3;
             specialXKeySymbols[134] = 0xFFD4;
             specialXKeySymbols[135] = 0xFFD5;
-            specialXKeySymbols[114] = 0xFF93;
-            specialXKeySymbols[115] = 0xFF94;
+            specialXKeySymbols[114] = 0xFFC0;
+            specialXKeySymbols[115] = 0xFFC1;
             specialXKeySymbols[116] = 0xFFC2;
             specialXKeySymbols[117] = 0xFFC3;
             specialXKeySymbols[118] = 0xFFC4;
