@@ -100,12 +100,12 @@ namespace Intel.Manageability.WSMan
         /// </summary>
         public void SetProperty(string name, object[] array)
         {
-            // Removing a node updates this live list, so index 0 is always the next remaining
-            // match.
+            // The selected list is a snapshot and does not change on removal, so each match is
+            // removed by its index.
             XmlNodeList nl = _document.DocumentElement.SelectNodes("p:" + name, _ns); ;
-            while (nl.Count > 0)
+            for (int i = 0; i < nl.Count; i++)
             {
-                _document.DocumentElement.RemoveChild(nl.Item(0));
+                _document.DocumentElement.RemoveChild(nl.Item(i));
             }
 
             foreach (object obj in array)
@@ -518,19 +518,17 @@ namespace Intel.Manageability.WSMan
             {
                 Init(addrNode.OwnerDocument);
                 _addrNode = addrNode.CloneNode(true);
-                // The clones are not yet in the tree, so _uriNode and the SelectorSet found below
-                // belong to the source document and not to _endPoint; selector edits through this
-                // Epr change the source item, and a SelectorSet created here is appended to the
-                // source reference node, not to the clone.
+                // _uriNode and the SelectorSet are looked up in the cloned reference node, so
+                // edits through this Epr change _endPoint and leave the source item untouched.
                 _refNode = refNode.CloneNode(true);
-                _uriNode = refNode.SelectSingleNode("wsman:ResourceURI", ns);
+                _uriNode = _refNode.SelectSingleNode("wsman:ResourceURI", ns);
 
-                XmlElement selNode = (XmlElement)refNode.SelectSingleNode("wsman:SelectorSet", ns);
+                XmlElement selNode = (XmlElement)_refNode.SelectSingleNode("wsman:SelectorSet", ns);
                 if (selNode == null)
                 {
                     // If the source has no ResourceURI, _uriNode is null and this line throws.
                     selNode = _uriNode.OwnerDocument.CreateElement(_uriNode.Prefix, "SelectorSet", _uriNode.NamespaceURI);
-                    refNode.AppendChild(selNode);
+                    _refNode.AppendChild(selNode);
                 }
                 _selectors = new Selectors(selNode);
                 _endPoint.AppendChild(_addrNode);
@@ -545,7 +543,7 @@ namespace Intel.Manageability.WSMan
                 // constructor leaves _endPoint unattached.
                 doc.AppendChild(_endPoint);
                 _addrNode = doc.CreateElement("wsa", "Address", Namespaces.AddressingNamespace);
-                _addrNode.InnerText = Namespaces.AddressingNamespace;
+                _addrNode.InnerText = Namespaces.AnonymousValue;
                 _endPoint.AppendChild(_addrNode);
                 _refNode = doc.CreateElement("wsa", "ReferenceParameters", _addrNode.NamespaceURI);
                 _endPoint.AppendChild(_refNode);
