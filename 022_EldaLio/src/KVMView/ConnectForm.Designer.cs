@@ -381,7 +381,7 @@ namespace KVMView
             {
                 this.openFileDialog1.InitialDirectory = Path.GetDirectoryName(IderFileLabel.Text);
                 this.openFileDialog1.FileName = Path.GetFileName(IderFileLabel.Text);
-                this.openFileDialog1.DefaultExt = "." + Path.GetExtension(IderFileLabel.Text);
+                this.openFileDialog1.DefaultExt = Path.GetExtension(IderFileLabel.Text);
             }
             openFileDialog1.RestoreDirectory = false;
             openFileDialog1.Filter = Resources.IDER_FILTERS;
@@ -439,14 +439,15 @@ namespace KVMView
         private void SaveButton_Click(object sender, System.EventArgs e)
         {
 
+            string host = HostComboBox.Text;
+            string user = UserNameTextBox.Text;
+            string pass = PasswordTextBox.Text;
+            string rfbpass = this.RFBtextBox.Text;
+            string priv = Settings.Default.AdminUser; // always restore this setting
+            string privpass = Settings.Default.AdminPassword; // always restore this setting
+
             try
             {
-                string host = HostComboBox.Text;
-                string user = UserNameTextBox.Text;
-                string pass = PasswordTextBox.Text;
-                string rfbpass = this.RFBtextBox.Text;
-                string priv = Settings.Default.AdminUser; // always restore this setting
-                string privpass = Settings.Default.AdminPassword; // always restore this setting
 
                 Settings.Default.Host = string.Empty; // don't save the host
 
@@ -532,6 +533,12 @@ namespace KVMView
             }
             catch (Exception exception)
             {
+                Settings.Default.Host = host;
+                Settings.Default.UserName = user;
+                Settings.Default.Password = pass;
+                Settings.Default.RFBPassword = rfbpass;
+                Settings.Default.AdminUser = priv;
+                Settings.Default.AdminPassword = privpass;
                 MessageBox.Show(exception.Message, Application.ProductName);
             }
         }
