@@ -51,6 +51,8 @@ namespace KVMView
         /// <param name="stateSaver"></param>
         public override void Install(IDictionary stateSaver)
         {
+            base.Install(stateSaver);
+
             //Environment Variable
             if (Context.Parameters.ContainsKey("env"))
             {
@@ -89,9 +91,9 @@ namespace KVMView
                     // existing policy is left as it is.
                     if (String.Compare(retval.ToString(), "restricted", true) == 0)
                     {
-                        // Type 1 is REG_SZ; the value is written as an ANSI string with length 9,
-                        // the character count of "AllSigned".
-                        r = RegSetValueEx(phkResult, "ExecutionPolicy", 0, 1, "AllSigned", "AllSigned".Length);
+                        // Type 1 is REG_SZ; the value is written as an ANSI string with length 10,
+                        // the character count of "AllSigned" plus its terminating zero.
+                        r = RegSetValueEx(phkResult, "ExecutionPolicy", 0, 1, "AllSigned", "AllSigned".Length + 1);
                     }
                     RegCloseKey(phkResult);
                 }
@@ -109,7 +111,7 @@ namespace KVMView
                     r = RegQueryValueEx(phkResult, "ExecutionPolicy", 0, out ui32, retval, ref capacity);
                     if (String.Compare(retval.ToString(), "restricted", true) == 0)
                     {
-                        r = RegSetValueEx(phkResult, "ExecutionPolicy", 0, 1, "AllSigned", "AllSigned".Length);
+                        r = RegSetValueEx(phkResult, "ExecutionPolicy", 0, 1, "AllSigned", "AllSigned".Length + 1);
                     }
                     RegCloseKey(phkResult);
                 }
