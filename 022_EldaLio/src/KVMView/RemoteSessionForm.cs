@@ -1247,7 +1247,10 @@ namespace KVMView
 				{
 					// A newly entered host resets the WS-Management session before the Shown
 					// handler starts the worker.
-					_wsmanConfig.ResetSession();
+					if (_wsmanConfig != null)
+					{
+						_wsmanConfig.ResetSession();
+					}
 				}
 			}
 			
@@ -1357,7 +1360,12 @@ namespace KVMView
 			WsmanConfig.LogDebug("Entering", "KVMVUE-RWK1");
 			// Result is only set when redirection was enabled in DoWork; otherwise the current
 			// session object is kept.
-			if (e.Result != null)
+			if (e.Error != null)
+			{
+				ShowMessage(e.Error.Message);
+				WsmanConfig.LogDebug(e.Error.StackTrace, "KVMVUE-RWK3");
+			}
+			else if (e.Result != null)
 			{
 				((WsmanConfig)e.Result).CopyTo(_wsmanConfig);
 			}
@@ -1916,6 +1924,7 @@ namespace KVMView
                ret = IMRLibSDK.IMR_IDEROpenTCPSessionEx(_clientId, ref param, ref tout, floppyFile, imageFile);
                if (ret != 0)
                {
+                   IMRLibSDK.IMR_Close();
                    throw new ApplicationException(Properties.Resources.IDER_ERROR);
                }
 
