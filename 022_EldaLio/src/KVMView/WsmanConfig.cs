@@ -176,7 +176,7 @@ namespace KVMView
             if (null == _session)
             {
                 IWSManConnectionOptions options = null;
-                int flags = _wsman.SessionFlagUTF8() | _wsman.SessionFlagSkipCNCheck() | _wsman.SessionFlagSkipCACheck();
+                int flags = _wsman.SessionFlagUTF8();
                 string url = Properties.Settings.Default.Host;
                 string username = Properties.Settings.Default.UserName;
                 string password = Properties.Settings.Default.Password;
@@ -343,6 +343,7 @@ namespace KVMView
             catch (Exception ex)
             {
                 LogDebug(ex.Message, "KVMVUE-GFV2");
+                throw;
             }
 
             return version;
