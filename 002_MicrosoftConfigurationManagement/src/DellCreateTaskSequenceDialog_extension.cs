@@ -33,6 +33,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.Client
         }
       
         public DellCreateTaskSequenceDialog_Extension(Microsoft.ConfigurationManagement.ManagementProvider.ConnectionManagerBase connectionManager)
+            : base(connectionManager)
         {
         }
      

@@ -148,7 +148,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
 		}
 
 		public CreateTaskSequenceDialog(ConnectionManagerBase connectionManager)
+			: this()
 		{
+			this.Connection = (WqlConnectionManager)connectionManager;
 		}
 
         /// <summary>
