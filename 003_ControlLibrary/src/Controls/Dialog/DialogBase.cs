@@ -69,6 +69,20 @@ namespace ControlLibrary.Controls.Dialog
         public static readonly DependencyProperty MainContentProperty =
             DependencyProperty.Register("MainContent", typeof(object), typeof(DialogBase), new PropertyMetadata(OnMainContentChanged));
 
+        private static void OnFooterContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            DialogBase theDialog = (DialogBase)d;
+            ObservableCollection<UIElement> oldItems = e.OldValue as ObservableCollection<UIElement>;
+            if (oldItems != null) oldItems.CollectionChanged -= theDialog.FooterContent_CollectionChanged;
+            ObservableCollection<UIElement> newItems = e.NewValue as ObservableCollection<UIElement>;
+            if (newItems != null)
+            {
+                newItems.CollectionChanged -= theDialog.FooterContent_CollectionChanged;
+                newItems.CollectionChanged += theDialog.FooterContent_CollectionChanged;
+            }
+            theDialog.HasFooterContent = newItems != null && newItems.Count > 0;
+        }
+
         public ObservableCollection<UIElement> FooterContent
         {
             get { return (ObservableCollection<UIElement>)GetValue(FooterContentProperty); }
@@ -80,7 +94,7 @@ namespace ControlLibrary.Controls.Dialog
         /// constructor replaces it with a fresh collection per instance.
         /// </summary>
         public static readonly DependencyProperty FooterContentProperty =
-            DependencyProperty.Register("FooterContent", typeof(ObservableCollection<UIElement>), typeof(DialogBase), new FrameworkPropertyMetadata(new ObservableCollection<UIElement>()));
+            DependencyProperty.Register("FooterContent", typeof(ObservableCollection<UIElement>), typeof(DialogBase), new FrameworkPropertyMetadata(new ObservableCollection<UIElement>(), OnFooterContentChanged));
 
         public bool HasFooterContent
         {
@@ -157,12 +171,9 @@ namespace ControlLibrary.Controls.Dialog
             // ignored.
             if (e.LeftButton == MouseButtonState.Pressed)
             {
-                // Expects the dialog's logical parent to be a FrameworkElement whose own parent is
-                // the Window, for example Window > Grid > DialogBase. Any other layout makes a
-                // cast throw, or a null parent throws NullReferenceException.
-                FrameworkElement element = (FrameworkElement)this.Parent;
-                Window ancestor = (Window)element.Parent;
-                ancestor.DragMove();
+                // Moves whichever Window hosts the dialog, however deeply it is nested.
+                Window ancestor = Window.GetWindow(this);
+                if (ancestor != null) ancestor.DragMove();
             }
         }
     }
