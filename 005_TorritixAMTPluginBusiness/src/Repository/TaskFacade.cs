@@ -79,7 +79,7 @@ namespace Torritix.AMTPlugin.Business.Repository
                     {
                         // Placeholders are deliberately out of order: the text becomes id,
                         // description, then type.
-                        Logger.LogError(string.Format("Failed updateTask for Task #{0} {2} {1}", task.TaskID, task.TaskType, task.Description));
+                        throw new Exception(string.Format("Failed updateTask for Task #{0} {2} {1}", task.TaskID, task.TaskType, task.Description));
                     }
                 }
             }
