@@ -79,7 +79,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Repository
                     {
                         Id = spreadSheet.WorkbookPart.GetIdOfPart(worksheetPart),
                         SheetId = 1,
-                        Name = title
+                        Name = title.Length > 31 ? title.Substring(0, 31) : title
                     };
                     sheets.Append(sheet);
                     
