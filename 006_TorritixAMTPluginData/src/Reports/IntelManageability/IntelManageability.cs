@@ -17,8 +17,8 @@ namespace Torritix.AMTPlugin.Data.Reports.IntelManageability
 
 		public override string ToString()
 		{
-			// Throws if either info object is still null when this runs.
-			return base.ToString() + Log.STR_DELIM + "systemInfo: " + this.SystemInfo.ToString() + Log.STR_DELIM + "intelManageabilityInfo: " + this.IntelManageabilityInfo.ToString() + Log.CLASS_END;
+			// An info object that is still null prints as empty.
+			return base.ToString() + Log.STR_DELIM + "systemInfo: " + this.SystemInfo + Log.STR_DELIM + "intelManageabilityInfo: " + this.IntelManageabilityInfo + Log.CLASS_END;
 		}
 	}
 }
