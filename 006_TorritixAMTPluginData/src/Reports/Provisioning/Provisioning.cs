@@ -17,8 +17,8 @@ namespace Torritix.AMTPlugin.Data.Reports.Provisioning
 
 		public override string ToString()
 		{
-			// Throws if SystemInfo or ProvisioningInfo has not been set before logging.
-			return base.ToString() + Log.STR_DELIM + "systemInfo: " + this.SystemInfo.ToString() + Log.STR_DELIM + "provisioningInfo: " + this.ProvisioningInfo.ToString() + Log.CLASS_END;
+			// SystemInfo or ProvisioningInfo not yet set before logging prints as empty.
+			return base.ToString() + Log.STR_DELIM + "systemInfo: " + this.SystemInfo + Log.STR_DELIM + "provisioningInfo: " + this.ProvisioningInfo + Log.CLASS_END;
 		}
 	}
 }
