@@ -8,7 +8,7 @@ namespace Torritix.AMTPlugin.Data.Reports.HardwareInventory
     public class HardwareInventory : Report
     {
         /// <summary>
-        /// The collection properties start null and must be assigned before ToString is called.
+        /// The collection properties start null; ToString prints a null one as empty.
         /// </summary>
         public HardwareInventory(string networkAddress)
         {
@@ -28,18 +28,17 @@ namespace Torritix.AMTPlugin.Data.Reports.HardwareInventory
         #endregion (Properties)
 
         /// <summary>
-        /// SystemInfo and every collection must be non-null, because this method dereferences each
-        /// of them without a check.
+        /// SystemInfo and each collection print as empty while they are still null.
         /// </summary>
         public override string ToString()
         {
             return base.ToString() +
-                Log.STR_DELIM + "systemInfo: " + this.SystemInfo.ToString() +
-                Log.STR_DELIM + "cdDvdInfo: " + this.ToStringCdDvdInfo() +
-                Log.STR_DELIM + "hddInfo: " + this.ToStringHddInfo() +
-                Log.STR_DELIM + "memoryInfo: " + this.ToStringMemoryInfo() +
-                Log.STR_DELIM + "networkDeviceInfo: " + this.ToStringNetworkDeviceInfo() +
-                Log.STR_DELIM + "processorInfo: " + this.ToStringProcessorInfo() +
+                Log.STR_DELIM + "systemInfo: " + this.SystemInfo +
+                Log.STR_DELIM + "cdDvdInfo: " + (this.ColCdDvdInfo == null ? string.Empty : this.ToStringCdDvdInfo()) +
+                Log.STR_DELIM + "hddInfo: " + (this.ColHddInfo == null ? string.Empty : this.ToStringHddInfo()) +
+                Log.STR_DELIM + "memoryInfo: " + (this.ColMemoryInfo == null ? string.Empty : this.ToStringMemoryInfo()) +
+                Log.STR_DELIM + "networkDeviceInfo: " + (this.ColNetworkDeviceInfo == null ? string.Empty : this.ToStringNetworkDeviceInfo()) +
+                Log.STR_DELIM + "processorInfo: " + (this.ColProcessorInfo == null ? string.Empty : this.ToStringProcessorInfo()) +
                 Log.CLASS_END;
         }
 
