@@ -31,8 +31,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Reports.IntelManageability
         /// <returns></returns>
         public override string ToString()
         {
-            return base.ToString() + Log.STR_DELIM + "systemInfo: " + SystemInfo.ToString() + Log.STR_DELIM +
-                "intelManageabilityInfo: " + this.IntelManageabilityInfo.ToString() + Log.CLASS_END;
+            return base.ToString() + Log.STR_DELIM + "systemInfo: " + SystemInfo + Log.STR_DELIM +
+                "intelManageabilityInfo: " + this.IntelManageabilityInfo + Log.CLASS_END;
         }
     }
 }
