@@ -48,9 +48,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Reports.BatteryHealth
         {
             return base.ToString() +
                 Log.STR_DELIM +
-                "systemInfo: " + SystemInfo.ToString() +
+                "systemInfo: " + SystemInfo +
                 Log.STR_DELIM +
-                "batteryInfo: " + this.ToStringBatteryInfo() +
+                "batteryInfo: " + (ColBatteryInfo == null ? string.Empty : this.ToStringBatteryInfo()) +
                 Log.CLASS_END;
         }
 
