@@ -57,10 +57,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Reports.HardwareInventory
         /// <returns></returns>
         public override string ToString()
         {
-            return base.ToString() + Log.STR_DELIM + "systemInfo: " + SystemInfo.ToString() + Log.STR_DELIM +
-                "cdDvdInfo: " + ToStringCdDvdInfo() + Log.STR_DELIM + "hddInfo: " + ToStringHddInfo() + Log.STR_DELIM +
-                "memoryInfo: " + ToStringMemoryInfo() + Log.STR_DELIM + "networkDeviceInfo: " +
-                ToStringNetworkDeviceInfo() + Log.STR_DELIM + "processorInfo: " + ToStringProcessorInfo() +
+            return base.ToString() + Log.STR_DELIM + "systemInfo: " + SystemInfo + Log.STR_DELIM +
+                "cdDvdInfo: " + (ColCdDvdInfo == null ? string.Empty : ToStringCdDvdInfo()) + Log.STR_DELIM + "hddInfo: " + (ColHddInfo == null ? string.Empty : ToStringHddInfo()) + Log.STR_DELIM +
+                "memoryInfo: " + (ColMemoryInfo == null ? string.Empty : ToStringMemoryInfo()) + Log.STR_DELIM + "networkDeviceInfo: " +
+                (ColNetworkDeviceInfo == null ? string.Empty : ToStringNetworkDeviceInfo()) + Log.STR_DELIM + "processorInfo: " + (ColProcessorInfo == null ? string.Empty : ToStringProcessorInfo()) +
                 Log.CLASS_END;
         }
 
