@@ -116,10 +116,10 @@ namespace Torritix.AMTPlugin.Data.Storage
                 // running tasks are never trimmed and do not count toward the limit. The order is
                 // oldest scheduled time first, so the deletion loop removes the oldest finished
                 // tasks first.
-                ids = from task in dc.Torritix_OOBTasks
+                ids = (from task in dc.Torritix_OOBTasks
                       orderby task.Scheduled_time
                       where task.Status >= (byte)Task.PostrunMin
-                      select task.Pk_id;
+                      select task.Pk_id).ToList();
             }
             catch
             {
@@ -130,7 +130,7 @@ namespace Torritix.AMTPlugin.Data.Storage
             if (ids != null)
             {
                 int taskHistoryLimit = SettingsHelper.GetTaskHistoryLimit();
-                // Count() runs the query once, and the foreach below runs it again. Example: with
+                // The query has run once, inside the try above. Example: with
                 // 120 finished tasks and a limit of 100, excessTasks is 20, and the 20 earliest
                 // scheduled tasks are deleted. When the count is at or below the limit, nothing is
                 // deleted.
