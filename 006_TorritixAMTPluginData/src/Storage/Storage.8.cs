@@ -273,11 +273,14 @@ namespace Torritix.AMTPlugin.Data.Storage
                         // reports success.
                         if (SettingsIO.loadProgramSettings() && !(Boolean)SettingsIO.readProgramSetting("isSBS"))
                         {
+                            dc.Connection.Open();
+                            dc.Transaction = dc.Connection.BeginTransaction();
                             dc.ExecuteCommand(CreateVersionTableSql);
                             dc.ExecuteCommand(SetVersionRow);
                             dc.ExecuteCommand(CreateSCCMSystemsViewSql);
                             dc.ExecuteCommand(CreateSCCMSystemTableIndexes);
                             dc.ExecuteCommand(InitDatabaseScript);
+                            dc.Transaction.Commit();
                         }
                     }
                     else
@@ -297,6 +300,10 @@ namespace Torritix.AMTPlugin.Data.Storage
                         SettingsHelper.MaskDatabaseConnectionString(dc.Connection.ConnectionString));
                     Log.write(LogLevel.WARNING, ex, "STORG-IDB2: ");
                     retValue = false;
+                }
+                finally
+                {
+                    dc.Dispose();
                 }
             }
             else
