@@ -108,7 +108,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                     || ((taskRec.status == (byte)TaskStatus.PostrunSuccessful) && (rerunAll == true)))
                 {
                     // change task status to pending.
-                    taskRec.scheduled_time = scheduledTime.Value;
+                    taskRec.scheduled_time = scheduledTime ?? DateTime.Now;
                     taskRec.status = (byte)Tasks.TaskStatus.Pending;
                     taskRec.execution_time = 0;
 
