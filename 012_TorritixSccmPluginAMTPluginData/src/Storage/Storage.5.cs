@@ -383,14 +383,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                 task.AdminPasswordSet = sourceTaskRecord.admin_password_set == 1;
                 task.AdminPasswordEncrypted = sourceTaskRecord.admin_password;
                 task.AdminPasswordLengthSet = sourceTaskRecord.admin_password_length_set == 1;
-                task.AdminPasswordMin = (int)sourceTaskRecord.admin_password_min;
-                task.AdminPasswordMax = (int)sourceTaskRecord.admin_password_max;
+                task.AdminPasswordMin = sourceTaskRecord.admin_password_min.GetValueOrDefault();
+                task.AdminPasswordMax = sourceTaskRecord.admin_password_max.GetValueOrDefault();
                 task.AdminPasswordClear = sourceTaskRecord.admin_password_clear == 1;
                 task.SystemPasswordSet = sourceTaskRecord.system_password_set == 1;
                 task.SystemPasswordEncrypted = sourceTaskRecord.system_password;
                 task.SystemPasswordLengthSet = sourceTaskRecord.system_password_length_set == 1;
-                task.SystemPasswordMin = (int)sourceTaskRecord.system_password_min;
-                task.SystemPasswordMax = (int)sourceTaskRecord.system_password_max;
+                task.SystemPasswordMin = sourceTaskRecord.system_password_min.GetValueOrDefault();
+                task.SystemPasswordMax = sourceTaskRecord.system_password_max.GetValueOrDefault();
                 task.SystemPasswordClear = sourceTaskRecord.system_password_clear == 1;
                 task.ContinueOnError = sourceTaskRecord.continue_on_error == 1;
                 task.Reboot = sourceTaskRecord.reboot == 1;
