@@ -64,8 +64,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                 string executionPath = SettingsHelper.GetExecutionPath();
 
                 arguments.Add(executionPath);
-                arguments.Add(currentPassword);
-                arguments.Add(newPassword);
+                arguments.Add(QuoteArgument(currentPassword));
+                arguments.Add(QuoteArgument(newPassword));
                 arguments.Add(usbDrive);
                 arguments.Add(setupVersion);
                 arguments.Add(startOOBProv ? "1" : "0");
