@@ -181,7 +181,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
             arguments.Add(fileSystem == FileSystem.Fat16 ? "fat" : "fat32");
 
             ICollection<PSObject> psObjects = PSScriptManager.runScript(@"
-        $result = 0
+        $result = -1
         $usbDrive = $args[0] -replace '\\', '\\' -replace ""'"", ""\'""
         $fileSystem = $args[1]
 
