@@ -77,6 +77,10 @@ namespace Torritix.AMTPlugin.Data
             {
                 if ((this._Fk_task_id != value))
                 {
+                    if (this._Torritix_OOBTasks.HasLoadedOrAssignedValue)
+                    {
+                        throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+                    }
                     this.SendPropertyChanging();
                     this._Fk_task_id = value;
                     this.SendPropertyChanged("Fk_task_id");
@@ -268,6 +272,10 @@ namespace Torritix.AMTPlugin.Data
             {
                 if ((this._Fk_system_id != value))
                 {
+                    if (this._Torritix_OOBSystems.HasLoadedOrAssignedValue)
+                    {
+                        throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+                    }
                     this.SendPropertyChanging();
                     this._Fk_system_id = value;
                     this.SendPropertyChanged("Fk_system_id");
@@ -682,6 +690,10 @@ namespace Torritix.AMTPlugin.Data
             {
                 if ((this._Fk_task_id != value))
                 {
+                    if (this._Torritix_OOBTasks.HasLoadedOrAssignedValue)
+                    {
+                        throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+                    }
                     this.SendPropertyChanging();
                     this._Fk_task_id = value;
                     this.SendPropertyChanged("Fk_task_id");
