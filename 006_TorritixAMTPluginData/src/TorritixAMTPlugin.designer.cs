@@ -81,6 +81,10 @@ namespace Torritix.AMTPlugin.Data
 			{
 				if ((this._Fk_system_id != value))
 				{
+					if (this._Torritix_OOBSystems.HasLoadedOrAssignedValue)
+					{
+						throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+					}
 					this.SendPropertyChanging();
 					this._Fk_system_id = value;
 					this.SendPropertyChanged("Fk_system_id");
@@ -428,6 +432,10 @@ namespace Torritix.AMTPlugin.Data
 			{
 				if ((this._Fk_bios_config_id != value))
 				{
+					if (this._Torritix_OOBBIOSConfigs.HasLoadedOrAssignedValue)
+					{
+						throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+					}
 					this.SendPropertyChanging();
 					this._Fk_bios_config_id = value;
 					this.SendPropertyChanged("Fk_bios_config_id");
