@@ -60,6 +60,10 @@ namespace Torritix.AMTPlugin.Data
 			{
 				if ((this._Fk_system_id != value))
 				{
+					if (this._Torritix_OOBSystems.HasLoadedOrAssignedValue)
+					{
+						throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+					}
 					this.SendPropertyChanging();
 					this._Fk_system_id = value;
 					this.SendPropertyChanged("Fk_system_id");
