@@ -60,6 +60,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data
 			{
 				if ((this._fk_system_id != value))
 				{
+					if (this._Torritix_OOBSystem.HasLoadedOrAssignedValue)
+					{
+						throw new System.Data.Linq.ForeignKeyReferenceAlreadyHasValueException();
+					}
 					this.SendPropertyChanging();
 					this._fk_system_id = value;
 					this.SendPropertyChanged("fk_system_id");
