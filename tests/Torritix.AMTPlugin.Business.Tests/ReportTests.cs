@@ -58,6 +58,20 @@ namespace Torritix.AMTPlugin.Business.Tests
         }
 
         [Fact]
+        public void A_title_longer_than_a_sheet_name_is_cut_to_its_first_31_characters()
+        {
+            var table = new DataTable();
+            table.Columns.Add("ServiceTag");
+            string path = Path.Combine(Directory.GetCurrentDirectory(), "Long.xlsx");
+
+            Assert.True(ExportService.OpenXML("Task View - Power off all lab notebooks", path, table, true));
+
+            string sheetName;
+            ReadSheet(path, out sheetName);
+            Assert.Equal("Task View - Power off all lab n", sheetName);
+        }
+
+        [Fact]
         public void An_export_that_cannot_be_written_returns_false()
         {
             var table = new DataTable();
