@@ -107,6 +107,11 @@ namespace Torritix.AMTPlugin.Business.Tests
             Assert.Equal(new[] { "Host", "Model number" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new object[] { "pc1", "M1" }, table.Rows[0].ItemArray);
             Assert.Equal(new object[] { "pc2", DBNull.Value }, table.Rows[1].ItemArray);
+
+            // an empty list, as a task view with no client rows, gives the headers and no rows
+            DataTable empty = new Machine[0].ToAdoTable(new[] { "Host", "Model number" }, r => null);
+            Assert.Equal(new[] { "Host", "Model number" }, empty.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(0, empty.Rows.Count);
         }
     }
 }
