@@ -107,6 +107,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Tests
             Assert.Equal("a", named.Rows[0]["NetworkAddress"]);
             Assert.Equal(DBNull.Value, named.Rows[0]["Result"]);
             Assert.Equal("d", named.Rows[0]["Description"]);
+
+            // a task view with no client rows gives an empty table, which the screen skips
+            Assert.Equal(0, new List<ResultRow>().ToAdoTable(null, r => new object[] { r }).Rows.Count);
         }
 
         [Fact]
