@@ -95,6 +95,20 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.Tests
         }
 
         [Fact]
+        public void OpenXmlCutsALongTitleToTheSheetNameLimit()
+        {
+            var table = new DataTable();
+            table.Columns.Add("ServiceTag");
+            string file = Path.Combine(dir, "long.xlsx");
+
+            Assert.True(ExportService.OpenXML("Task View - Power off all lab notebooks", file, table, true));
+
+            string sheetName;
+            ReadSheet(file, out sheetName);
+            Assert.Equal("Task View - Power off all lab n", sheetName);
+        }
+
+        [Fact]
         public void ToAdoTableTakesTheStringPropertiesInOrderAndNullsAsDbNull()
         {
             var rows = new List<ResultRow> { new ResultRow { NetworkAddress = "a", Result = null, Description = "d" } };
