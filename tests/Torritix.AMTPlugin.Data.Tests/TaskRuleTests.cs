@@ -87,5 +87,14 @@ namespace Torritix.AMTPlugin.Data.Tests
             Assert.Equal("Wired 0", new NetworkDeviceInfo { DeviceID = "NIC x", LinkTechnology = 0 }.GetDeviceLabel());
             Assert.Equal(string.Empty, new NetworkDeviceInfo { DeviceID = "NIC", LinkTechnology = 2 }.GetDeviceLabel());
         }
+
+        [Fact]
+        public void A_report_logged_before_its_query_has_filled_it_shows_empty_info()
+        {
+            string text = new Reports.BatteryHealth.BatteryHealth("10.0.0.5").ToString();
+
+            Assert.Contains("systemInfo: ", text);
+            Assert.Contains("batteryInfo: ", text);
+        }
     }
 }
