@@ -46,5 +46,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Tests
             Assert.Equal(TaskType.ManagePower, task.TaskType);
             Assert.False(task.RunNow);
         }
+
+        [Fact]
+        public void AReportLoggedBeforeItsQueryHasFilledItShowsEmptyInfo()
+        {
+            string text = new Reports.Provisioning.Provisioning("10.0.0.5").ToString();
+
+            Assert.Contains("systemInfo: ", text);
+            Assert.Contains("provisioningInfo: ", text);
+        }
     }
 }
