@@ -30,7 +30,6 @@ namespace Torritix.AMTPlugin.Business.Repository
             catch (Exception eTaskList)
             {
                 Logger.LogError(eTaskList);
-                // &Suppression start - RATLC01243876 Global - False Positive - Security-Using an exception stack trace in a response - fp
                 //#suppress_start Using an exception stack trace in a response
                 throw eTaskList;
                 //#suppress_stop Using an exception stack trace in a response
@@ -86,7 +85,6 @@ namespace Torritix.AMTPlugin.Business.Repository
             catch (Exception eCreateTask)
             {
                 Logger.LogError(eCreateTask);
-                // &Suppression start - RATLC01243876 Global - False Positive - Security-Using an exception stack trace in a response - fp
                 //#suppress_start Using an exception stack trace in a response
                 throw eCreateTask;
                 //#suppress_stop Using an exception stack trace in a response
@@ -121,7 +119,6 @@ namespace Torritix.AMTPlugin.Business.Repository
             catch (Exception eTaskCancel)
             {
                 Logger.LogError(eTaskCancel);
-                // &Suppression start - RATLC01243876 Global - False Positive - Security-Using an exception stack trace in a response - fp
                 //#suppress_start Using an exception stack trace in a response
                 throw eTaskCancel;
                 //#suppress_stop Using an exception stack trace in a response
@@ -147,7 +144,6 @@ namespace Torritix.AMTPlugin.Business.Repository
             catch (Exception eReRunTask)
             {
                 Logger.LogError(eReRunTask);
-                // &Suppression start - RATLC01243876 Global - False Positive - Security-Using an exception stack trace in a response - fp
                 //#suppress_start Using an exception stack trace in a response
                 throw eReRunTask;
                 //#suppress_stop Using an exception stack trace in a response
@@ -182,7 +178,6 @@ namespace Torritix.AMTPlugin.Business.Repository
             catch (Exception eTaskBegOrEnd)
             {
                 Logger.LogError(eTaskBegOrEnd);
-                // &Suppression start - RATLC01243876 Global - False Positive - Security-Using an exception stack trace in a response - fp
                 //#suppress_start Using an exception stack trace in a response
                 throw eTaskBegOrEnd;
                 //#suppress_stop Using an exception stack trace in a response
