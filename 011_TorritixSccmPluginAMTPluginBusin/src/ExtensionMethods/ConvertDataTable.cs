@@ -29,7 +29,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.ExtensionMethods
                 return dt;
             var testRow = list.ElementAt(0);
             var propList = testRow.GetType().GetProperties().Where(p => p.PropertyType == typeof(String));
-            String[] names2 = new String[names == null ? propList.Count() : names.Length];
+            String[] columnNames = new String[names == null ? propList.Count() : names.Length];
             
             var i = 0;
             foreach (PropertyInfo p in propList)
@@ -38,8 +38,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.ExtensionMethods
                 Type pType = p.PropertyType;
                 if (pType.IsGenericType && pType.GetGenericTypeDefinition() == typeof(Nullable<>))
                     pType = pType.GetGenericArguments()[0];
-                names2[i] = names == null ? p.Name : names[i];
-                dt.Columns.Add(new DataColumn(names2[i], pType));
+                columnNames[i] = names == null ? p.Name : names[i];
+                dt.Columns.Add(new DataColumn(columnNames[i], pType));
                 i++;
             }
             foreach (T itemOfT in list)
@@ -48,7 +48,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Business.ExtensionMethods
                 i = 0;
                 foreach (PropertyInfo p in propList)
                 {
-                    row[names2[i]] = p.GetValue(itemOfT, null) ?? DBNull.Value;
+                    row[columnNames[i]] = p.GetValue(itemOfT, null) ?? DBNull.Value;
                     i++;
                 }
                 dt.Rows.Add(row);
