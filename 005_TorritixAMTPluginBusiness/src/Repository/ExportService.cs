@@ -87,7 +87,7 @@ namespace Torritix.AMTPlugin.Business.Repository
                     Sheet sheet = new Sheet()
                     {
                         Id = document.WorkbookPart.GetIdOfPart(worksheetPart),
-                        SheetId = (UInt32)1,
+                        SheetId = 1,
                         Name = title.Length > 31 ? title.Substring(0, 31) : title
                     };
                     sheetsElement.Append(sheet);
