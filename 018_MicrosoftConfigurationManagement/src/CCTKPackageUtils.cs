@@ -379,7 +379,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             fi.MoveTo(fi.FullName.Replace(".tmp", ".xml"));
             File.AppendAllText(fi.FullName, ProgramToPackageWithPath);
 
-            return ProcessCCTKPackage(fi.FullName);
+            bool processed = ProcessCCTKPackage(fi.FullName);
+            fi.Delete();
+            return processed;
         }
 
         /// <summary>
@@ -455,18 +457,22 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 {
                     // Delete uses the same name and version as the new package, so only an exact
                     // match is replaced.
-                    if (ProcessCCTKPackage(ProcessCCTKPackageXML(objCCTKSoftwarePackage, false)))
+                    string deleteXml = ProcessCCTKPackageXML(objCCTKSoftwarePackage, false);
+                    if (ProcessCCTKPackage(deleteXml))
                     {
                         backgroundWorker.ReportProgress(50, new ProgressInformation("Successfully Deleted the Old Package", "", 50));
                     }
+                    File.Delete(deleteXml);
                 }
 
                 //create the package
                 backgroundWorker.ReportProgress(65, new ProgressInformation("Creating the  New Package", "", 65));
-                if (ProcessCCTKPackage(ProcessCCTKPackageXML(objCCTKSoftwarePackage, true)))
+                string createXml = ProcessCCTKPackageXML(objCCTKSoftwarePackage, true);
+                if (ProcessCCTKPackage(createXml))
                 {
                     backgroundWorker.ReportProgress(65, new ProgressInformation("Created the New Package", "", 65));
                 }
+                File.Delete(createXml);
 
                 //create the program for the package
                 backgroundWorker.ReportProgress(65, new ProgressInformation("Creating an associated program for the CCTK package", "", 75));
