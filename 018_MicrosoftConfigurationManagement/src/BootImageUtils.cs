@@ -465,11 +465,10 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                         continue;
                     }
 
-                    // FindAll returns an empty array rather than null when no match is found, so
-                    // this check only logs. The PackageID is then read unconditionally below.
-                    if (Array.FindAll(bootImagePack.PropertyNames, s => s.Equals("PackageID")) == null)
+                    if (Array.IndexOf(bootImagePack.PropertyNames, "PackageID") < 0)
                     {
                         Log.Debug("SUTILS-CBI6: Error in retriving package ID");
+                        continue;
                     }
 
                     uniquePAckageName = bootImagePack["PackageID"].StringValue;
