@@ -110,5 +110,26 @@ namespace InstallUtilDLL.Tests
             Assert.Null(patched.SelectSingleNode("/Settings/Setting[Name='C']"));
             Assert.Null(patched.SelectSingleNode("/Settings/Setting[Name='Old']"));
         }
+
+        [Fact]
+        public void PatchesNamedWithUnderscoresAreAppliedInVersionOrderIntoANewFolder()
+        {
+            string source = TestRegistry.NewFolder();
+            string target = Path.Combine(TestRegistry.NewFolder(), "Upgraded");
+            File.WriteAllText(Path.Combine(source, "Settings.xml"),
+                "<Settings version=\"1\"><!-- shipped defaults --><Setting><Name>A</Name><Value>1</Value></Setting>" +
+                "<Setting><Name>B</Name><Value>2</Value></Setting></Settings>");
+            File.WriteAllText(Path.Combine(source, "Settings_Upgrade_1_9-Change.xml"),
+                "<Settings><Setting><Name>B</Name><Value>20</Value></Setting></Settings>");
+            File.WriteAllText(Path.Combine(source, "Settings_Upgrade_1_10-Remove.xml"),
+                "<Settings><Setting><Name>B</Name><Value>20</Value></Setting></Settings>");
+
+            Assert.True(new ApplyPatchXML().PatchUp("Settings.xml", target, source, "No", "1.0"));
+
+            XmlDocument patched = new XmlDocument();
+            patched.Load(Path.Combine(target, "Settings.xml"));
+            Assert.Equal("1", patched.SelectSingleNode("/Settings/Setting[Name='A']/Value").InnerText);
+            Assert.Null(patched.SelectSingleNode("/Settings/Setting[Name='B']"));
+        }
     }
 }
