@@ -57,6 +57,15 @@ namespace InstallUtilDLL.Tests
                 Assert.Equal(250, migrated.GetValue("TaskHistoryLimit"));
                 Assert.Null(migrated.GetValue("ExecutionPath"));
             }
+
+            string partlyKey = key + "Partly";
+            new MigrateSettings().MigrateAllSettings(partlyKey, folder, "ProgramSettings.xml", "Proxy,LogLevel", "Yes");
+
+            using (RegistryKey migrated = Registry.LocalMachine.OpenSubKey(partlyKey))
+            {
+                Assert.Null(migrated.GetValue("Proxy"));
+                Assert.Equal("Debug", migrated.GetValue("LogLevel"));
+            }
         }
 
         [Fact]
