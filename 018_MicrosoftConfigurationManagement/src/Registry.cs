@@ -18,7 +18,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 case RegSettingType.UserSetting:
                     return Registry.GetValue<T>(Resources.Registry_UserDataHive, Resources.Registry_UserDataKey, valName, valueNotFound);
                 default:
-                    throw new NotImplementedException(((object)type).ToString() + " has not been implemented yet.");
+                    throw new NotImplementedException(type.ToString() + " has not been implemented yet.");
             }
         }
 
@@ -26,23 +26,23 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         {
             // The fallback is returned whenever the value is missing or its type is not handled by
             // a branch below.
-            object obj = (object)valueNotFound;
+            object obj = valueNotFound;
             if (typeof(T) == typeof(string))
             {
                 string registryStringValue = IntegrationKitUtilities.GetSafeRegistryStringValue(root, keyName, valName);
                 if (registryStringValue != null)
-                    obj = (object)registryStringValue;
+                    obj = registryStringValue;
             }
             else if (typeof(T) == typeof(int))
             {
-                int registryDworValue = IntegrationKitUtilities.GetSafeRegistryDwordValue(root, keyName, valName);
+                int registryDwordValue = IntegrationKitUtilities.GetSafeRegistryDwordValue(root, keyName, valName);
                 // A stored DWORD of -1 cannot be told apart from a missing value, so it also
                 // yields the fallback.
-                if (registryDworValue != -1)
-                    obj = (object)registryDworValue;
+                if (registryDwordValue != -1)
+                    obj = registryDwordValue;
             }
             else
-                throw new NotImplementedException(string.Format("Data type {0} currently not supported", (object)typeof(T)));
+                throw new NotImplementedException(string.Format("Data type {0} currently not supported", typeof(T)));
             // The cast is exact because obj holds either the caller's T or a value of the matching
             // type.
             return (T)obj;
@@ -62,7 +62,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                     Registry.SetValue<T>(Resources.Registry_UserDataHive, Resources.Registry_UserDataKey, valName, value);
                     break;
                 default:
-                    throw new NotImplementedException(((object)type).ToString() + " has not been implemented yet.");
+                    throw new NotImplementedException(type.ToString() + " has not been implemented yet.");
             }
         }
 
@@ -72,13 +72,13 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         /// </summary>
         public static void SetValue<T>(string root, string keyName, string valName, T value)
         {
-            string str = string.Format("{0}\\{1}", (object)root, (object)keyName);
+            string fullKeyName = string.Format("{0}\\{1}", root, keyName);
             if (typeof(T) == typeof(string))
-                Microsoft.Win32.Registry.SetValue(str, valName, (object)value, RegistryValueKind.String);
+                Microsoft.Win32.Registry.SetValue(fullKeyName, valName, value, RegistryValueKind.String);
             else if (typeof(T) == typeof(int))
-                Microsoft.Win32.Registry.SetValue(str, valName, (object)value, RegistryValueKind.DWord);
+                Microsoft.Win32.Registry.SetValue(fullKeyName, valName, value, RegistryValueKind.DWord);
             else
-                Microsoft.Win32.Registry.SetValue(str, valName, (object)value, RegistryValueKind.Unknown);
+                Microsoft.Win32.Registry.SetValue(fullKeyName, valName, value, RegistryValueKind.Unknown);
         }
     }
 }
