@@ -121,8 +121,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                             XmlNodeList nodes = doc.SelectNodes("//Name/Display");
                             foreach (XmlNode node in nodes)
                             {
-                                String val = node.InnerText;
-                                return val;
+                                return node.InnerText;
                             }
                         }
                     }

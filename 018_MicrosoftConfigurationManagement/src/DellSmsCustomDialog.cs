@@ -33,7 +33,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                     checkedListDistributionPoints.Items.Clear();
                     foreach (string DPName in contentMngrDistributionPointNames)
                     {
-                        checkedListDistributionPoints.Items.Add((object)DPName, CheckState.Unchecked);
+                        checkedListDistributionPoints.Items.Add(DPName, CheckState.Unchecked);
                     }
                 }
                 else
@@ -75,7 +75,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                     string mesg = "Not anle to retieve available distribution points Hence will not be able to add packages to distribution point";
                     // The Yes/No answer does not change the result; an empty list is still
                     // returned.
-                    DialogResult dr = MessageBox.Show(mesg, "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    MessageBox.Show(mesg, "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 }
             }
             catch (Exception er)

@@ -6,7 +6,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils.
     [GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
     internal sealed class Settings : ApplicationSettingsBase
     {
-        private static Settings defaultInstance = (Settings)ApplicationSettingsBase.Synchronized((SettingsBase)new Settings());
+        private static Settings defaultInstance = (Settings)ApplicationSettingsBase.Synchronized(new Settings());
 
         public static Settings Default
         {
