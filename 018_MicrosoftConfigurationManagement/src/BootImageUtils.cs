@@ -452,7 +452,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             backgroundWorker.ReportProgress(90, new ProgressInformation("Running Action: Distribute Package Content to Distribution Points", "", 90));
             //Distribute content for Boot images
             IResultObject bootImagePack;
-            string uniquePAckageName = null;
+            string packageID = null;
             foreach (BootImage bImage in bootImageList)
             {
                 // An image whose creation failed in the loop above has no package and is skipped.
@@ -471,8 +471,8 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                         continue;
                     }
 
-                    uniquePAckageName = bootImagePack["PackageID"].StringValue;
-                    this.ManageAndUpdatePackage(backgroundWorker, uniquePAckageName, bImage.Name, distributionPoints);
+                    packageID = bootImagePack["PackageID"].StringValue;
+                    this.ManageAndUpdatePackage(backgroundWorker, packageID, bImage.Name, distributionPoints);
                 }
             }
 
@@ -909,9 +909,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         /// </summary>
         /// <param name="backgroundWorker">Background worker</param>
         /// <param name="PkgID">Package ID </param>
-        /// <param name="uniquePAckageName">unique PAckage Name</param>
+        /// <param name="uniquePackageName">unique Package Name</param>
         /// <param name="distributionPoints">distribution Points</param>
-        private void ManageAndUpdatePackage(BackgroundWorker backgroundWorker, string PkgID, string uniquePAckageName, List<string> distributionPoints)
+        private void ManageAndUpdatePackage(BackgroundWorker backgroundWorker, string PkgID, string uniquePackageName, List<string> distributionPoints)
         {
             Log.Debug("SUTILS-MUP1: Entering ");
             try
@@ -928,7 +928,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 // Create Details section
                 List<DetailsSection> workSummary = new List<DetailsSection>();
                 DetailsSection detailsSection = new DetailsSection();
-                detailsSection.SectionTitle = "Distributed Package Content to below Distribution Points:" + uniquePAckageName;
+                detailsSection.SectionTitle = "Distributed Package Content to below Distribution Points:" + uniquePackageName;
                 workSummary.Add(detailsSection);
                 backgroundWorker.ReportProgress(100, new ProgressInformation("Task Sequence", String.Empty, workSummary, 100));
 
@@ -946,7 +946,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 // This title change happens after the summary was already reported above.
                 if (updatedPkgID == null)
                 {
-                    detailsSection.SectionTitle = "Update content to Distributed point failled" + uniquePAckageName;
+                    detailsSection.SectionTitle = "Update content to Distributed point failled" + uniquePackageName;
                 }
             }
             catch (Exception e)

@@ -525,7 +525,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
         /// Assigns the package to the chosen points, refreshes them, and adds a summary section to
         /// the progress details.
         /// </summary>
-        private void ManageAndUpdatePackage(System.ComponentModel.BackgroundWorker backgroundWorker, string PkgID, string uniquePAckageName, List<string> distributionPoints)
+        private void ManageAndUpdatePackage(System.ComponentModel.BackgroundWorker backgroundWorker, string PkgID, string uniquePackageName, List<string> distributionPoints)
         {
             Log.Debug("SUTILS-MUK1: Entering");
             try
@@ -537,7 +537,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 int count = 1;
                 List<DetailsSection> additionaldetails = new List<DetailsSection>();
                 DetailsSection detailsSection = new DetailsSection();
-                detailsSection.SectionTitle = "Distributed Package Content to below Distribution Points:" + uniquePAckageName;
+                detailsSection.SectionTitle = "Distributed Package Content to below Distribution Points:" + uniquePackageName;
                 additionaldetails.Add(detailsSection);
                 backgroundWorker.ReportProgress(100, new ProgressInformation("Task Sequence", string.Empty, additionaldetails, 100));
 
@@ -553,7 +553,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
 
                 if (resObject == null)
                 {
-                    detailsSection.SectionTitle = "Update content to Distributed point failled" + uniquePAckageName;
+                    detailsSection.SectionTitle = "Update content to Distributed point failled" + uniquePackageName;
                 }
             }
             catch (Exception er)

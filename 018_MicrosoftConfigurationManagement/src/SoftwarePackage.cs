@@ -525,7 +525,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             backgroundWorker.ReportProgress(100, new ProgressInformation("OMCI Package successfully created in ConfigMgr.", "See Details for more information", sectionDependentTasks, 100));
         }
 
-        private void ManageAndUpdatePackage(BackgroundWorker backgroundWorker, string PkgID, string uniquePAckageName, List<string> distributionPoints)
+        private void ManageAndUpdatePackage(BackgroundWorker backgroundWorker, string PkgID, string uniquePackageName, List<string> distributionPoints)
         {
             Log.Debug("SUTILS-MUR1: Entering");
             try
@@ -540,7 +540,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 int packageCount = 1;
                 List<DetailsSection> sectionDependentPackages = new List<DetailsSection>();
                 DetailsSection distributedPackageSection = new DetailsSection();
-                distributedPackageSection.SectionTitle = "Distributed Package Content to below Distribution Points:" + uniquePAckageName;
+                distributedPackageSection.SectionTitle = "Distributed Package Content to below Distribution Points:" + uniquePackageName;
 
                 sectionDependentPackages.Add(distributedPackageSection);
                 backgroundWorker.ReportProgress(100, new ProgressInformation("Task Sequence", String.Empty, sectionDependentPackages, 100));
@@ -554,7 +554,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
 
                 if (result == null)
                 {
-                    distributedPackageSection.SectionTitle = "Update content to Distributed point failled" + uniquePAckageName;
+                    distributedPackageSection.SectionTitle = "Update content to Distributed point failled" + uniquePackageName;
                 }
 
             }
