@@ -55,35 +55,35 @@ namespace InstallUtilDLL
             return registryKeyValue;
         }
 
-        private void WriteReg64(RegistryHive hive, string subKey, string keyName, RegistryValueKind keyType, string registryKeyValue)
+        private void WriteReg64(RegistryHive hive, string valueName, string subKey, RegistryValueKind keyType, string registryKeyValue)
         {
             RegistryKey baseRegKey64 = RegistryKey.OpenBaseKey(hive, RegistryView.Registry64);
-            RegistryKey subKeyReg64 = baseRegKey64.OpenSubKey(keyName, true);
+            RegistryKey subKeyReg64 = baseRegKey64.OpenSubKey(subKey, true);
 
             if (subKeyReg64 != null)
             {
-                subKeyReg64.SetValue(subKey.Trim(), registryKeyValue, keyType);
+                subKeyReg64.SetValue(valueName.Trim(), registryKeyValue, keyType);
             }
             else
             {
-                subKeyReg64 = baseRegKey64.CreateSubKey(keyName);
-                subKeyReg64.SetValue(subKey.Trim(), registryKeyValue, keyType);
+                subKeyReg64 = baseRegKey64.CreateSubKey(subKey);
+                subKeyReg64.SetValue(valueName.Trim(), registryKeyValue, keyType);
             }
         }
 
-        private void WriteReg32(RegistryHive hive, string subKey, string keyName, RegistryValueKind keyType, string registryKeyValue)
+        private void WriteReg32(RegistryHive hive, string valueName, string subKey, RegistryValueKind keyType, string registryKeyValue)
         {
             RegistryKey baseRegKey32 = RegistryKey.OpenBaseKey(hive, RegistryView.Registry32);
-            RegistryKey subKeyReg32 = baseRegKey32.OpenSubKey(keyName, true);
+            RegistryKey subKeyReg32 = baseRegKey32.OpenSubKey(subKey, true);
 
             if (subKeyReg32 != null)
             {
-                subKeyReg32.SetValue(subKey.Trim(), registryKeyValue, keyType);
+                subKeyReg32.SetValue(valueName.Trim(), registryKeyValue, keyType);
             }
             else
             {
-                subKeyReg32 = baseRegKey32.CreateSubKey(keyName);
-                subKeyReg32.SetValue(subKey.Trim(), registryKeyValue, keyType);
+                subKeyReg32 = baseRegKey32.CreateSubKey(subKey);
+                subKeyReg32.SetValue(valueName.Trim(), registryKeyValue, keyType);
             }
         }
 
