@@ -20,8 +20,9 @@ namespace Torritix.WarrantyInfo
                 const string SITE_QUERY_SCCM_07 = @"select name from __NAMESPACE where name like 'site_%'";
                 try
                 {
-                    ManagementObjectSearcher moSearcher = new ManagementObjectSearcher(sccmWmiRootNamespace, SITE_QUERY_SCCM_07);
-                    foreach (ManagementObject moSearcherResult in moSearcher.Get())
+                    using (ManagementObjectSearcher moSearcher = new ManagementObjectSearcher(sccmWmiRootNamespace, SITE_QUERY_SCCM_07))
+                    using (ManagementObjectCollection moResults = moSearcher.Get())
+                    foreach (ManagementObject moSearcherResult in moResults)
                     {
                         // The cast to string throws InvalidCastException on a non-string value,
                         // and only ManagementException is caught here.
