@@ -62,9 +62,9 @@ namespace NorveRia
                                     where  (SMS_G_System_COMPUTER_SYSTEM.Manufacturer LIKE 'torritix%') and (SMS_G_System_SYSTEM_ENCLOSURE.Tag = 'System Enclosure 0')";
 
 
-                ManagementObjectSearcher mos = new ManagementObjectSearcher(WmiScope, wmiQuery);
-
-                foreach (ManagementObject user in mos.Get())
+                using (ManagementObjectSearcher mos = new ManagementObjectSearcher(WmiScope, wmiQuery))
+                using (ManagementObjectCollection users = mos.Get())
+                foreach (ManagementObject user in users)
                 {
                     object serviceTag = (string)user["SerialNumber"];
                     if (serviceTag != null && serviceTag.ToString() != "")
