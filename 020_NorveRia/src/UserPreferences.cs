@@ -41,9 +41,9 @@ namespace NorveRia
         #endregion
 
         /// <summary>
-        /// Opened writable by LoadPreferences in registry mode, or lazily by SavePreferences. It
-        /// stays null when the registry key does not exist, which makes every registry read return
-        /// an empty string and every registry write a no-op.
+        /// Opened read-only by LoadPreferences in registry mode and writable by SavePreferences, and
+        /// closed when each is done. It stays null when the registry key does not exist, which makes
+        /// every registry read return an empty string and every registry write a no-op.
         /// </summary>
         Microsoft.Win32.RegistryKey _userPrefsRegKey;
 
@@ -348,12 +348,10 @@ namespace NorveRia
                 else if (_config_file == string.Empty)//No config file, so read user preferences from the registry
                 {
                     //Open our registry key to read the stored values from
-                    _userPrefsRegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registrypath, true);
+                    _userPrefsRegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registrypath, false);
 
                     // ToArray copies the keys because the loop assigns into the dictionary, and
-                    // that would otherwise invalidate a live key enumeration. Opening the key
-                    // writable means an account without write access gets an exception, caught
-                    // below, and loads nothing.
+                    // that would otherwise invalidate a live key enumeration.
                     foreach (string keyvalue in propertiesTable.Keys.ToArray())
                     {
                         // A value missing from the registry yields "", which overwrites whatever
@@ -364,6 +362,11 @@ namespace NorveRia
                         {
                             Logger.log(keyvalue + " : " + keydata + " USER PREFERENCE read from the registry.", LoggingOption.ShowOnConsole);
                         }
+                    }
+                    if (_userPrefsRegKey != null)
+                    {
+                        _userPrefsRegKey.Close();
+                        _userPrefsRegKey = null;
                     }
                 }
             }
@@ -456,9 +459,8 @@ namespace NorveRia
                     //Open our registry key to write the values to
                     if (_userPrefsRegKey == null)
                     {
-                        // Covers the case where LoadPreferences read a config file or was never
-                        // called. If the key does not exist, this stays null and nothing is
-                        // written.
+                        // LoadPreferences holds no handle once done. If the key does not exist,
+                        // this stays null and nothing is written.
                         _userPrefsRegKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(registrypath, true);
                     }
                     if (_userPrefsRegKey == null)
@@ -474,6 +476,8 @@ namespace NorveRia
                         // become empty string values in the registry.
                         SetPreferenceValueToRegistry(propname, propvalue);
                     }
+                    _userPrefsRegKey.Close();
+                    _userPrefsRegKey = null;
                     Logger.log("The user preferences were successfully added/updated and saved to the registry.", LoggingOption.ShowOnConsole);
                 }
                 catch (Exception exc)
