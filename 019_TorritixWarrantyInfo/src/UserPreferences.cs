@@ -433,11 +433,15 @@ namespace Torritix.WarrantyInfo
                 try
                 {
                     // The key is opened writable here unless a handle is already held. If the key does not
-                    // exist, this gives null, SetPreferenceValueToRegistry skips every
-                    // value, and the key is not created here.
+                    // exist, this gives null, nothing is saved, and the key is not created here.
                     if (_userPrefsRegKey == null)
                     {
                         _userPrefsRegKey = Registry.LocalMachine.OpenSubKey(registrypath, true);
+                    }
+                    if (_userPrefsRegKey == null)
+                    {
+                        Logger.log("WARRAN-SPF6: The registry key " + registrypath + " was not found, so the user preferences were not saved.", LoggingOption.ShowOnConsole);
+                        return;
                     }
                     string[] keys = System.Linq.Enumerable.ToArray(propertiesTable.Keys);
                     foreach (string key in keys )
