@@ -135,8 +135,8 @@ namespace Torritix.WarrantyInfo
                 }
 
                 StreamWriter file1 = File.AppendText(logFile);
-                // Each line is prefixed with the month, day and 12-hour time.
-                file1.WriteLine(now.ToString("MM/dd hh:mm") + "> " + message);
+                // Each line is prefixed with the month, day and 24-hour time.
+                file1.WriteLine(now.ToString("MM/dd HH:mm") + "> " + message);
 
                 file1.Flush();
                 file1.Close();
