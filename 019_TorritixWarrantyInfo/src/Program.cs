@@ -221,10 +221,11 @@ namespace Torritix.WarrantyInfo {
 				serviceTagList = sccmSqlProvider.GetServiceTagList(userPreferences.DbConnectionString);
 			} else {
 				//The service tags are obtained from the user supplied input file.
+				StreamReader inputCsvServiceTagFile = null;
 				try {
 					Logger.log("WARRAN-MAI11: Attempting to retrieve service tags from the " + csvIOFile + " file...");
 					serviceTagList = new List<string>();
-					StreamReader inputCsvServiceTagFile = new StreamReader(csvIOFile);
+					inputCsvServiceTagFile = new StreamReader(csvIOFile);
 					string serviceTagLine = null;
 					while ((serviceTagLine = inputCsvServiceTagFile.ReadLine()) != null) {
 						// Each line is one service tag, trimmed; blank lines are kept as empty
@@ -235,6 +236,9 @@ namespace Torritix.WarrantyInfo {
 					inputCsvServiceTagFile.Close();
 				} catch (Exception exception) {
 					Logger.log("WARRAN-MAI12: An error occured while processing the input csv file : " + exception.Message, LoggingOption.ShowOnConsole);
+					if (inputCsvServiceTagFile != null) {
+						inputCsvServiceTagFile.Close();
+					}
 					return;
 				}
 			}
