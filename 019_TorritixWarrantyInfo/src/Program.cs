@@ -441,10 +441,9 @@ namespace Torritix.WarrantyInfo {
 				connectString.InnerText = connString;
 				intSecurity.InnerText = strIntegratedSecurity;
 				myDoc.PreserveWhitespace = true;
-				XmlTextWriter myWriter = new XmlTextWriter(outFile, Encoding.UTF8);
-				myDoc.WriteTo(myWriter);
-
-				myWriter.Close();
+				using (XmlTextWriter myWriter = new XmlTextWriter(outFile, Encoding.UTF8)) {
+					myDoc.WriteTo(myWriter);
+				}
 				Logger.log("WARRAN-GRX2: The report file " + outFile + " was generated for " + templateFile);
 				// The backup is removed only after the new file has been written.
 				File.Delete(outFile + ".tmp");
