@@ -282,6 +282,7 @@ namespace NorveRia
             if (!_userPreferenceWarrantyInfoWriter.Initialize(_fileToWrite))
             {
                 Logger.log("An internal error encountered while initializing the warranty information writer.");
+                return;
             }
 
             DateTime begin = DateTime.Now;
