@@ -39,14 +39,20 @@ namespace NorveRia
                 
                 sw = File.AppendText(csvFile);
                 
-                foreach (string serviceTag in serviceTagList)
+                try
                 {
-                    
-                    sw.WriteLine(serviceTag);
-                }
+                    foreach (string serviceTag in serviceTagList)
+                    {
+                        
+                        sw.WriteLine(serviceTag);
+                    }
 
-                sw.Flush();
-                sw.Close();                
+                    sw.Flush();
+                }
+                finally
+                {
+                    sw.Close();
+                }
             }
             catch (Exception e)
             {
