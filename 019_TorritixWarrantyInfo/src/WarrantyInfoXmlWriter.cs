@@ -113,33 +113,33 @@ namespace Torritix.WarrantyInfo
 
                 String nextStr;
                 nextStr = assetHeader.ServiceTag;
-                if (nextStr != null) nextStr.Trim();
+                if (nextStr != null) nextStr = nextStr.Trim();
 
                 String systemID = assetHeader.SystemID;
-                if (systemID != null) systemID.Trim();
+                if (systemID != null) systemID = systemID.Trim();
 
                 String nextChar = assetHeader.Buid;
-                if (nextChar != null) nextChar.Trim();
+                if (nextChar != null) nextChar = nextChar.Trim();
 
-                nextStr = assetHeader.Region;
-                if (nextStr != null) nextStr.Trim();
+                String region = assetHeader.Region;
+                if (region != null) region = region.Trim();
                 
-                nextStr = assetHeader.SystemType;
-                if (nextStr != null) nextStr.Trim();
+                String systemType = assetHeader.SystemType;
+                if (systemType != null) systemType = systemType.Trim();
 
-                nextStr = assetHeader.SystemModel;
-                if (nextStr != null) nextStr.Trim();
+                String systemModel = assetHeader.SystemModel;
+                if (systemModel != null) systemModel = systemModel.Trim();
 
                 stringWriter.WriteLine("<Asset>");
                 stringWriter.WriteLine("<AssetHeaderData " + WEB_SERVICE_NAMESPACE  + ">");
                 stringWriter.WriteLine("<SystemID>" + SecurityElement.Escape(systemID) + "</SystemID>");
-                stringWriter.WriteLine("<ServiceTag>" + SecurityElement.Escape(assetHeader.ServiceTag) + "</ServiceTag>");
-                stringWriter.WriteLine("<Buid>" + SecurityElement.Escape(assetHeader.Buid) + "</Buid>");
-                stringWriter.WriteLine("<Region>" + SecurityElement.Escape(assetHeader.Region) + "</Region>");
+                stringWriter.WriteLine("<ServiceTag>" + SecurityElement.Escape(nextStr) + "</ServiceTag>");
+                stringWriter.WriteLine("<Buid>" + SecurityElement.Escape(nextChar) + "</Buid>");
+                stringWriter.WriteLine("<Region>" + SecurityElement.Escape(region) + "</Region>");
                 // The SystemType value goes into an element named LOB, matching the LOB column in
                 // the CSV writer's header.
-                stringWriter.WriteLine("<LOB>" + SecurityElement.Escape(assetHeader.SystemType) + "</LOB>");
-                stringWriter.WriteLine("<SystemModel>" + SecurityElement.Escape(assetHeader.SystemModel) + "</SystemModel>");
+                stringWriter.WriteLine("<LOB>" + SecurityElement.Escape(systemType) + "</LOB>");
+                stringWriter.WriteLine("<SystemModel>" + SecurityElement.Escape(systemModel) + "</SystemModel>");
                 // Dates use year-first, 24-hour formatting, with seconds.
                 stringWriter.WriteLine("<SystemShipDate>" + assetHeader.SystemShipDate.ToString("yyyy-MM-dd HH:mm:ss") + "</SystemShipDate>");
 
@@ -155,18 +155,18 @@ namespace Torritix.WarrantyInfo
                             continue;
 
                         String nextStr1 = entitlement.ServiceLevelCode;
-                        if (nextStr1 != null) nextStr1.Trim();
+                        if (nextStr1 != null) nextStr1 = nextStr1.Trim();
 
-                        nextStr1 = entitlement.ServiceLevelDescription;
-                        if (nextStr1 != null) nextStr1.Trim();
+                        String serviceLevelDescription = entitlement.ServiceLevelDescription;
+                        if (serviceLevelDescription != null) serviceLevelDescription = serviceLevelDescription.Trim();
 
-                        nextStr1 = entitlement.Provider;
-                        if (nextStr1 != null) nextStr1.Trim();
+                        String provider = entitlement.Provider;
+                        if (provider != null) provider = provider.Trim();
 
                         stringWriter.WriteLine("<EntitlementData>");
-                        stringWriter.WriteLine("<ServiceLevelCode>" + SecurityElement.Escape(entitlement.ServiceLevelCode) + "</ServiceLevelCode>");
-                        stringWriter.WriteLine("<ServiceLevelDescription>" + SecurityElement.Escape(entitlement.ServiceLevelDescription) + "</ServiceLevelDescription>");
-                        stringWriter.WriteLine("<Provider>" + SecurityElement.Escape(entitlement.Provider) + "</Provider>");
+                        stringWriter.WriteLine("<ServiceLevelCode>" + SecurityElement.Escape(nextStr1) + "</ServiceLevelCode>");
+                        stringWriter.WriteLine("<ServiceLevelDescription>" + SecurityElement.Escape(serviceLevelDescription) + "</ServiceLevelDescription>");
+                        stringWriter.WriteLine("<Provider>" + SecurityElement.Escape(provider) + "</Provider>");
                         stringWriter.WriteLine("<StartDate>" + entitlement.StartDate.ToString("yyyy-MM-dd HH:mm:ss") + "</StartDate>");
                         stringWriter.WriteLine("<EndDate>" + entitlement.EndDate.ToString("yyyy-MM-dd HH:mm:ss") + "</EndDate>");
                         stringWriter.WriteLine("<DaysLeft>" + entitlement.DaysLeft + "</DaysLeft>");
