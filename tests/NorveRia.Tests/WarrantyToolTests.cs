@@ -90,6 +90,24 @@ namespace NorveRia.Tests
         }
 
         [Fact]
+        public void GetInfoWritesTheServedFieldsTrimmed()
+        {
+            // the stand-in serves this asset's text fields with a space before and after each
+            ProgramRun run = NewRun().Write("tags.csv", "5PD3T7R\n").Write("F.txt", "OutputFormat=csv\n")
+                .Run(null, "get_info", "tags.csv", "config_file=F.txt");
+
+            Assert.Equal("5PD3T7R,\"NOTEBOOK N650\",\"11\",\"Americas\",\"Notebook\",\"Notebook N650\",2012-05-08 00:00:00,\"ND\",\"Next Business Day Parts\",\"UNY\",2012-05-08 00:00:00,2032-05-08 00:00:00,2200,Active",
+                File.ReadAllLines(Path.Combine(run.Folder, run.Find("Warranty_Information_??_??.csv")))[1]);
+
+            run.Write("F.txt", "OutputFormat=xml\n").Run(null, "get_info", "tags.csv", "config_file=F.txt");
+
+            XElement asset = XDocument.Load(Path.Combine(run.Folder, run.Find("Warranty_Information_??_??.xml"))).Root.Element("Asset");
+            Assert.Equal(new[] { "NOTEBOOK N650", "11", "Americas", "Notebook", "Notebook N650", "ND", "Next Business Day Parts", "UNY" },
+                new[] { "SystemID", "Buid", "Region", "LOB", "SystemModel", "ServiceLevelCode", "ServiceLevelDescription", "Provider" }
+                    .Select(name => Value(asset, name)));
+        }
+
+        [Fact]
         public void GenerateSrsTemplatesFillsTheThreeReports()
         {
             const string connection = "Provider=SQLOLEDB;Server=db1;Database=SMS_ATX;Integrated Security=SSPI;";
