@@ -124,6 +124,22 @@ namespace NorveRia.Tests
         }
 
         [Fact]
+        public void GenerateSrsTemplatesKeepsTheEarlierReportWhenATemplateLacksAnElement()
+        {
+            string earlier = "Report_" + DateTime.Now.ToString("MM") + "_AllSystems.rdl";
+            ProgramRun run = NewRun().Write("F.txt", "DbConnectionString=Provider=SQLOLEDB;Server=db1;\n")
+                .Write(earlier, "<Report>earlier</Report>");
+            run.Write("AllSystems.rdl", run.Read("AllSystems.rdl").Replace("IntegratedSecurity", "Security"))
+                .Run(null, "generate_srs_templates", "config_file=F.txt");
+
+            Assert.Equal("<Report>earlier</Report>", run.Read(earlier));
+            Assert.Empty(Directory.GetFiles(run.Folder, "*.tmp"));
+            // the templates after it are still filled
+            Assert.Equal("OLEDB", Value(XDocument.Load(Path.Combine(run.Folder, run.Find("Report_??_ActiveSystems.rdl"))).Root, "DataProvider"));
+            Assert.Equal("OLEDB", Value(XDocument.Load(Path.Combine(run.Folder, run.Find("Report_??_SystemsWithWarranty.rdl"))).Root, "DataProvider"));
+        }
+
+        [Fact]
         public void GetInfoReportsAMissingInputFile()
         {
             ProgramRun run = NewRun().Write("F.txt", "OutputFormat=csv\n").Run(null, "get_info", "missing.csv", "config_file=F.txt");
