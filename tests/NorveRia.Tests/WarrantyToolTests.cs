@@ -140,6 +140,16 @@ namespace NorveRia.Tests
         }
 
         [Fact]
+        public void SetupConfigInRegistryModeSaysNothingWasSavedWithoutTheSettingsKey()
+        {
+            // no config_file=: the settings go to the registry key, which this run's registry lacks
+            ProgramRun run = NewRun().Run("CORP\n\n\ncsv\n\n\n", "setup_config");
+
+            Assert.Contains("the user preferences were not saved", run.Output);
+            Assert.DoesNotContain("successfully", run.Output);
+        }
+
+        [Fact]
         public void GetInfoReportsAMissingInputFile()
         {
             ProgramRun run = NewRun().Write("F.txt", "OutputFormat=csv\n").Run(null, "get_info", "missing.csv", "config_file=F.txt");
