@@ -38,7 +38,7 @@ namespace Torritix.WarrantyInfo {
 					streamWriter.Close();
 				}
 			} catch (Exception exc) {
-				Console.WriteLine(exc.Message.ToString());
+				Console.WriteLine(exc.Message);
 				return false;
 			}
 
@@ -80,8 +80,8 @@ namespace Torritix.WarrantyInfo {
 				// Returns the database write result; every row read is passed in as one batch.
 				return (sccmProvider.WriteWarrantyData(connectionString, assetDataList));
 			} catch (Exception exc) {
-				Console.WriteLine(exc.Message.ToString());
-				Logger.log("WARRAN-ECD4: Error in extraction: " + exc.Message.ToString());
+				Console.WriteLine(exc.Message);
+				Logger.log("WARRAN-ECD4: Error in extraction: " + exc.Message);
 				if (streamReader != null) {
 					streamReader.Close();
 				}
@@ -134,24 +134,24 @@ namespace Torritix.WarrantyInfo {
 			int csvField = 0;
 
 			for (int i = 0; i < stringInFields.Length && csvField < NumFields; i++) {
-				if (Convert.ToString(stringInFields[i]).StartsWith("\"")
-					&& Convert.ToString(stringInFields[i]).EndsWith("\"")) {
-					stringInFields[i] = Convert.ToString(stringInFields[i]).Remove(0, 1);
-					stringInFields[i] = Convert.ToString(stringInFields[i]).Remove(Convert.ToString(stringInFields[i]).Length - 1, 1);
-					assetDataField[csvField++] = Convert.ToString(stringInFields[i]);
-				} else if (Convert.ToString(stringInFields[i]).StartsWith("\"")) {
-					string consolidatedString = Convert.ToString(stringInFields[i]).Remove(0, 1);
+				if (stringInFields[i].StartsWith("\"")
+					&& stringInFields[i].EndsWith("\"")) {
+					stringInFields[i] = stringInFields[i].Remove(0, 1);
+					stringInFields[i] = stringInFields[i].Remove(stringInFields[i].Length - 1, 1);
+					assetDataField[csvField++] = stringInFields[i];
+				} else if (stringInFields[i].StartsWith("\"")) {
+					string consolidatedString = stringInFields[i].Remove(0, 1);
 					// A quoted field with no closing quote runs past the end of the array and
 					// throws.
 					for (; !stringInFields[++i].EndsWith("\""); ) {
 						// The commas between the joined parts are kept, so "a,b" is stored as
 						// "a,b".
-						consolidatedString += "," + Convert.ToString(stringInFields[i]);
+						consolidatedString += "," + stringInFields[i];
 					}
-					consolidatedString += "," + Convert.ToString(stringInFields[i]).Remove(Convert.ToString(stringInFields[i]).Length - 1, 1);
+					consolidatedString += "," + stringInFields[i].Remove(stringInFields[i].Length - 1, 1);
 					assetDataField[csvField++] = consolidatedString;
 				} else {
-					assetDataField[csvField++] = Convert.ToString(stringInFields[i]);
+					assetDataField[csvField++] = stringInFields[i];
 				}
 			}
 		}

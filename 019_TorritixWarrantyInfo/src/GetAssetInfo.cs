@@ -198,7 +198,7 @@ namespace Torritix.WarrantyInfo
             }
             catch (Exception ex)
             {
-                Console.Out.WriteLine("Exception in getAssetInfo " + ex.Message.ToString());
+                Console.Out.WriteLine("Exception in getAssetInfo " + ex.Message);
             }
 
       }

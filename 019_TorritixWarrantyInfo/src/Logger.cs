@@ -100,7 +100,7 @@ namespace Torritix.WarrantyInfo
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine(e.Message.ToString());
+                    Console.WriteLine(e.Message);
                 }
             }
             try
@@ -143,7 +143,7 @@ namespace Torritix.WarrantyInfo
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
             }
         }
 

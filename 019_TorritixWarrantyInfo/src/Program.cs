@@ -230,7 +230,7 @@ namespace Torritix.WarrantyInfo {
 					while ((serviceTagLine = inputCsvServiceTagFile.ReadLine()) != null) {
 						// Each line is one service tag, trimmed; blank lines are kept as empty
 						// tags.
-						serviceTagList.Add(serviceTagLine.Trim().ToString());
+						serviceTagList.Add(serviceTagLine.Trim());
 					}
 
 					inputCsvServiceTagFile.Close();

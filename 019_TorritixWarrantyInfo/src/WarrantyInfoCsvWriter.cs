@@ -45,7 +45,7 @@ namespace Torritix.WarrantyInfo
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
 
                 return false;
             }
@@ -162,7 +162,7 @@ namespace Torritix.WarrantyInfo
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
 

@@ -48,7 +48,7 @@ namespace Torritix.WarrantyInfo
             catch (Exception e)
             {
                 Logger.log("WARRAN-INI2:Error  " + e.ToString());
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;
@@ -79,7 +79,7 @@ namespace Torritix.WarrantyInfo
             catch (Exception e)
             {
                 Logger.log(" WARRAN-DIS2: Error in " + e.ToString());
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;
