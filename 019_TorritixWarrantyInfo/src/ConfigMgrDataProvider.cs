@@ -8,7 +8,8 @@ namespace Torritix.WarrantyInfo
     {
         /// <summary>
         /// Column names in CSV field order: index i here matches assetDataField[i] and
-        /// DbFieldType[i]. Every loop below assumes exactly 14 entries in all three arrays.
+        /// DbFieldType[i]. Every loop below assumes exactly CsvAssetData.NumFields (14) entries in
+        /// all three arrays.
         /// </summary>
         private string[] DbFieldName = {"Service_Tag","System_Id","Build","Region","LOB","System_Model","Ship_Date",
                                 "Service_Level_Code","Service_Level_Description","Provider","Start_Date","End_Date",
@@ -146,11 +147,10 @@ namespace Torritix.WarrantyInfo
             string dbColHeaders = null;
             string dbColNames   = null;
 
-            for (int iCol = 0; iCol < 14; ++iCol)
+            for (int iCol = 0; iCol < CsvAssetData.NumFields; ++iCol)
             {
                 string dbColName = DbFieldName[iCol];
                 string csvColValue = assetData.assetDataField[iCol];
-                Type   csvFieldType = DbFieldType[iCol];
 
                 // Empty strings mean "no value" throughout this class: the column is left out of
                 // the statement and out of the parameters alike.
@@ -196,7 +196,7 @@ namespace Torritix.WarrantyInfo
 
             string dbCondition = null;
 
-            for (int iField = 0; iField < 14; ++iField)
+            for (int iField = 0; iField < CsvAssetData.NumFields; ++iField)
             {
                 string dbColName = DbFieldName[iField];
                 string csvColValue = assetData.assetDataField[iField];
@@ -234,11 +234,10 @@ namespace Torritix.WarrantyInfo
             string dbName = null;
             string dbClause = null;
 
-            for (int iField = 0; iField < 14; ++iField)
+            for (int iField = 0; iField < CsvAssetData.NumFields; ++iField)
             {
                 string dbColName = DbFieldName[iField];
                 string csvColValue = assetData.assetDataField[iField];
-                Type   csvFieldType = DbFieldType[iField];
 
                 if (csvColValue != "")
                 {
@@ -288,7 +287,7 @@ namespace Torritix.WarrantyInfo
 
             // Populate the sql parameters to be shared between insert and update
             parameters.Clear();
-            for (int iField = 0; iField < 14; ++iField)
+            for (int iField = 0; iField < CsvAssetData.NumFields; ++iField)
             {
                 string dbColName = DbFieldName[iField];
                 string csvColValue = assetData.assetDataField[iField];
@@ -298,14 +297,14 @@ namespace Torritix.WarrantyInfo
                 {
                     if (typeof(string) == csvFieldType)
                     {
-                        parameters.Add("@" + dbColName, OleDbType.VarChar).Value = (object)csvColValue;
+                        parameters.Add("@" + dbColName, OleDbType.VarChar).Value = csvColValue;
                     }
                     else if (typeof(Int32) == csvFieldType )
                     {
                         // Convert.ToInt32 throws a FormatException on a non-numeric Days_Left, and
                         // nothing in this method catches it.
                         Int32 intValue = Convert.ToInt32(csvColValue);
-                        parameters.Add("@" + dbColName, OleDbType.Integer).Value = (object)intValue;
+                        parameters.Add("@" + dbColName, OleDbType.Integer).Value = intValue;
                     }
                 }
             }
@@ -314,7 +313,7 @@ namespace Torritix.WarrantyInfo
             // placeholders.
             if (isUpdate)
             {
-                for (int iField = 0; iField < 14; ++iField)
+                for (int iField = 0; iField < CsvAssetData.NumFields; ++iField)
                 {
                     string dbColName = DbFieldName[iField];
                     string csvColValue = assetData.assetDataField[iField];
@@ -326,13 +325,13 @@ namespace Torritix.WarrantyInfo
                         {
                             if (typeof(string) == csvFieldType)
                             {
-                                parameters.Add("@" + dbColName, OleDbType.VarChar).Value = (object)csvColValue;
+                                parameters.Add("@" + dbColName, OleDbType.VarChar).Value = csvColValue;
                                 Logger.log("WARRAN-PPI2: is adding parameters: " + csvColValue);
                             }
                             else if (typeof(Int32) == csvFieldType )
                             {
                                 Int32 intValue = Convert.ToInt32(csvColValue);
-                                parameters.Add("@" + dbColName, OleDbType.Integer).Value = (object)intValue;
+                                parameters.Add("@" + dbColName, OleDbType.Integer).Value = intValue;
                                 Logger.log("WARRAN-PPI3: is adding parameters: " + intValue.ToString());
                             }
                         }
@@ -478,9 +477,7 @@ namespace Torritix.WarrantyInfo
                         }
                         catch (Exception Err)
                         {
-                            string message;
-                            message = "";
-                            message = "An error occured to insert a record (" + dbCondition + "): " + Err.Message;
+                            string message = "An error occured to insert a record (" + dbCondition + "): " + Err.Message;
                             Logger.log(message);
                         }
                     }
