@@ -78,15 +78,15 @@ namespace Torritix.WarrantyInfo
                     }
                 }
 
-                String nextStr;
-                nextStr = assetHeader.ServiceTag;
-                if (nextStr != null) nextStr = nextStr.Trim();
+                String serviceTag;
+                serviceTag = assetHeader.ServiceTag;
+                if (serviceTag != null) serviceTag = serviceTag.Trim();
 
                 String systemID = assetHeader.SystemID;
                 if (systemID != null) systemID = systemID.Trim();
 
-                String nextChar = assetHeader.Buid;
-                if (nextChar != null) nextChar = nextChar.Trim();
+                String buid = assetHeader.Buid;
+                if (buid != null) buid = buid.Trim();
 
                 String region = assetHeader.Region;
                 if (region != null) region = region.Trim();
@@ -101,7 +101,7 @@ namespace Torritix.WarrantyInfo
                 // The service tag and ship date are written unquoted. The five fields between them
                 // are wrapped in double quotes so commas inside them stay within one field. This
                 // builds the seven-field prefix shared by every row of the asset.
-                string header = nextStr + ",\"" + systemID + "\",\"" + nextChar + "\",\"" + region +
+                string header = serviceTag + ",\"" + systemID + "\",\"" + buid + "\",\"" + region +
                     "\",\"" + systemType + "\",\"" + systemModel + "\"," + assetHeader.SystemShipDate.ToString("yyyy-MM-dd HH:mm:ss");
 
                 string entitlementRows = "";
@@ -112,8 +112,8 @@ namespace Torritix.WarrantyInfo
                         if (entitlement == null)
                             continue;
 
-                        String nextStr1 = entitlement.ServiceLevelCode;
-                        if (nextStr1 != null) nextStr1 = nextStr1.Trim();
+                        String serviceLevelCode = entitlement.ServiceLevelCode;
+                        if (serviceLevelCode != null) serviceLevelCode = serviceLevelCode.Trim();
 
                         String serviceLevelDescription = entitlement.ServiceLevelDescription;
                         if (serviceLevelDescription != null) serviceLevelDescription = serviceLevelDescription.Trim();
@@ -124,7 +124,7 @@ namespace Torritix.WarrantyInfo
                         // Each row is the asset prefix plus seven entitlement fields. The three
                         // text fields are quoted, and the dates, DaysLeft and EntitlementType are
                         // not.
-                        string entitlementRow = header + ",\"" + nextStr1 +
+                        string entitlementRow = header + ",\"" + serviceLevelCode +
                             "\",\"" + serviceLevelDescription +
                             "\",\"" + provider +
                             "\"," + entitlement.StartDate.ToString("yyyy-MM-dd HH:mm:ss") +

@@ -111,15 +111,15 @@ namespace Torritix.WarrantyInfo
                 //so we will create it as a string here and then write it..
                 StringWriter stringWriter = new StringWriter();
 
-                String nextStr;
-                nextStr = assetHeader.ServiceTag;
-                if (nextStr != null) nextStr = nextStr.Trim();
+                String serviceTag;
+                serviceTag = assetHeader.ServiceTag;
+                if (serviceTag != null) serviceTag = serviceTag.Trim();
 
                 String systemID = assetHeader.SystemID;
                 if (systemID != null) systemID = systemID.Trim();
 
-                String nextChar = assetHeader.Buid;
-                if (nextChar != null) nextChar = nextChar.Trim();
+                String buid = assetHeader.Buid;
+                if (buid != null) buid = buid.Trim();
 
                 String region = assetHeader.Region;
                 if (region != null) region = region.Trim();
@@ -133,8 +133,8 @@ namespace Torritix.WarrantyInfo
                 stringWriter.WriteLine("<Asset>");
                 stringWriter.WriteLine("<AssetHeaderData " + WEB_SERVICE_NAMESPACE  + ">");
                 stringWriter.WriteLine("<SystemID>" + SecurityElement.Escape(systemID) + "</SystemID>");
-                stringWriter.WriteLine("<ServiceTag>" + SecurityElement.Escape(nextStr) + "</ServiceTag>");
-                stringWriter.WriteLine("<Buid>" + SecurityElement.Escape(nextChar) + "</Buid>");
+                stringWriter.WriteLine("<ServiceTag>" + SecurityElement.Escape(serviceTag) + "</ServiceTag>");
+                stringWriter.WriteLine("<Buid>" + SecurityElement.Escape(buid) + "</Buid>");
                 stringWriter.WriteLine("<Region>" + SecurityElement.Escape(region) + "</Region>");
                 // The SystemType value goes into an element named LOB, matching the LOB column in
                 // the CSV writer's header.
@@ -154,8 +154,8 @@ namespace Torritix.WarrantyInfo
                         if (entitlement == null)
                             continue;
 
-                        String nextStr1 = entitlement.ServiceLevelCode;
-                        if (nextStr1 != null) nextStr1 = nextStr1.Trim();
+                        String serviceLevelCode = entitlement.ServiceLevelCode;
+                        if (serviceLevelCode != null) serviceLevelCode = serviceLevelCode.Trim();
 
                         String serviceLevelDescription = entitlement.ServiceLevelDescription;
                         if (serviceLevelDescription != null) serviceLevelDescription = serviceLevelDescription.Trim();
@@ -164,7 +164,7 @@ namespace Torritix.WarrantyInfo
                         if (provider != null) provider = provider.Trim();
 
                         stringWriter.WriteLine("<EntitlementData>");
-                        stringWriter.WriteLine("<ServiceLevelCode>" + SecurityElement.Escape(nextStr1) + "</ServiceLevelCode>");
+                        stringWriter.WriteLine("<ServiceLevelCode>" + SecurityElement.Escape(serviceLevelCode) + "</ServiceLevelCode>");
                         stringWriter.WriteLine("<ServiceLevelDescription>" + SecurityElement.Escape(serviceLevelDescription) + "</ServiceLevelDescription>");
                         stringWriter.WriteLine("<Provider>" + SecurityElement.Escape(provider) + "</Provider>");
                         stringWriter.WriteLine("<StartDate>" + entitlement.StartDate.ToString("yyyy-MM-dd HH:mm:ss") + "</StartDate>");
