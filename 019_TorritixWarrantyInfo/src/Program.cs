@@ -135,7 +135,7 @@ namespace Torritix.WarrantyInfo {
 			}
 			Logger.log("WARRAN-MAI3: Command-line : " + command);
 
-			LogEnviorment();
+			LogEnvironment();
 
 			// ParseCommandLine rejects an empty args array, so args[0] is safe to read from here
 			// on.
@@ -328,7 +328,7 @@ namespace Torritix.WarrantyInfo {
 		/// Writes file version and OS details at the start of every log, as context for later
 		/// lines.
 		/// </summary>
-		static void LogEnviorment() {
+		static void LogEnvironment() {
 			Logger.log("WARRAN-LET1: File and Enviorment ---------------");
 			System.Diagnostics.FileVersionInfo fileVersionInfo =
 				System.Diagnostics.FileVersionInfo.GetVersionInfo(
