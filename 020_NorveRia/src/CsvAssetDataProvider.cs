@@ -56,7 +56,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;
@@ -102,7 +102,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }            
             finally

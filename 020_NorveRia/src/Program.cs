@@ -228,7 +228,7 @@ namespace NorveRia
                     // Read lines from the file until the end of the file is reached.
                     while ((line = sr.ReadLine()) != null)
                     {
-                        _serviceTagList.Add(line.Trim().ToString());
+                        _serviceTagList.Add(line.Trim());
                     }                
                     sr.Close();
                 }

@@ -37,7 +37,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;
@@ -145,7 +145,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;

@@ -40,7 +40,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;            
@@ -68,7 +68,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;
@@ -198,7 +198,7 @@ namespace NorveRia
             }
             catch (Exception e)
             {
-                Console.WriteLine(e.Message.ToString());
+                Console.WriteLine(e.Message);
                 return false;
             }
             return true;           
