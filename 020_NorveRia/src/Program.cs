@@ -628,7 +628,7 @@ namespace NorveRia
                 }
                 com.torritix.xserv.Asset[] assets = null;
 
-                int proxyErrorsd = 0;
+                int proxyErrors = 0;
                 for (int retry = 1; retry <= 3; retry++)
                 {
                     try
@@ -646,12 +646,12 @@ namespace NorveRia
                             HttpWebResponse response = (HttpWebResponse)we.Response;
                             if (response.StatusCode == System.Net.HttpStatusCode.ProxyAuthenticationRequired)
                             {
-                                proxyErrorsd++;
+                                proxyErrors++;
                             }
                         }
                         System.Threading.Thread.Sleep(2000);
                     }
-                    if (proxyErrorsd == 3)
+                    if (proxyErrors == 3)
                     {
                         msgStr = "Incorrect Proxy Authentication: Re-try using a config file having the proxy information." +
                             " This config file can be created using through setup_config command-line option.";
