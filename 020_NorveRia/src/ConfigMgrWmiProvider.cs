@@ -63,10 +63,10 @@ namespace NorveRia
 
 
                 using (ManagementObjectSearcher mos = new ManagementObjectSearcher(WmiScope, wmiQuery))
-                using (ManagementObjectCollection users = mos.Get())
-                foreach (ManagementObject user in users)
+                using (ManagementObjectCollection enclosures = mos.Get())
+                foreach (ManagementObject enclosure in enclosures)
                 {
-                    object serviceTag = (string)user["SerialNumber"];
+                    object serviceTag = (string)enclosure["SerialNumber"];
                     if (serviceTag != null && serviceTag.ToString() != "")
                     {
                         serviceTagList.Add(serviceTag.ToString());
