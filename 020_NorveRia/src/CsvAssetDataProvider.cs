@@ -69,13 +69,13 @@ namespace NorveRia
                 Logger.log("The file " + csvFile + " does not exist for extracting the data.");
                 return false;
             }
-            StreamReader sw = null;
+            StreamReader sr = null;
             
             try
             {
 
-                sw = new StreamReader(csvFile);
-                string fileLine = sw.ReadLine();// Skip the headers
+                sr = new StreamReader(csvFile);
+                string fileLine = sr.ReadLine();// Skip the headers
                 
 
                 /*
@@ -85,7 +85,7 @@ namespace NorveRia
                 List<CsvAssetData> assetDataList = new List<CsvAssetData>();
                 CsvAssetData assetData;
 
-                while ((fileLine = sw.ReadLine()) != null)
+                while ((fileLine = sr.ReadLine()) != null)
                 {
                     //Extract Entitlement Data
                     assetData = new CsvAssetData();
@@ -93,7 +93,7 @@ namespace NorveRia
                     assetDataList.Add(assetData);
                 }
 
-                sw.Close();
+                sr.Close();
                 //Write in Database
                 ConfigMgrDataProvider ConfigMgrDataProvider = new ConfigMgrDataProvider();
                 return ConfigMgrDataProvider.WriteWarrantyData(connectionString, assetDataList);
@@ -107,8 +107,8 @@ namespace NorveRia
             }            
             finally
             {
-                if (sw != null)
-                    sw.Close();
+                if (sr != null)
+                    sr.Close();
             }
         }
     }
@@ -156,8 +156,7 @@ namespace NorveRia
             //21676,21676,A08,NORTH AMERICA,LATITUDE ON,AMERICA,2006-10-20 00:00:00,65"
             
 
-            string trieStr = csvLine;
-            string[] tempStrArray = trieStr.Split(',');
+            string[] tempStrArray = csvLine.Split(',');
             
 
 		    int i, j;
