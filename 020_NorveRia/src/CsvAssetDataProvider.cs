@@ -95,8 +95,8 @@ namespace NorveRia
 
                 sr.Close();
                 //Write in Database
-                ConfigMgrDataProvider ConfigMgrDataProvider = new ConfigMgrDataProvider();
-                return ConfigMgrDataProvider.WriteWarrantyData(connectionString, assetDataList);
+                ConfigMgrDataProvider configMgrDataProvider = new ConfigMgrDataProvider();
+                return configMgrDataProvider.WriteWarrantyData(connectionString, assetDataList);
 
 
             }
