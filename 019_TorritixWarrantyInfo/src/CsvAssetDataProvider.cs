@@ -15,8 +15,8 @@ namespace Torritix.WarrantyInfo {
 					Logger.log("WARRAN-WST2: The file " + csvFile + " does not exist.", LoggingOption.ShowOnConsole);
 					Logger.log("WARRAN-WST3: Creating the file.", LoggingOption.ShowOnConsole);
 					try {
-						FileStream sw = File.Create(csvFile);
-						sw.Close();
+						FileStream fileStream = File.Create(csvFile);
+						fileStream.Close();
 					} catch (Exception exception) {
 						Logger.log("WARRAN-WST4: Error creating the file. Please create the file and try again. Exception found " + exception.Message, LoggingOption.ShowOnConsole);
 						return false;
