@@ -159,10 +159,9 @@ namespace NorveRia
             }
             set
             {
-                string llvalue = value;
                 // The password is encrypted at once, so the dictionary, the config file and the
                 // registry only ever see the protected form.
-                propertiesTable[PROP_PROXY_ENCRYPTED_PASSWORD] = ProtectPassword(llvalue);
+                propertiesTable[PROP_PROXY_ENCRYPTED_PASSWORD] = ProtectPassword(value);
             }
         }
 
@@ -225,19 +224,19 @@ namespace NorveRia
             }
             set
             {
-                string llValue = value;
+                string outputFormatValue = value;
                 // Any value other than xml, csv or db, compared without regard to case, is logged
                 // and replaced by "csv". For example, "json" is stored as "csv", while "XML" is
                 // stored unchanged as "XML". Values read by LoadPreferences bypass this check
                 // because they go straight into the table.
-                if (!llValue.ToLower().Equals("xml", StringComparison.CurrentCultureIgnoreCase)
-                    && !llValue.ToLower().Equals("csv", StringComparison.CurrentCultureIgnoreCase)
-                    && !llValue.ToLower().Equals("db", StringComparison.CurrentCultureIgnoreCase))
+                if (!outputFormatValue.ToLower().Equals("xml", StringComparison.CurrentCultureIgnoreCase)
+                    && !outputFormatValue.ToLower().Equals("csv", StringComparison.CurrentCultureIgnoreCase)
+                    && !outputFormatValue.ToLower().Equals("db", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    Logger.log("The output format will be defaulted to csv since " + llValue + " is not a recognized option.");
-                    llValue = "csv";
+                    Logger.log("The output format will be defaulted to csv since " + outputFormatValue + " is not a recognized option.");
+                    outputFormatValue = "csv";
                 }
-                propertiesTable[PROP_OUTPUT_FORMAT] = llValue;
+                propertiesTable[PROP_OUTPUT_FORMAT] = outputFormatValue;
             }
         }
 
