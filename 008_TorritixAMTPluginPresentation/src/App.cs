@@ -107,7 +107,8 @@ namespace Torritix.AMTPlugin.Presentation
                 mw.Show();
             }
 
-            MainWindow.Activate();
+            if (MainWindow != null)
+                MainWindow.Activate();
 
         }
         /// <summary>
