@@ -31,10 +31,19 @@ namespace Torritix.AMTPlugin.Presentation.Converters
             }
 
             // Save the mapping and index 
-            Dictionary<int, string> dictionary = (Dictionary<int, string>)values1[0];
+            Dictionary<int, string> dictionary = values1[0] as Dictionary<int, string>;
+            if (dictionary == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
             int index = 0;
             index = System.Convert.ToInt32(values1[1]);
-            return (dictionary)[index];
+            string result;
+            if (!dictionary.TryGetValue(index, out result))
+            {
+                return DependencyProperty.UnsetValue;
+            }
+            return result;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
