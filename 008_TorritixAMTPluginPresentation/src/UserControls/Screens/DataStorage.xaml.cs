@@ -268,16 +268,18 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
         {
             DataStorageModel viewModel = GetViewModel();
 
-            Forms.FolderBrowserDialog folderDialog = new Forms.FolderBrowserDialog();
-            // The folder dialog starts at My Computer, and the chosen path is stored only when the
-            // user confirms with OK.
-            folderDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
-
-            Forms.DialogResult dr = folderDialog.ShowDialog();
-
-            if (Forms.DialogResult.OK == dr)
+            using (Forms.FolderBrowserDialog folderDialog = new Forms.FolderBrowserDialog())
             {
-                viewModel.StorageFileLocation = folderDialog.SelectedPath;
+                // The folder dialog starts at My Computer, and the chosen path is stored only when the
+                // user confirms with OK.
+                folderDialog.RootFolder = System.Environment.SpecialFolder.MyComputer;
+
+                Forms.DialogResult dr = folderDialog.ShowDialog();
+
+                if (Forms.DialogResult.OK == dr)
+                {
+                    viewModel.StorageFileLocation = folderDialog.SelectedPath;
+                }
             }
         }
 
