@@ -1,6 +1,5 @@
-using Torritix.AMTPlugin.Business;
-using Torritix.AMTPlugin.Data.Tasks;
-using Torritix.AMTPlugin.Presentation.Common;
+using Torritix.AMTPlugin.Business.Repository;
+using Torritix.AMTPlugin.Presentation.UserControls.Common;
 using Torritix.AMTPlugin.Presentation.ViewModels;
 using Torritix.AMTPlugin.Utils;
 using Torritix.AMTPlugin.Utils.Logging;
@@ -10,49 +9,50 @@ using System.Windows.Controls;
 namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
 {
     /// <summary>
-    /// Interaction logic for PowerManagement2.xaml
+    /// Interaction logic for PowerManagement.xaml
     /// </summary>
-    public partial class PowerManagement2 : UserControl, UserControls.Common.IValidatePage
+    public partial class PowerManagement : UserControl, IValidatePage
     {
-        private MainWindow win;
+        MainWindow win;
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="PowerManagement2"/> class.
-        /// </summary>
-        public PowerManagement2()
+        public PowerManagement()
         {
-            this.InitializeComponent();
-            // Throws InvalidCastException if the main window is not a MainWindow.
-            win = (MainWindow)Application.Current.MainWindow;
-            this.Loaded += PowerManagement2_Loaded;
+            InitializeComponent();
+
+            win = Application.Current.MainWindow as MainWindow;
+            Loaded += new RoutedEventHandler(PowerManagement_Loaded);
         }
 
-        /// <summary>
-        /// If the current view model is not a PowerManagementModel, the error is logged and
-        /// DataContext stays unset.
-        /// </summary>
-        private void PowerManagement2_Loaded(object sender, RoutedEventArgs e)
+        void PowerManagement_Loaded(object sender, RoutedEventArgs e)
         {
-            var viewModel = win.ViewModel as PowerManagementModel;
-            if (viewModel == null)
+            PowerManagementModel model = win.ViewModel as PowerManagementModel;
+            if (null == model)
             {
-                Log.write(LogLevel.ERROR, "GUI-PMM1: Invalid model");
+                Log.write(LogLevel.ERROR, "GUI-PML1: Invalid model");
                 return;
             }
-            this.DataContext = viewModel;
+
+            // Create binding for view model
+            DataContext = model;
         }
 
-        /// <summary>
-        /// Validates this instance.
-        /// </summary>
-        /// <returns>is vaildate?</returns>
+        #region IPage Members
+
         public bool Validate()
         {
-            // The client selection is saved only when validation passes, so an invalid selection
-            // is never persisted. The page's validity is exactly the selection's validity.
-            bool isValidate = selClients.Validate();
-            if (isValidate) selClients.SaveSelectedClients();
-            return isValidate;
+            bool bRetVal = true;
+
+            // Check to see that an option has been selected
+            if (0 == cbPwrCtrl.SelectedIndex)
+            {
+                bRetVal = false;
+                win.ShowMessageBox(Properties.Settings.Default.Err_NoPwrCmd, true, cbPwrCtrl);
+            }
+
+            return bRetVal;
         }
+
+        #endregion
+
     }
 }
