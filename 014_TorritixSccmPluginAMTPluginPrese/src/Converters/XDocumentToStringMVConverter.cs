@@ -21,6 +21,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.Converters
                 tmpVal = values;
             }
             XDocument doc = tmpVal[0] as XDocument;
+            if (doc == null)
+            {
+                return DependencyProperty.UnsetValue;
+            }
 
             int enumValue = 0;
             enumValue = System.Convert.ToInt32(tmpVal[1]);
