@@ -94,12 +94,14 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens
             str = System.IO.Path.GetDirectoryName(str);
 
 
-            FolderBrowserDialog fb = new FolderBrowserDialog();
-            fb.RootFolder = System.Environment.SpecialFolder.MyComputer;
-            fb.SelectedPath = str;
-            DialogResult fbResult = fb.ShowDialog();
-            if (DialogResult.OK == fbResult)
-                m.LogLocation = fb.SelectedPath;
+            using (FolderBrowserDialog fb = new FolderBrowserDialog())
+            {
+                fb.RootFolder = System.Environment.SpecialFolder.MyComputer;
+                fb.SelectedPath = str;
+                DialogResult fbResult = fb.ShowDialog();
+                if (DialogResult.OK == fbResult)
+                    m.LogLocation = fb.SelectedPath;
+            }
         }
 
         private void cbLogLevel_SelectionChanged(object sender, RoutedEventArgs e)
