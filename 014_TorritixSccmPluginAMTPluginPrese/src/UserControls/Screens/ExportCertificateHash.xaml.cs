@@ -216,19 +216,20 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Screens {
         private void btnUSBKeyLoc_Click(object sender, System.Windows.RoutedEventArgs e) {
 
             // instantiate our dialog
-            var dialog = new System.Windows.Forms.FolderBrowserDialog {
+            using (var dialog = new System.Windows.Forms.FolderBrowserDialog {
 
                 // fill in the dialog description
                 Description = Settings.Default.Dlg_USBDrive
-            };
+            }) {
 
-            // show the dialog
-            var result = dialog.ShowDialog();          
+                // show the dialog
+                var result = dialog.ShowDialog();          
             
-            // if the dialog result is not OK, that means the user cancelled, so we'll leave
-            if (result != System.Windows.Forms.DialogResult.OK) { return; }
+                // if the dialog result is not OK, that means the user cancelled, so we'll leave
+                if (result != System.Windows.Forms.DialogResult.OK) { return; }
 
-            this.CheckSelectedDrive(dialog.SelectedPath);
+                this.CheckSelectedDrive(dialog.SelectedPath);
+            }
         }
 
         /// <summary>
