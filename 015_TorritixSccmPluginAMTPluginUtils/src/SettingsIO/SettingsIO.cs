@@ -342,7 +342,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
         /// <returns>masked connectin string</returns>
         public static string MaskDatabaseConnectionString(string connectionString)
         {
-            if (connectionString.IndexOf(ConStrPassword) == -1)
+            if (connectionString.IndexOf("Password", StringComparison.OrdinalIgnoreCase) == -1 &&
+                connectionString.IndexOf("Pwd", StringComparison.OrdinalIgnoreCase) == -1)
             {
                 return connectionString;
             }
