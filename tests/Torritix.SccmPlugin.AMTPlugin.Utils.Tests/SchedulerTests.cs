@@ -37,6 +37,18 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Tests
         }
 
         [Fact]
+        public void ATaskWithoutAStartTimeRunsNow()
+        {
+            string folder = TestSettings.Use("LogLevel", "Debug");
+            Assert.True(ProgramSettings.loadProgramSettings());
+
+            // the execution program is not beside the tests, so starting it fails
+            Assert.False(Scheduler.Scheduler.ScheduleTask(5, false, null, 1));
+
+            Assert.Contains("Task 5 scheduled to run now", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "AMTPlugin.log")));
+        }
+
+        [Fact]
         public void NothingIsScheduledWhenSchedulingIsDisabled()
         {
             TestSettings.Use("TaskSchedulingEnabled", "false");
