@@ -29,7 +29,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
         {
             this.InitializeComponent();
 
-            // Attach an event handler to enable/disable wizard buttons (FogBugz 24338)
+            // Attach an event handler to enable/disable wizard buttons
             uiBackButton.Click += new RoutedEventHandler(WizardButtons_PreviewMouseDown);
             uiNextButton.Click += new RoutedEventHandler(WizardButtons_PreviewMouseDown);
             uiFinishButton.Click += new RoutedEventHandler(WizardButtons_PreviewMouseDown);
@@ -55,7 +55,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
         void ConfigurationMain_Loaded(object sender, RoutedEventArgs e)
         {
-            // AMT.SCCM_PLUGIN28-361: Reset the breadcrumb trail to default whenever this UI is loaded.
+            // Reset the breadcrumb trail to default whenever this UI is loaded.
             if (this.IsVisible == false)
                 uiBreadcrumb.SelectedIndex = 0;
         }
@@ -117,7 +117,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             uiBackButton.Visibility = System.Windows.Visibility.Visible;
             uiNextButton.Visibility = System.Windows.Visibility.Visible;
 
-            // AMT.SCCM_PLUGIN28-363: Starts at index 1
+            // Starts at index 1
             MoveNext(1);
         }
 
@@ -170,7 +170,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             uiViewSwitcher.Children.RemoveRange(1, 3);
             uiViewSwitcher.Children.Add(new BootConfiguration());
             uiViewSwitcher.Children.Add(new BootConfiguration2());
-            // AMT.SCCM_PLUGIN28-342: Page split into 3
+            // Page split into 3
             uiViewSwitcher.Children.Add(new BootConfiguration3());            
 
             SetDefaultVisiblityAndStartingPoint();
@@ -198,7 +198,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             uiViewSwitcher.Children.RemoveRange(1, 3);
             uiViewSwitcher.Children.Add(new IntelManageabilityConfiguration());
             uiViewSwitcher.Children.Add(new IntelManageabilityConfiguration2());
-            // AMT.SCCM_PLUGIN28-350: Page split into 3
+            // Page split into 3
             uiViewSwitcher.Children.Add(new IntelManageabilityConfiguration3());
             SetDefaultVisiblityAndStartingPoint();
         }
@@ -225,7 +225,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
             uiViewSwitcher.Children.RemoveRange(1, 3);
             uiViewSwitcher.Children.Add(new BIOSPassword());
             uiViewSwitcher.Children.Add(new BIOSPassword2());
-            // AMT.SCCM_PLUGIN28-342: Page split into 3
+            // Page split into 3
             uiViewSwitcher.Children.Add(new BIOSPassword3());
             SetDefaultVisiblityAndStartingPoint();
         }
@@ -344,7 +344,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
                 uiBreadItemWelcome.Tag = "Single";
 
-                // AMT.SCCM_PLUGIN28-255: Reset the next and back buttons.
+                // Reset the next and back buttons.
                 // Since we have not implemented INotifyPropertyChanged on the UserControl uiNextButton/uiBackButton
                 // these updates need to be made manually.
                 uiBackButton.Visibility = Visibility.Hidden;

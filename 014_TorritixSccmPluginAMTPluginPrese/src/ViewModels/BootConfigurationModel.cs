@@ -66,7 +66,6 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.ViewModels
             }
             set
             {
-                //CAMT-465
             }
         }
 
