@@ -350,10 +350,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation.UserControls.Common
                 var vm = DataContext as SelectClientsModel;
                 var sccm = lbAvClients.SelectedItem as ListBoxOption;
 
-                var kmvModel = (object) vm as EstablishKVMSessionModel;
-                if (kmvModel != null)
+                var kvmModel = vm as EstablishKVMSessionModel;
+                if (kvmModel != null)
                 {
-                    kmvModel.Client = new Client(((SccmSystem) sccm.Info).NetworkAddress);
+                    kvmModel.Client = new Client(((SccmSystem) sccm.Info).NetworkAddress);
                 }
             }
         }
