@@ -263,11 +263,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
             }
             DateTime scheduledDateTime = (DateTime) scheduledTime;
             DateTime now = DateTime.Now;
-            DateTime thirtySeconds = now + new TimeSpan(0, 1, 30);
+            DateTime ninetySecondsFromNow = now + new TimeSpan(0, 1, 30);
 
-            Boolean retVal;
-            retVal = scheduledDateTime.CompareTo(thirtySeconds) <= 0;
-            return retVal;
+            return scheduledDateTime.CompareTo(ninetySecondsFromNow) <= 0;
         }
 
         #endregion
