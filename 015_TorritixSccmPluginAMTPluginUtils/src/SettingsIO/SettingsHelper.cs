@@ -233,15 +233,15 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
 		public static string GetDefaultScheduleTime()
 		{
         // Get default schedule time from settings
-        string execPath = (String)SettingsIO.readProgramSetting("DefaultScheduleTime");
+        string defaultScheduleTime = (String)SettingsIO.readProgramSetting("DefaultScheduleTime");
 
         // If unset, or could not be read
-        if (String.IsNullOrEmpty(execPath))
+        if (String.IsNullOrEmpty(defaultScheduleTime))
         {
-            execPath = String.Empty;
+            defaultScheduleTime = String.Empty;
         }
 
-        return execPath;
+        return defaultScheduleTime;
 		}
 
 		public static bool SetDefaultScheduleTime(string defaultScheduleTime)
