@@ -141,7 +141,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
             {
                 if (programSettings.ContainsKey(key))
                 {
-                    value = (object)programSettings[key];
+                    value = programSettings[key];
                 }
                 else
                 {
