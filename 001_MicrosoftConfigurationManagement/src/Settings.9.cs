@@ -97,6 +97,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
 				if (key != null)
 				{
 					object value = key.GetValue("DownloadRetainFolder");
+					key.Close();
 					if (value is int)
 						return (int)value;
 				}
