@@ -567,9 +567,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
             {
                 #region Found help for the config+action
 
-                String format = IntegrationKitUtilities.GetXmlAttribute(nodeHelp, "Format");
-                // The format comparison is case-sensitive. "xml" falls through to the
-                // unrecognised-format branch and hides the button.
+                String format = IntegrationKitUtilities.GetXmlAttribute(nodeHelp, "Format").ToUpperInvariant();
                 if (format == "XML")
                 {
                     #region XML - tag set from the XML node text
