@@ -627,6 +627,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                     Registry.SetValue(RegSettingType.CurrentUser, Resources.Registry_LastDir,
                                       System.IO.Path.GetDirectoryName(openFileDlg.FileName));
                 }
+                openFileDlg.Dispose();
             }
             catch (Exception ex)
             {
@@ -703,6 +704,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                 Registry.SetValue(RegSettingType.CurrentUser, Resources.Registry_LastDir,
                                   dlg.SelectedPath);
             }
+            dlg.Dispose();
         }
 
         private void ImportCabForm_Load(object sender, EventArgs e)
