@@ -67,6 +67,30 @@ namespace OemDeployment.Tests
         }
 
         [Fact]
+        public void PostSaveReplacesTheOemStepsWithTheConfiguredOnes()
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml("<sequence><step type='RunOemConfigAction' name='Configure the RAID'><property name='Package' value='RAID' /></step>"
+                + "<DefaultPackage name='DefaultPackage'><ServerDeploymentConfiguration>"
+                + "<step name='Mirror &amp; verify' package='RAID' configFile='raid.xml' arguments='/Level:1 &amp; /Verify' />"
+                + "</ServerDeploymentConfiguration></DefaultPackage></sequence>");
+            new OemTaskSequenceInformation(document);
+
+            bool added = false;
+            Assert.True(new CustomAction().DoOEMPostSave(document, ref added));
+
+            // The old step is gone, not left empty; the configured step (no description, no
+            // time-out) holds its values as written.
+            Assert.Empty(document.SelectNodes("//step[not(@*)]"));
+            XmlNode step = document.SelectSingleNode("//step[@type='RunOemConfigAction']");
+            Assert.Single(document.SelectNodes("//step[@type='RunOemConfigAction']").Cast<XmlNode>());
+            Assert.Equal("Mirror & verify", ((XmlElement)step).GetAttribute("name"));
+            Assert.Equal("/Level:1 & /Verify", Property(step, "CommandLine"));
+            Assert.Equal("raid.xml", Property(step, "ConfigFile"));
+            Assert.Null(Property(step, "TimeOut"));
+        }
+
+        [Fact]
         public void TextEditorSavesToThePackageButNeverOverTheDefaultConfiguration()
         {
             OemTaskSequenceInformation taskInfo = new OemTaskSequenceInformation(new XmlDocument());
