@@ -103,6 +103,30 @@ namespace OemDeployment.Tests
         }
 
         [Fact]
+        public void TypingMoreParametersKeepsTheStepValid()
+        {
+            WqlConnectionManager connection = TestConsole.Connect("site.xml");
+            string values = SavedValues.Replace("<Value name='CkAddlCmdLine'><![CDATA[true]]></Value>", "").Replace("<Value name='AddlCmdLine'><![CDATA[--verbose]]></Value>", "");
+            SmsPageData pageData = TestConsole.NewStep(connection, StepClass, null, values);
+            ServerDeploymentCustomAction page = new ServerDeploymentCustomAction(pageData);
+            using (TestConsole.Show(page))
+            {
+                TestConsole.Find<CheckBox>(page, "checkBoxCmdLineParameters").Checked = true;
+                // A parameter the list doesn't offer, typed into the editable box, which is then left.
+                ComboBox addlCmdLine = TestConsole.Find<ComboBox>(page, "comboBoxAddlCmdLine");
+                addlCmdLine.SelectedIndex = -1;
+                addlCmdLine.Text = "--asset=LAB01";
+                typeof(ServerDeploymentCustomAction).GetMethod("comboBoxAdditionalCommandLine_Leave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(page, new object[] { addlCmdLine, EventArgs.Empty });
+
+                Assert.True(TestConsole.Apply(page));
+            }
+            XmlDocument saved = new XmlDocument();
+            saved.LoadXml(pageData.PropertyManager["ControlValues"].StringValue);
+            Assert.Equal("--asset=LAB01", Value(saved, "AddlCmdLine"));
+        }
+
+        [Fact]
         public void ANewStepWithoutACommandLineIsMarkedAndRefused()
         {
             WqlConnectionManager connection = TestConsole.Connect("site.xml");
