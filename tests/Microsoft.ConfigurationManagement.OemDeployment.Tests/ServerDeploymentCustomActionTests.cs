@@ -81,6 +81,30 @@ namespace OemDeployment.Tests
         }
 
         [Fact]
+        public void HeaderClicksInTheVariablesGridDeleteNoVariable()
+        {
+            WqlConnectionManager connection = TestConsole.Connect("site.xml");
+            SmsPageData pageData = TestConsole.NewStep(connection, StepClass, null, SavedValues);
+            ServerDeploymentCustomAction page = new ServerDeploymentCustomAction(pageData);
+            using (TestConsole.Show(page))
+            {
+                DataGridView grid = TestConsole.Find<DataGridView>(page, "dataGridAddlVariables");
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                System.Reflection.MethodInfo cellClick = typeof(ServerDeploymentCustomAction).GetMethod("dataGridAdditionalVariables_CellClick",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                // The header of the delete column, then the first row's header.
+                cellClick.Invoke(page, new object[] { grid, new DataGridViewCellEventArgs(grid.Columns["varDelete"].Index, -1) });
+                cellClick.Invoke(page, new object[] { grid, new DataGridViewCellEventArgs(-1, 0) });
+
+                Assert.True(TestConsole.Apply(page));
+            }
+            XmlDocument saved = new XmlDocument();
+            saved.LoadXml(pageData.PropertyManager["ControlValues"].StringValue);
+            Assert.Equal(new[] { "[Task Sequence]Region|West", "[Task Sequence]Owner|" },
+                saved.SelectNodes("//Value[@name='AddlVariable']").Cast<XmlNode>().Select(n => n.InnerText));
+        }
+
+        [Fact]
         public void ChoosingMoreParametersKeepsTheStepValid()
         {
             WqlConnectionManager connection = TestConsole.Connect("site.xml");
