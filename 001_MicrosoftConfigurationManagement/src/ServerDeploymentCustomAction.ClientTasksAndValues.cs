@@ -299,7 +299,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                                 // Values are stored as CDATA. Stripping the markers leaves the raw
                                 // "name|value" text. For example, "<![CDATA[Path|C:\Out]]>"
                                 // becomes VarName "Path" and VarValue "C:\Out".
-                                string nodeValue = node.InnerXml.ToString();
+                                string nodeValue = node.InnerXml;
 
                                 if (null != nodeValue)
                                 {
@@ -575,7 +575,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                     {
                         // Only the first Value with this name is read. CDATA markers are stripped
                         // so the caller gets the stored text.
-                        string uiValue = valueNode.InnerXml.ToString();
+                        string uiValue = valueNode.InnerXml;
                         if (uiValue != null)
                         {
                             uiValue = uiValue.Replace(@"<![CDATA[", "");
@@ -609,7 +609,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                         Dictionary<string, string> propertyValues = new Dictionary<string, string>();
                         foreach (XmlNode valueNode in valueNodeList)
                         {
-                            string uiValue = valueNode.InnerXml.ToString();
+                            string uiValue = valueNode.InnerXml;
                             if (uiValue != null)
                             {
                                 uiValue = uiValue.Replace(@"<![CDATA[", "");

@@ -75,7 +75,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                     {
                         // The help file path and topic are read from the HelpFile and HelpTopic
                         // attributes of the same ParamsHelpText node.
-                        Help.ShowHelp(this, IntegrationKitUtilities.GetXmlAttribute(Node, "HelpFile"), HelpNavigator.Topic, (Object)IntegrationKitUtilities.GetXmlAttribute(Node, "HelpTopic"));
+                        Help.ShowHelp(this, IntegrationKitUtilities.GetXmlAttribute(Node, "HelpFile"), HelpNavigator.Topic, IntegrationKitUtilities.GetXmlAttribute(Node, "HelpTopic"));
                     }
                 }
                 else
