@@ -117,7 +117,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                     this._ResultsForm = new ResultsForm();
                 }
 
-                this._ResultsForm.InitializeFormData(package, DeleteExistingPackage, this, (WqlConnectionManager)(object)this.ConnectionManager, SelectedDPs);
+                this._ResultsForm.InitializeFormData(package, DeleteExistingPackage, this, (WqlConnectionManager)this.ConnectionManager, SelectedDPs);
                 // Hides this dialog while the results form runs modally with this dialog as owner,
                 // then closes it once that form returns, whatever the outcome.
                 this.Hide();
