@@ -523,12 +523,12 @@ namespace Microsoft.ConfigurationManagement.OemDeployment
                             // the matched ConfigurationType. That node decides whether the viewer
                             // button applies to this selection.
                             string xmlQuery = "//ConfigurationType[@DisplayName='" + IntegrationKitUtilities.GetComboBoxControlValue(comboBoxConfigType) + "']/" + IntegrationKitUtilities.GetComboBoxControlValue(comboBoxAction);
-                            XmlNode m_ConfigXml = MasterConfigurationXml.DocumentElement.SelectSingleNode(xmlQuery);
+                            XmlNode actionNode = MasterConfigurationXml.DocumentElement.SelectSingleNode(xmlQuery);
 
                             // When IsControlDisabled reports the viewer button as disabled for
                             // this configuration, the selection is accepted and any earlier
                             // error icon is cleared.
-                            if (!IsControlDisabled(buttonLaunchViewer, m_ConfigXml))
+                            if (!IsControlDisabled(buttonLaunchViewer, actionNode))
                             {
                                 // The Create and Import entries are placeholders. The user still
                                 // has to produce a configuration, so they count as invalid and the
