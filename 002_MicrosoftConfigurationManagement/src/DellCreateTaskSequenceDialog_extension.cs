@@ -68,16 +68,16 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.Client
             // The XML is changed and saved only when the page validates.
             if (IsPageValid())
             {
-                CreateTaskSequenceDialog_ExtensionsUtils b = new CreateTaskSequenceDialog_ExtensionsUtils();
+                CreateTaskSequenceDialog_ExtensionsUtils extensionsUtils = new CreateTaskSequenceDialog_ExtensionsUtils();
                 // The method returns the updated document, which replaces templateXml.
-                templateXml = b.AddResultCodesFromCCTK(Connection, templateXml, configXml);
+                templateXml = extensionsUtils.AddResultCodesFromCCTK(Connection, templateXml, configXml);
                 // Both documents are saved before the package reference is fixed, so the fix on
                 // the next lines stays in memory for the base handler and is not written by these
                 // saves.
                 SaveXmlInURI(templateXml);
                 SaveXmlInURI(configXml);
                 if (ConfigureBIOS == true)
-                    templateXml = b.FixCCTKPackageReference(Connection, templateXml, configXml);
+                    templateXml = extensionsUtils.FixCCTKPackageReference(Connection, templateXml, configXml);
             }
             // The base create handler runs whether or not the page was valid.
             base.btnCreate_Click(sender, e);
