@@ -95,9 +95,9 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Dialog
                 if (packageUtils.IsPackagePresent(package.PackageName, packageUtils.GetCCTKPackages()))
                 {
                     msg = "The CCTK Package is already present on SCCM." + "\n" + " Do you wish to delete the existing package and recreate it ?\n";
-                    DialogResult setBitsAutomatically = MessageBox.Show(msg, "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    DialogResult recreateAnswer = MessageBox.Show(msg, "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
-                    if (setBitsAutomatically == DialogResult.Yes)
+                    if (recreateAnswer == DialogResult.Yes)
                     {
                         DeleteExistingPackage = true;
                     }
