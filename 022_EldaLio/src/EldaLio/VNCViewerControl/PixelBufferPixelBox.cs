@@ -203,7 +203,7 @@ namespace EldaLio.VNCViewerControl
 		{
 			base.OnKeyDown(e);
 			uint key = VNCViewerSDK.SpecialKeyToXKeySymbol((uint) e.KeyCode);
-			if (key != 0xffffffff) {
+			if (key != VNCViewerSDK.UnconvertibleKey) {
 				keyboard.Press(e.KeyCode, key);
 				// Stops the same key being sent again as a character by OnKeyPress.
 				e.SuppressKeyPress = true;
@@ -276,7 +276,7 @@ namespace EldaLio.VNCViewerControl
 		private void ProcessCharacter(char c)
 		{
 			uint keySymbol = VNCViewerSDK.UnicodeToXKeySymbol(c);
-			if (keySymbol != 0xffffffff) {
+			if (keySymbol != VNCViewerSDK.UnconvertibleKey) {
 				// If ctrl and alt are pressed together, we need to send ctrl-alt-character, but control and alt will
 				// be lost since they are the first key to be pressed
 				if (keyboard.IsPressed(Keys.ControlKey) && keyboard.IsPressed(Keys.Menu)) {
@@ -304,7 +304,7 @@ namespace EldaLio.VNCViewerControl
 					if (Char.IsUpper(c))
 						c = Char.ToLower(c);
 					keySymbol = VNCViewerSDK.UnicodeToXKeySymbol(c);
-					if (keySymbol != 0xffffffff) {
+					if (keySymbol != VNCViewerSDK.UnconvertibleKey) {
 						keyboard.Press(previousKeyEvent.KeyCode, keySymbol);
 					}
 				}
