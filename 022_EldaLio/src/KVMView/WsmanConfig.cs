@@ -220,7 +220,7 @@ namespace KVMView
                     LogMessage(Properties.Resources.STATUS_USING_DIGEST, "KVMVUE-CSN5");
                 }
 
-                _session = (IWSManSession)_wsman.CreateSession(url, flags, (object)options);
+                _session = (IWSManSession)_wsman.CreateSession(url, flags, options);
             }
         }
 
@@ -335,7 +335,7 @@ namespace KVMView
                 Intel.Manageability.WSMan.WsmanItem wsmanItem = new Intel.Manageability.WSMan.WsmanItem();
 
                 // get the wsman instance
-                wsmanItem.Xml = _session.Get((string)epr.ToString(), 0);
+                wsmanItem.Xml = _session.Get(epr.ToString(), 0);
 
                 // search the response for the version number
                 version = wsmanItem.GetProperty("VersionString");
@@ -486,7 +486,7 @@ namespace KVMView
                     try
                     {
                         // get the xml for the wsman command
-                        wsmanItem.Xml = _session.Get((string)epr.ToString(), 0);
+                        wsmanItem.Xml = _session.Get(epr.ToString(), 0);
 
                         nCurrentPowerState = 0;
                         int.TryParse(wsmanItem.GetProperty("PowerState"), out nCurrentPowerState);
@@ -541,7 +541,7 @@ namespace KVMView
                 eprCompSys.Selectors.Add("Name", "ManagedSystem");
                 epr.Selectors.Add("UserOfService", eprCompSys.ToString());
 
-                wsmanItem.Xml = _session.Get((string)epr.ToString(), 0);
+                wsmanItem.Xml = _session.Get(epr.ToString(), 0);
 
                 int nCurrentPowerState = 0;
                 int.TryParse(wsmanItem.GetProperty("PowerState"), out nCurrentPowerState);
@@ -911,7 +911,7 @@ namespace KVMView
                     WsmanItem wsmanItem = new WsmanItem();
                     WsmanItem.Epr epr = new WsmanItem.Epr("AMT_BootSettingData");
                     epr.Selectors.Add(KEY_INSTANCE_ID, ID_BOOT_SETTING_DATA);
-                    wsmanItem.Xml = _session.Get((string)epr.ToString(), 0);
+                    wsmanItem.Xml = _session.Get(epr.ToString(), 0);
 
                     // enable the BIOS
                     wsmanItem.SetProperty(BOOTSETTING_BIOSSETUP, "true");
@@ -996,7 +996,7 @@ namespace KVMView
                         WsmanItem wsmanItem = new WsmanItem();
                         WsmanItem.Epr epr = new WsmanItem.Epr("AMT_BootSettingData");
                         epr.Selectors.Add(KEY_INSTANCE_ID, ID_BOOT_SETTING_DATA);
-                        wsmanItem.Xml = _session.Get((string)epr.ToString(), 0);
+                        wsmanItem.Xml = _session.Get(epr.ToString(), 0);
 
                         wsmanItem.SetProperty(BOOTSETTING_BIOSSETUP, "false");
                         wsmanItem.SetProperty(BOOTSETTING_USESOL, "false");
@@ -1067,7 +1067,7 @@ namespace KVMView
                     WsmanItem wsmanItem = new WsmanItem();
                     WsmanItem.Epr epr = new WsmanItem.Epr("AMT_BootSettingData");
                     epr.Selectors.Add(KEY_INSTANCE_ID, ID_BOOT_SETTING_DATA);
-                    wsmanItem.Xml = _session.Get((string)epr.ToString(), 0);
+                    wsmanItem.Xml = _session.Get(epr.ToString(), 0);
 
                     // enable the IDE-R boot device
                     wsmanItem.SetProperty(BOOTSETTING_BIOSSETUP, "false");

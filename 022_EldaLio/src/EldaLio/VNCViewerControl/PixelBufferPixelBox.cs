@@ -300,7 +300,7 @@ namespace EldaLio.VNCViewerControl
 				if (previousKeyEvent != null) {
 					// The key code is used as a character: Keys.A (65) gives 'A', which is lowered
 					// to 'a' before lookup; with no symbol, nothing is sent.
-					c = (char) (int) previousKeyEvent.KeyCode;
+					c = (char) previousKeyEvent.KeyCode;
 					if (Char.IsUpper(c))
 						c = Char.ToLower(c);
 					keySymbol = VNCViewerSDK.UnicodeToXKeySymbol(c);
