@@ -382,18 +382,16 @@ namespace EldaLio.VNCViewerSDK
         {
             if (GetInstance().useReplacementSpecialKeyToXKeySymbol)
             {
-                // This holds an X keysym from the table, not a Unicode character as the name
-                // suggests.
-                uint unicodeChar;
+                uint keySymbol;
 
                 // The table is read without a lock, but it is written only in the constructor,
                 // before the instance is published.
-                if (!instance.specialXKeySymbols.TryGetValue(specialKey, out unicodeChar))
+                if (!instance.specialXKeySymbols.TryGetValue(specialKey, out keySymbol))
                 {
                     return UnconvertibleKey;
                 }
 
-                return unicodeChar;
+                return keySymbol;
             }
 
             // The native converter is used when the replacement table is disabled.

@@ -220,9 +220,9 @@ namespace Intel.Manageability.WSMan
         /// "CIM_Foo" resolves to ".../cim-schema/2/CIM_Foo", so the root becomes CIM_Foo. A value
         /// with no slash after position 0 gives an empty name, which fails to parse.
         /// </summary>
-        public static WsmanItem Create(string resourcUri)
+        public static WsmanItem Create(string resourceUri)
         {
-            string ns = Namespaces.LookupNamespace(resourcUri);
+            string ns = Namespaces.LookupNamespace(resourceUri);
             int index = ns.LastIndexOf("/");
             string name = string.Empty;
             if (index > 0)
