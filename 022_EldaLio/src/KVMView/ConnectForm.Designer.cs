@@ -138,7 +138,6 @@ namespace KVMView
         public void UpdateStatus()
         {
             WindowsIdentity identity = WindowsIdentity.GetCurrent();
-            WindowsPrincipal pricipal = new WindowsPrincipal(identity);
             string authStatus = Resources.STATUS_USING_DIGEST;
 
             if (this.UseLogonCheckBox.Checked)
@@ -171,10 +170,10 @@ namespace KVMView
             }
 
             WindowsIdentity identity = WindowsIdentity.GetCurrent();
-            WindowsPrincipal pricipal = new WindowsPrincipal(identity);
+            WindowsPrincipal principal = new WindowsPrincipal(identity);
 
             // if we aren't admin add the shield
-            if (!pricipal.IsInRole(WindowsBuiltInRole.Administrator))
+            if (!principal.IsInRole(WindowsBuiltInRole.Administrator))
             {
                 this.WinRMbutton.FlatStyle = FlatStyle.System;
                 SendMessage(this.WinRMbutton.Handle, BCM_SETSHIELD, 0, 0xFFFFFFFF);
