@@ -1891,7 +1891,7 @@ namespace KVMView
                param.version = 2;
                param.user_name = Properties.Settings.Default.UserName;
                param.user_pswd = Properties.Settings.Default.Password;
-               param.proxy_type = IMRLibSDK.ProxyType.PROXY_NO_PROXY; ;
+               param.proxy_type = IMRLibSDK.ProxyType.PROXY_NO_PROXY;
                param.proxy_server = null;
                param.proxy_user = null;
                param.proxy_pswd = null;

@@ -102,7 +102,7 @@ namespace Intel.Manageability.WSMan
         {
             // The selected list is a snapshot and does not change on removal, so each match is
             // removed by its index.
-            XmlNodeList nl = _document.DocumentElement.SelectNodes("p:" + name, _ns); ;
+            XmlNodeList nl = _document.DocumentElement.SelectNodes("p:" + name, _ns);
             for (int i = 0; i < nl.Count; i++)
             {
                 _document.DocumentElement.RemoveChild(nl.Item(i));
@@ -548,7 +548,7 @@ namespace Intel.Manageability.WSMan
                 _refNode = doc.CreateElement("wsa", "ReferenceParameters", _addrNode.NamespaceURI);
                 _endPoint.AppendChild(_refNode);
                 _uriNode = doc.CreateElement("wsman", "ResourceURI", Namespaces.WsmanNamespace);
-                _uriNode.InnerText = WsmanItem.Namespaces.LookupNamespace(resourceUri); ;
+                _uriNode.InnerText = WsmanItem.Namespaces.LookupNamespace(resourceUri);
                 _refNode.AppendChild(_uriNode);
                 XmlElement selNode = doc.CreateElement("wsman", "SelectorSet", _uriNode.NamespaceURI);
                 _selectors = new Selectors(selNode);
