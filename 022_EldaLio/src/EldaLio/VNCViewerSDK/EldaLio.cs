@@ -235,7 +235,7 @@ namespace EldaLio.VNCViewerSDK
             string str = null;
 
             // nativeString==NULL on some functions
-            if (nativeString != (IntPtr)0)
+            if (nativeString != IntPtr.Zero)
             {
                 // The native string is copied into managed memory before it is released, so the
                 // returned string stays valid after the free.
