@@ -132,12 +132,12 @@ namespace Torritix.AMTPlugin.Data.Storage
                 int taskHistoryLimit = SettingsHelper.GetTaskHistoryLimit();
                 // The query has run once, inside the try above. Example: with
                 // 120 finished tasks and a limit of 100, excessTasks is 20, and the 20 earliest
-                // scheduled tasks are deleted. When the count is at or below the limit, nothing is
-                // deleted.
+                // scheduled tasks are deleted. When the count is at or below the limit, or no limit
+                // is set (zero or less), nothing is deleted.
                 int excessTasks = (ids.Count() - taskHistoryLimit);
 
                 // Delete the task(s)
-                if (excessTasks > 0)
+                if (taskHistoryLimit > 0 && excessTasks > 0)
                 {
                     foreach (int id in ids)
                     {

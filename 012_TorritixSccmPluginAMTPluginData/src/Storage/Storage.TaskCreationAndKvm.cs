@@ -166,8 +166,8 @@ namespace Torritix.SccmPlugin.AMTPlugin.Data.Storage
                 // compute the number of tasks to delete.
                 int numTasksToDelete = tasks.Count() - historyLimit;
 
-                // if the number of tasks to delete is > 0
-                if (numTasksToDelete > 0)
+                // if a limit is set and the number of tasks to delete is > 0
+                if (historyLimit > 0 && numTasksToDelete > 0)
                 {
                     foreach (int taskId in tasks)
                     {
