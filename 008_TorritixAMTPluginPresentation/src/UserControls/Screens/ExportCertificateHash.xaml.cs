@@ -254,14 +254,16 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
         private void btnUSBKeyLoc_Click(object sender, RoutedEventArgs e)
         {
             // selcet a usb drive
-            System.Windows.Forms.FolderBrowserDialog fbd = new System.Windows.Forms.FolderBrowserDialog();
-            fbd.Description = Properties.Settings.Default.Dlg_USBDrive;
-            System.Windows.Forms.DialogResult result = fbd.ShowDialog();
+            using (System.Windows.Forms.FolderBrowserDialog fbd = new System.Windows.Forms.FolderBrowserDialog())
+            {
+                fbd.Description = Properties.Settings.Default.Dlg_USBDrive;
+                System.Windows.Forms.DialogResult result = fbd.ShowDialog();
 
-            if (result != System.Windows.Forms.DialogResult.OK)
-                return;
-            else
-                this.CheckSelectedDrive(fbd.SelectedPath);
+                if (result != System.Windows.Forms.DialogResult.OK)
+                    return;
+                else
+                    this.CheckSelectedDrive(fbd.SelectedPath);
+            }
         }
 
         /// <summary>

@@ -85,16 +85,17 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
                 logPath = string.Format(@"{0}{1}", model.LogLocation, (Path.DirectorySeparatorChar));
 
             logPath = Path.GetDirectoryName(logPath);
-            var dialog = new FolderBrowserDialog
+            using (var dialog = new FolderBrowserDialog
             {
                 RootFolder = Environment.SpecialFolder.MyComputer,
                 SelectedPath = logPath
-            };
-
-            DialogResult result = dialog.ShowDialog();
-            if (DialogResult.OK == result)
+            })
             {
-                model.LogLocation = dialog.SelectedPath;
+                DialogResult result = dialog.ShowDialog();
+                if (DialogResult.OK == result)
+                {
+                    model.LogLocation = dialog.SelectedPath;
+                }
             }
         }
 
