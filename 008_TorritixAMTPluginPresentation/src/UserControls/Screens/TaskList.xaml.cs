@@ -40,11 +40,13 @@ namespace Torritix.AMTPlugin.Presentation.UserControls.Screens
         {
             InitializeComponent();
             // The designer's default for IsInDesignMode is true, so the window lookup, the Loaded
-            // hook and the timer are wired only at run time.
+            // and Unloaded hooks and the timer are wired only at run time. Unloaded stops the
+            // timer; Loaded starts it again.
             if ((Boolean)DesignerProperties.IsInDesignModeProperty.GetMetadata(typeof(DependencyObject)).DefaultValue == false)
             {
                 win = (MainWindow)Application.Current.MainWindow;
                 Loaded += this.TaskList_Loaded;
+                Unloaded += delegate(object a, RoutedEventArgs c) { this._autoRefresh.Stop(); };
                 this._autoRefresh.Tick += delegate(object a, EventArgs c) { RefreshTaskList(false); };
             }
         }
