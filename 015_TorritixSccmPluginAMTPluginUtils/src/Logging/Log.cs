@@ -89,8 +89,12 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Logging
                 StackTrace trace = new StackTrace();
                 MethodBase method = trace.GetFrame(1).GetMethod();
                 string source = String.Format("{0}.{1}", method.ReflectedType.Name, method.Name);
-                // Perform logging
-                writeToLog(String.Format(message, values), source);
+                // Perform logging; a message whose braces don't match the values given is
+                // written as it is, since String.Format would throw on it.
+                string body;
+                try { body = String.Format(message, values); }
+                catch (FormatException) { body = message; }
+                writeToLog(body, source);
             }
         }
 
