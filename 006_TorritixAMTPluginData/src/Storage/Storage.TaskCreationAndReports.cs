@@ -553,6 +553,8 @@ namespace Torritix.AMTPlugin.Data.Storage
                     break;
             }
 
+            dc.Dispose();
+
             if (reportContents != null)
             {
                 Log.write(LogLevel.INFO, "STORG-GRC2: Exiting with report count: {0}", reportContents.Count);
@@ -599,6 +601,8 @@ namespace Torritix.AMTPlugin.Data.Storage
                     returnVal = setContentHardwareInventory(dc, (HardwareInventory) report);
                     break;
             }
+
+            dc.Dispose();
 
             Log.write(LogLevel.INFO, "STORG-SRC2: Exiting with result: " + returnVal);
             return returnVal;
