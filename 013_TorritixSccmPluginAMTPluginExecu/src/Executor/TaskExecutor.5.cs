@@ -534,7 +534,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
                     CIM_Processor processor = (CIM_Processor)temp;
                     ProcessorInfo processorInfo = new ProcessorInfo();
 
-                    if (processor.CurrentClockSpeedExist)
+                    if (processor.CurrentClockSpeedExist && processor.CurrentClockSpeed != 0)
                     {
                         processorInfo.ProcessorSpeed = (Int32)processor.CurrentClockSpeed;
                     }
