@@ -585,11 +585,8 @@ namespace Torritix.AMTPlugin.Execution.Executor
                                     if (physicalPackageInstance.ModelExist)
                                     {
                                         hddInfo.HddModel = physicalPackageInstance.Model.Trim();
-                                        // HddSize is only set when the package reports a model. A
-                                        // drive without a model is still added, but its size stays
-                                        // at the HddInfo default.
-                                        hddInfo.HddSize = (Int32)gigaSize;
                                     }
+                                    hddInfo.HddSize = (Int32)gigaSize;
                                     colHddInfo.Add(hddInfo);
                                 }
                                 // result becomes true once at least one storage-media device has
