@@ -294,7 +294,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
             CimObjectReferencePair configPair = GetBootConfigSetting(wsmanClient);
             CimObject cimObj = configPair.cimObject;
 
-            // When no boot config setting is found, nothing is invoked and true is returned.
+            // When no boot config setting is found, nothing is invoked and false is returned.
             if (cimObj != null)
             {
                 try
@@ -342,6 +342,10 @@ namespace Torritix.AMTPlugin.Execution.Executor
                     Log.write(LogLevel.ERROR, "EXECUT-SBS3: ChangeBootOrder returned error code: " + opResult);
                     result = false;
                 }
+            }
+            else
+            {
+                result = false;
             }
             return result;
         }
