@@ -313,7 +313,7 @@ namespace Torritix.CommonFramework.Registry
         public Dictionary<string, object> ReadAllRegistryValues()
         {
             Dictionary<string, object> resultValues = new Dictionary<string, object>();
-            RegistryKey key = rootKey.OpenSubKey(this.subKey, true);
+            RegistryKey key = rootKey.OpenSubKey(this.subKey, false);
             if (key != null)
             {
                 string[] valueNames = key.GetValueNames();
