@@ -268,9 +268,10 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
 
         private static void EncryptDatabasePassword(ref string connectionString)
         {
-            // Strings without "Password=" are left as they are, and an empty password is not
-            // encrypted.
-            if (connectionString.IndexOf(ConStrPassword) == -1)
+            // Strings without a password key, in any case or as "Pwd", are left as they are, and
+            // an empty password is not encrypted.
+            if (connectionString.IndexOf("Password", StringComparison.OrdinalIgnoreCase) == -1 &&
+                connectionString.IndexOf("Pwd", StringComparison.OrdinalIgnoreCase) == -1)
             {
                 return;
             }
