@@ -1,4 +1,5 @@
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using Torritix.AMTPlugin.Utils.SettingsIO;
 using Xunit;
@@ -31,6 +32,20 @@ namespace Torritix.AMTPlugin.Utils.Tests
             Assert.Equal("Secret#1", new SqlConnectionStringBuilder(read).Password);
             Assert.False(SettingsHelper.GetTaskSchedulingEnabled());
             Assert.Equal(800.5, SettingsHelper.GetWindowWidth());
+
+            // a number saved under a culture with a decimal comma loads back
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(SettingsHelper.SetWindowHeight(700.5));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.True(ProgramSettings.loadProgramSettings());
+            Assert.Equal(700.5, SettingsHelper.GetWindowHeight());
 
             string masked = SettingsHelper.MaskDatabaseConnectionString(read);
             Assert.DoesNotContain("Secret#1", masked);
