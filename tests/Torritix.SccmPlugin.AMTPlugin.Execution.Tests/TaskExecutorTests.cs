@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using AmtDevice;
 using AmtDevice.Tests;
 using Torritix.SccmPlugin.AMTPlugin.Data.Reports.BatteryHealth;
@@ -91,6 +92,25 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Tests
         }
 
         [Fact]
+        public void QueryHardwareInventory_UnknownClockSpeedAndDiskWithoutModel()
+        {
+            TestDevice.Use(device =>
+            {
+                TestDevice.Instance(device, "CIM_Processor", "DeviceID", "CPU 0").Element("CurrentClockSpeed").Value = "0";
+                TestDevice.Instance(device, "CIM_PhysicalPackage", "Tag", "MEDIA DEV 0").Element("Model").Remove();
+            });
+            var hdd = new List<HddInfo>();
+            var processors = new List<ProcessorInfo>();
+
+            TaskResults results = executor.QueryHardwareInventory(TestDevice.Connection(), TestDevice.SystemInfo(),
+                new List<CdDvdInfo>(), hdd, new List<MemoryInfo>(), new List<NetworkDeviceInfo>(), processors);
+
+            Assert.Equal(TaskResultCode.Successful, results.ResultCode);
+            Assert.Equal(3600, processors.Single().ProcessorSpeed);
+            Assert.Equal(465, hdd.Single().HddSize);
+        }
+
+        [Fact]
         public void QueryProvisioning_ReadsTheProvisioningRecord()
         {
             TestDevice.Use();
@@ -156,6 +176,19 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Tests
             Assert.Equal(52000, battery.FullChargeCapacity);
             Assert.Equal(87, battery.ChargeRemaining);
             Assert.Equal(6, (int)battery.chemistry);
+        }
+
+        [Fact]
+        public void QueryBatteryHealth_SeveralOperationalStatusValues()
+        {
+            TestDevice.Use(device => TestDevice.Instance(device, "CIM_Battery", "DeviceID", "Battery 0")
+                .Element("OperationalStatus").AddAfterSelf(new XElement("OperationalStatus", "16")));
+            var batteries = new List<BatteryInfo>();
+
+            TaskResults results = executor.QueryBatteryHealth(TestDevice.Connection(), TestDevice.SystemInfo(), batteries);
+
+            Assert.Equal(TaskResultCode.Successful, results.ResultCode);
+            Assert.Equal(2, (int)batteries.Single().OpStatus);
         }
 
         [Fact]
