@@ -55,8 +55,11 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
 
                     p.StartInfo = pi;
                     p.Start();
+                    // stderr is read in the background while stdout is read, so neither pipe
+                    // buffer can fill up and block the child.
+                    var errorTask = p.StandardError.ReadToEndAsync();
                     results.StandardOutput = p.StandardOutput.ReadToEnd();
-                    results.StandardError = p.StandardError.ReadToEnd();
+                    results.StandardError = errorTask.Result;
                     results.Result = String.IsNullOrEmpty(results.StandardError);
                     Log.write(LogLevel.DEBUG, "StandardOutput: " + results.StandardOutput.Trim());
                     Log.write(LogLevel.DEBUG, "StandardError: " + results.StandardError.Trim());
