@@ -37,14 +37,16 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
 		/// Creates a temporary batch file containing the given script
 		/// </summary>
 		/// <param name="script">Script to be placed within the temp file</param>
-		/// <returns>Path to the created batch file</returns>
+		/// <returns>Path to the created batch file, or null if it could not be written</returns>
 		public static string CreateTempScriptFile(string script)
 		{
 			string filePath = null;
 			try
 			{
 				filePath = Path.GetTempFileName();
+				string tmpFile = filePath;
 				filePath = Path.ChangeExtension(filePath, ".bat");
+				DeleteFile(tmpFile);
 
 				File.AppendAllText(filePath, script);
 			}
@@ -52,6 +54,11 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
 			{
 				Log.write(LogLevel.NORMAL, "Unable to create temporary file.");
 				Log.write(LogLevel.NORMAL, ex);
+				if (filePath != null)
+				{
+					DeleteFile(filePath);
+					filePath = null;
+				}
 			}
 
 			return filePath;
