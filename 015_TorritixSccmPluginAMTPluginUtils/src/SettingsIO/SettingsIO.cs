@@ -66,7 +66,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
         /// <returns><code>true</code> if program settings were loaded; otherwise, <code>false</code>.</returns>
         public static bool loadProgramSettings()
         {
-            programSettings = new Dictionary<string, object>();
+            IDictionary<string, object> loadedSettings = new Dictionary<string, object>();
 
             try
             {
@@ -113,7 +113,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
                     }
 
                     // add to program settings dictionary
-                    programSettings.Add(name, value);
+                    loadedSettings.Add(name, value);
                 }
             }
             catch (Exception ex)
@@ -123,6 +123,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO
                 return false;
             }
 
+            programSettings = loadedSettings;
             initialized = true;
 
             return true;
