@@ -299,7 +299,8 @@ namespace Torritix.AMTPlugin.Utils.SettingsIO
         /// </summary>
         public static string MaskDatabaseConnectionString(string connectionString)
         {
-            if (connectionString.IndexOf(ConStrPassword) == -1)
+            if (connectionString.IndexOf("Password", StringComparison.OrdinalIgnoreCase) == -1 &&
+                connectionString.IndexOf("Pwd", StringComparison.OrdinalIgnoreCase) == -1)
             {
                 return connectionString;
             }
