@@ -77,7 +77,12 @@ namespace Torritix.AMTPlugin.Utils.Logging
 
                 string source = String.Format("{0}.{1}", mb.ReflectedType.Name, mb.Name);
 
-                writeToLog(String.Format(message, values), source);
+                // A message whose braces don't match the values given is written as it is, since
+                // String.Format would throw on it.
+                string body;
+                try { body = String.Format(message, values); }
+                catch (FormatException) { body = message; }
+                writeToLog(body, source);
             }
         }
 

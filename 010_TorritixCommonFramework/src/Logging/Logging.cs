@@ -84,7 +84,12 @@ namespace Torritix.CommonFramework.Logging
             MethodBase method = new StackTrace().GetFrame(1).GetMethod();
             string source = string.Format("{0}.{1}", method.ReflectedType.Name, method.Name);
 
-            writeToLog(string.Format(message, values), source);
+            // A message whose braces don't match the values given is written as it is, since
+            // string.Format would throw on it.
+            string body;
+            try { body = string.Format(message, values); }
+            catch (FormatException) { body = message; }
+            writeToLog(body, source);
         }
 
         public static bool AssureLogDirectoryExists()
