@@ -253,7 +253,7 @@ namespace Torritix.AMTPlugin.Execution.Executor
             if (!result)
             {
                 // Get Current Value 
-                object biosConfiguration = (object)GetBIOSAttributePropertyValue(biosAttributes, BIOS_CONFIGURATIONS, BIOS_CURRENT_VALUE).CurrentValue;
+                object biosConfiguration = GetBIOSAttributePropertyValue(biosAttributes, BIOS_CONFIGURATIONS, BIOS_CURRENT_VALUE).CurrentValue;
                 if (biosConfiguration != null)
                 {
                     result = (biosConfiguration.ToString() != string.Empty);
