@@ -449,11 +449,8 @@ namespace Torritix.WarrantyInfo
                         string value = propertiesTable[key].ToString();
                         SetPreferenceValueToRegistry(key, value);
                     }
-                    if (_userPrefsRegKey != null)
-                    {
-                        _userPrefsRegKey.Close();
-                        _userPrefsRegKey = null;
-                    }
+                    _userPrefsRegKey.Close();
+                    _userPrefsRegKey = null;
                     Logger.log("WARRAN-SPF4: The user preferences were successfully added/updated and saved to the registry.", LoggingOption.ShowOnConsole);
                 }
                 catch (Exception ex)
