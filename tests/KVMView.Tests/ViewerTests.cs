@@ -18,7 +18,7 @@ namespace KVMView.Tests
             // View > Refresh while no session has shown a screen yet
             using (VNCViewerControl viewer = new VNCViewerControl())
             {
-                viewer.RefreshScreen();
+                Assert.Null(Record.Exception(() => viewer.RefreshScreen()));
             }
         }
 
