@@ -1,6 +1,9 @@
 using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
+using Microsoft.Win32;
+using Torritix.AMTPlugin.Utils.Encryption;
+using Torritix.AMTPlugin.Utils.Settings;
 using Torritix.AMTPlugin.Utils.SettingsIO;
 using Xunit;
 using ProgramSettings = Torritix.AMTPlugin.Utils.SettingsIO.SettingsIO;
@@ -50,6 +53,23 @@ namespace Torritix.AMTPlugin.Utils.Tests
             string masked = SettingsHelper.MaskDatabaseConnectionString(read);
             Assert.DoesNotContain("Secret#1", masked);
             Assert.Equal("xxxxxx", new SqlConnectionStringBuilder(masked).Password);
+        }
+
+        [Fact]
+        public void TheConnectionStringSavedInTheRegistryKeepsThePasswordProtected()
+        {
+            TestSettings.Use();
+            Assert.True(ProgramSettings.loadProgramSettings());
+
+            ProgramConfigData.DBConnString = "Data Source=db1;Initial Catalog=torritix_oob;User ID=amt;Password=Secret#1";
+
+            // the getter shows a WPF MessageBox, which Mono lacks: the stored value is read here
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(ProgramConfigData.registry.DefaultSubKey))
+            {
+                string stored = (string)key.GetValue(ProgramConfigData.KEY_DATABASE_CONNECTION);
+                Assert.DoesNotContain("Secret#1", stored);
+                Assert.Equal("Secret#1", Cryptor.UnprotectPassword(new SqlConnectionStringBuilder(stored).Password));
+            }
         }
     }
 }

@@ -177,11 +177,14 @@ namespace Torritix.AMTPlugin.Utils.Settings
 
    
 
-                return regStringData;
+                object connectionString = regStringData;
+                DecryptDatabasePassword(ref connectionString);
+                return (string)connectionString;
             }
 
             set
             {
+                EncryptDatabasePassword(ref value);
                 registry.WriteToRegistry(KEY_DATABASE_CONNECTION, value, RegistryValueKind.String);
             }
         }
