@@ -300,6 +300,19 @@ namespace Torritix.AMTPlugin.Execution.Tests
         }
 
         [Fact]
+        public void ConfigureBIOSPassword_BiosWithoutAMinimum_TheDefaultMinimumRefusesATooShortOne()
+        {
+            TestDevice.Use(device => TestDevice.Instance(device, "CIM_BIOSAttribute", "AttributeName", "Admin Password Min").Remove());
+            ConfigureBIOSPassword configuration = new ConfigureBIOSPassword();
+            configuration.AdminPasswordSet = true;
+            configuration.AdminPassword = "Ad1";
+
+            TaskResults results = executor.ConfigureBIOSPassword(TestDevice.Connection(), QueriedSystemInfo(), configuration);
+
+            Assert.Equal(TaskResultCode.InvalidBIOSPasswordLength, results.ResultCode);
+        }
+
+        [Fact]
         public void WipeHdd_ReachesTheArmingStep_WhichNeedsWindows()
         {
             TestDevice.Use();

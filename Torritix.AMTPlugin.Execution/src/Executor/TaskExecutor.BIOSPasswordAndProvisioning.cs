@@ -425,7 +425,8 @@ namespace Torritix.AMTPlugin.Execution.Executor
         private int GetBIOSPasswordMinMaxLength(string attributeName, int defaultValue, ICollection<BIOSAttribute> biosAttributes)
         {
             Log.write(LogLevel.DEBUG, "EXECUT-GML1: Entering attribute: " + attributeName);
-            int nValue = ConvertToInt(GetBIOSAttributePropertyValue(biosAttributes, attributeName, BIOS_CURRENT_VALUE).CurrentValue);
+            BIOSElements attribute = GetBIOSAttributePropertyValue(biosAttributes, attributeName, BIOS_CURRENT_VALUE);
+            int nValue = ConvertToInt((attribute != null) ? attribute.CurrentValue : null);
             if (nValue == 0)
             {
                 nValue = defaultValue;

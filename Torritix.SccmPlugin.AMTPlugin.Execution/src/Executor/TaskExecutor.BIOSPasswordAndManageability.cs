@@ -283,7 +283,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Execution.Executor
         {
             Log.write(LogLevel.DEBUG, "Entering GetBIOSPasswordMinMaxLength for attribute: " + attributeName);
 
-            int pwdLength = ConvertToInt(GetBIOSAttributePropertyValue(biosAttributes, attributeName, BIOS_CURRENT_VALUE).ToString());
+            int pwdLength = ConvertToInt(Convert.ToString(GetBIOSAttributePropertyValue(biosAttributes, attributeName, BIOS_CURRENT_VALUE)));
             if (pwdLength == 0)
             {
                 pwdLength = defaultValue;
