@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -50,6 +51,29 @@ namespace Torritix.AMTPlugin.Utils.Tests
             IExecAction action = task.Definition.Actions.Cast<IExecAction>().Single();
             Assert.Equal("Torritix.AMTPlugin.Execution.exe", action.Path);
             Assert.Equal(programFolder, action.WorkingDirectory);
+        }
+
+        [Fact]
+        public void TheStartTimeIsGivenInTheGregorianCalendarUnderAThaiCulture()
+        {
+            TestSettings.Use();
+            Assert.True(ProgramSettings.loadProgramSettings());
+            DateTime start = DateTime.Now.AddHours(4);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                Assert.True(Scheduler.Scheduler.ScheduleTask(6, false, start, 1));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            TaskFolder folder = TaskSchedulerClass.Root.GetFolders(0).Cast<TaskFolder>().Single(f => f.Name == "Torritix-AMTPlugin");
+            ITimeTrigger trigger = folder.Tasks["Torritix.AMTPlugin." + start.Ticks].Definition.Triggers.Cast<ITimeTrigger>().Single();
+            Assert.Equal(start.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture), trigger.StartBoundary);
+            Assert.Equal(start.AddSeconds(60 + 15).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture), trigger.EndBoundary);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using TaskScheduler;
 using Xunit;
@@ -34,6 +35,28 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Tests
             Assert.Equal("Torritix.SccmPlugin.AMTPlugin.Execution.exe", action.Path);
             // ExecutionPath "." is the folder of the Utils assembly
             Assert.Equal(System.IO.Path.GetDirectoryName(typeof(Scheduler.Scheduler).Assembly.Location), action.WorkingDirectory);
+        }
+
+        [Fact]
+        public void TheStartTimeIsGivenInTheGregorianCalendarUnderAThaiCulture()
+        {
+            TestSettings.Use();
+            Assert.True(ProgramSettings.loadProgramSettings());
+            DateTime start = DateTime.Now.AddHours(4);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                Assert.True(Scheduler.Scheduler.ScheduleTask(6, false, start, 1));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            ITimeTrigger trigger = PluginFolder().Tasks["Torritix.AMTPlugin." + start.Ticks].Definition.Triggers.Cast<ITimeTrigger>().Single();
+            Assert.Equal(start.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture), trigger.StartBoundary);
+            Assert.Equal(start.AddSeconds(60 + 15).ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture), trigger.EndBoundary);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 namespace Torritix.AMTPlugin.Utils.Scheduler
 {
    using System;
+   using System.Globalization;
    using System.IO;
    using System.Linq;
    using Guid = System.Guid;
@@ -179,10 +180,10 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
 
          TimeSpan taskTimeout = new TimeSpan(0, 0, (60 + (SecondsPerClientForTaskRemoval * clientCount)));
          // A local time without a zone suffix, so the trigger follows the machine's clock.
-         startTrigger.StartBoundary = startTime.Value.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss");
+         startTrigger.StartBoundary = startTime.Value.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss", CultureInfo.InvariantCulture);
          if (clientCount > 0)
          {
-            startTrigger.EndBoundary = (startTime.Value.Add(taskTimeout)).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss");
+            startTrigger.EndBoundary = (startTime.Value.Add(taskTimeout)).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss", CultureInfo.InvariantCulture);
          }
 
          // set the task action based on arguments

@@ -1,6 +1,7 @@
 using Torritix.SccmPlugin.AMTPlugin.Utils.Logging;
 using Torritix.SccmPlugin.AMTPlugin.Utils.SettingsIO;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 using Torritix.SccmPlugin.AMTPlugin.Utils.Files;
@@ -186,10 +187,10 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
             TaskScheduler.ITimeTrigger tsTimeTrigger = (TaskScheduler.ITimeTrigger)tsTask.Triggers.Create(TaskScheduler._TASK_TRIGGER_TYPE2.TASK_TRIGGER_TIME);
             tsTimeTrigger.Id = taskName;
             TimeSpan waitSpan = new TimeSpan(0, 0, 60 + SecondsPerClientForTaskRemoval * clientCount);
-            tsTimeTrigger.StartBoundary = ((DateTime)startTime).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss");
+            tsTimeTrigger.StartBoundary = ((DateTime)startTime).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss", CultureInfo.InvariantCulture);
             if (clientCount > 0)
             {
-                tsTimeTrigger.EndBoundary = ((DateTime)startTime).Add(waitSpan).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss");
+                tsTimeTrigger.EndBoundary = ((DateTime)startTime).Add(waitSpan).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss", CultureInfo.InvariantCulture);
             }
 
             //action
