@@ -46,7 +46,7 @@ namespace ControlLibrary.Primitives.ViewSwitcher
         public int SelectedIndex
         {
             // -1 means no view is selected. Any other value is used directly as an index into
-            // Children, so it must lie within the collection.
+            // Children; an index past the end plays no switch, and its view shows once added.
             get
             {
                 return (int)GetValue(SelectedIndexProperty);
@@ -232,12 +232,12 @@ namespace ControlLibrary.Primitives.ViewSwitcher
                 //ViewSwitcher will not work if no items or if setting selected index to -1
 				if (vs.SelectedIndex == -1)
 				{
-					if ((int)e.OldValue != -1)
+					if ((int)e.OldValue != -1 && (int)e.OldValue < vs.Children.Count)
 					{
 						vs.Children[(int)e.OldValue].Visibility = Visibility.Collapsed;
 					}
 				}
-				else
+				else if (vs.SelectedIndex < vs.Children.Count)
 				{
 					// Runs the end-of-switch cleanup before starting. This unwraps any
 					// ViewSwitcherChildContainer at _prevIndex or at the new SelectedIndex,
