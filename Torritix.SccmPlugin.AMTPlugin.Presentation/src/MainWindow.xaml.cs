@@ -332,7 +332,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Presentation
 
         public void ShowMessageBox(string msg1, string msg2, bool showOkButton, object nextScreen, Brush borderBrush)
         {
-            App.Instance.ShowWindowAlert(msg1, MessageBoxButton.OK);
+            App.Instance.ShowWindowAlert(string.IsNullOrEmpty(msg2) ? msg1 : msg1 + Environment.NewLine + msg2, MessageBoxButton.OK);
 
             NextScreenAfterOkClicked = nextScreen;
             AfterMessageBox();
