@@ -377,12 +377,12 @@ namespace Torritix.AMTPlugin.Presentation
         }
 
         /// <summary>
-        /// msg2, showOkButton and borderBrush are not used here; only msg1 is shown.
+        /// showOkButton and borderBrush are not used here; msg2, when given, shows below msg1.
         /// </summary>
         public void ShowMessageBox(string msg1, string msg2, bool showOkButton, object nextScreen, Brush borderBrush)
         {
             
-            App.Instance.ShowWindowAlert(msg1, MessageBoxButton.OK);
+            App.Instance.ShowWindowAlert(string.IsNullOrEmpty(msg2) ? msg1 : msg1 + Environment.NewLine + msg2, MessageBoxButton.OK);
 
 
             // Set after the alert returns, so the follow-up runs once the user closes it.
