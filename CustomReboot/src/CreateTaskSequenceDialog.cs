@@ -38,7 +38,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
         private SmsPageData pageData;
         private SmsFormData formData;
         
-        protected string selectedOsPackage;
+        protected string selectedOsPackage = string.Empty;
         protected string selectedOsConfigPackage;
         protected string selectedSmsClientPackage;
         protected bool isMergeAction;
@@ -1222,7 +1222,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             {
                 this.cmbOSPackage.Tag = null;
             }
-            this.selectedOsPackage = IntegrationKitUtilities.GetComboBoxControlValue(this.cmbOSPackage);
+            // A refill (cboBusy) selects the prompt before it restores the remembered package.
+            if (!this.cboBusy)
+                this.selectedOsPackage = IntegrationKitUtilities.GetComboBoxControlValue(this.cmbOSPackage);
 
             this.ValidateOsList();
         }

@@ -160,5 +160,17 @@ namespace CustomReboot.Tests
             SiteInstance created = site.InstancesOf("SMS_TaskSequencePackage").Last();
             Assert.Equal("Custom Reboot Deployment - " + created["PackageID"], created["Name"]);
         }
+
+        [Fact]
+        public void SwitchingTheInstallTypeAndBackKeepsTheChosenOsPackage()
+        {
+            using (ConsoleDialog dialog = Open(new WqlConnectionManager(LoadSite())))
+            {
+                dialog.Find<RadioButton>("radScriptedInstall").Checked = true;
+                dialog.Find<RadioButton>("radWimImage").Checked = true;
+
+                Assert.Equal("Server Image", dialog.Find<ComboBox>("cmbOSPackage").SelectedItem);
+            }
+        }
     }
 }
