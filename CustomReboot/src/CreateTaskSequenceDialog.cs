@@ -39,7 +39,7 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
         private SmsFormData formData;
         
         protected string selectedOsPackage = string.Empty;
-        protected string selectedOsConfigPackage;
+        protected string selectedOsConfigPackage = string.Empty;
         protected string selectedSmsClientPackage;
         protected bool isMergeAction;
 
@@ -1241,7 +1241,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
             {
                 this.cmbSysprepPackage.Tag = null;
             }
-            this.selectedOsConfigPackage = IntegrationKitUtilities.GetComboBoxControlValue(this.cmbSysprepPackage);
+            // Same as the OS combo: a refill must not overwrite the remembered package.
+            if (!this.cboBusy)
+                this.selectedOsConfigPackage = IntegrationKitUtilities.GetComboBoxControlValue(this.cmbSysprepPackage);
 
             this.ValidateSysprepList();
         }

@@ -172,5 +172,16 @@ namespace CustomReboot.Tests
                 Assert.Equal("Server Image", dialog.Find<ComboBox>("cmbOSPackage").SelectedItem);
             }
         }
+
+        [Fact]
+        public void SwitchingTheInstallTypeKeepsTheChosenSysprepPackage()
+        {
+            using (ConsoleDialog dialog = Open(new WqlConnectionManager(LoadSite())))
+            {
+                dialog.Find<RadioButton>("radScriptedInstall").Checked = true;
+
+                Assert.Equal("Sysprep Answer Files", dialog.Find<ComboBox>("cmbSysprepPackage").SelectedItem);
+            }
+        }
     }
 }
