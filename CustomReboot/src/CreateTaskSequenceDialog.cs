@@ -378,6 +378,9 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                     if (!string.IsNullOrEmpty(temp))
                     {
                         this.cmbOSPackage.Items.Add(temp);
+                        // A merge remembers the package ID of the task sequence; the list shows names.
+                        if (IntegrationKitUtilities.GetROStringProperty(ro, "PackageID") == this.selectedOsPackage)
+                            this.selectedOsPackage = temp;
                     }
                 } // end for - each IResultObject
             }
@@ -426,6 +429,8 @@ namespace Microsoft.ConfigurationManagement.IntegrationDevelopmentKit.CustomRebo
                         if (!string.IsNullOrEmpty(temp))
                         {
                             this.cmbSysprepPackage.Items.Add(temp);
+                            if (IntegrationKitUtilities.GetROStringProperty(ro, "PackageID") == this.selectedOsConfigPackage)
+                                this.selectedOsConfigPackage = temp;
                         }
                     } // end for - each IResultObject
                 }

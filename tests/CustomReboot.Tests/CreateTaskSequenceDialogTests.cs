@@ -183,5 +183,18 @@ namespace CustomReboot.Tests
                 Assert.Equal("Sysprep Answer Files", dialog.Find<ComboBox>("cmbSysprepPackage").SelectedItem);
             }
         }
+
+        [Fact]
+        public void AMergeReselectsThePackagesOfTheTaskSequence()
+        {
+            XmlDocument current = new XmlDocument();
+            current.LoadXml("<sequence version='3.00'><step type='SMS_TaskSequence_ApplyOperatingSystemAction' name='Apply Operating System Image'>"
+                + "<defaultVarList><variable name='ImagePackageID'>TST00001</variable><variable name='ConfigFilePackage'>TST00004</variable></defaultVarList></step></sequence>");
+            using (CreateTaskSequenceDialog dialog = new CreateTaskSequenceDialog(new WqlConnectionManager(LoadSite()), current, KitKey, null))
+            {
+                Assert.Equal("Server Image", ((ComboBox)dialog.Controls.Find("cmbOSPackage", true).Single()).SelectedItem);
+                Assert.Equal("Sysprep Answer Files", ((ComboBox)dialog.Controls.Find("cmbSysprepPackage", true).Single()).SelectedItem);
+            }
+        }
     }
 }
