@@ -365,9 +365,12 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             }
             string PackageID = package["PackageID"].StringValue;
 
-            // The program always uses the wrapper, even when CreateCCTKPackage chose the direct
-            // archive command.
-            objCCTKSoftwarePackage.CommandLineToLaunch = "CCTKSCEWrapper.bat";
+            // The program uses the command CreateCCTKPackage chose, and the wrapper when none was
+            // chosen.
+            if (string.IsNullOrEmpty(objCCTKSoftwarePackage.CommandLineToLaunch))
+            {
+                objCCTKSoftwarePackage.CommandLineToLaunch = "CCTKSCEWrapper.bat";
+            }
          
             ProgramToPackageWithPath = ProgramToPackageWithPath.Replace("%EXISTINGPACKAGEID%", PackageID)
                                                                .Replace("%PROGRAMNAME%", "CCTK-SCE Launcher")

@@ -51,6 +51,21 @@ namespace SccmPluginUtils.Tests
             return path;
         }
 
+        /// <summary>An archive of the given entries, each name followed by its content.</summary>
+        static string MakeArchive(string name, params string[] entries)
+        {
+            string path = Path.Combine(Root, Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (ZipFile zip = new ZipFile())
+            {
+                for (int i = 0; i < entries.Length; i += 2)
+                    zip.AddEntry(entries[i], entries[i + 1]);
+                using (FileStream file = File.Create(path))
+                    zip.Save(file);
+            }
+            return path;
+        }
+
         [Fact]
         public void PreparesThePackageFromTheSceArchive()
         {
@@ -120,6 +135,21 @@ namespace SccmPluginUtils.Tests
                 distributed = progress.Where(p => p.DetailsSectionList != null).SelectMany(p => p.DetailsSectionList)
                     .Single(d => d.SectionTitle.StartsWith("Distributed Package Content"));
             Assert.Equal("(1)\\\\DP01\\\n(2)\\\\DP02\\\n", distributed.SectionContent);
+        }
+
+        [Fact]
+        public void WorkLaunchesAnArchiveWithoutTheApplyScriptDirectly()
+        {
+            SiteData site;
+            CCTKPackageUtils utils = new CCTKPackageUtils(Connect(out site));
+            string sce = MakeArchive("cfg.exe", "x86/cctk.exe", "MZ", "package.xml", "<Package><SoftwareComponent vendorVersion=\"2.1.0\" /></Package>");
+            SoftwarePackage package = utils.CreateCCTKPackage(sce);
+            utils.PopulateInformation(package, sce);
+
+            utils.Work(package, false, new List<string>(), new BackgroundWorker { WorkerReportsProgress = true });
+
+            SiteInstance created = site.InstancesOf("SMS_Package").Single(p => p["Name"] == "CCTK-_cfg");
+            Assert.Equal("\"cfg.exe\" /s", site.InstancesOf("SMS_Program").Single(p => p["PackageID"] == created["PackageID"])["CommandLine"]);
         }
     }
 }
