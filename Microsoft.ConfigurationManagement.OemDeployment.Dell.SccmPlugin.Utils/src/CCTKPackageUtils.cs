@@ -222,6 +222,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
 
                 name = name.Replace("%DELLVERSION%", dellVersion);
                 name = name.Replace("%SCE-PackageName%", "_" + Path.GetFileNameWithoutExtension(CCTKSceFile));
+                objCCTKSoftwarePackage.VersionInfo = new System.Version(vendorVersion);
             }
             catch (Exception den)
             {
@@ -229,9 +230,6 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 return;
             }
             objCCTKSoftwarePackage.PackageName = objCCTKSoftwarePackage.UniquePackageName = name;
-            // Runs outside the try, so a missing or malformed vendorVersion, including the empty
-            // default, throws to the caller.
-            objCCTKSoftwarePackage.VersionInfo = new System.Version(vendorVersion);
         }
 
         public string GeneratePackageName(MsiInfo Msi)

@@ -138,6 +138,20 @@ namespace SccmPluginUtils.Tests
         }
 
         [Fact]
+        public void APackageXmlWithoutVendorVersionLeavesThePackageUnchanged()
+        {
+            SiteData site;
+            CCTKPackageUtils utils = new CCTKPackageUtils(Connect(out site));
+            string sce = MakeArchive("bios.exe", "x86/cctk.exe", "MZ", "package.xml", "<Package><SoftwareComponent dellVersion=\"A00\" /></Package>", "applyconfig.bat", "cctk.exe");
+            SoftwarePackage package = utils.CreateCCTKPackage(sce);
+
+            utils.PopulateInformation(package, sce);
+
+            Assert.Null(package.PackageName);
+            Assert.Null(package.VersionInfo);
+        }
+
+        [Fact]
         public void WorkLaunchesAnArchiveWithoutTheApplyScriptDirectly()
         {
             SiteData site;
