@@ -263,6 +263,7 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
                 //delete the uncompresssed package.xml
                 
                 File.Delete(XmlFilePackXml);
+                objOMCISoftwarePackage.VersionInfo = new Version(packageVersion);
                 
 
             }
@@ -273,7 +274,6 @@ namespace Microsoft.ConfigurationManagement.OemDeployment.Dell.SccmPlugin.Utils
             }
 
             objOMCISoftwarePackage.PackageName = objOMCISoftwarePackage.UniquePackageName = packageNameUnreplaced;
-            objOMCISoftwarePackage.VersionInfo = new Version(packageVersion);
             objOMCISoftwarePackage.CommandLineToLaunch = Path.GetFileName(objOMCISoftwarePackage.pathToExe) + " /s";
         }
 

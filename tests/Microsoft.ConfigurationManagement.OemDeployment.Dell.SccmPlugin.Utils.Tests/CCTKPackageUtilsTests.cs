@@ -152,6 +152,19 @@ namespace SccmPluginUtils.Tests
         }
 
         [Fact]
+        public void AnOmciPackageXmlWithoutVendorVersionLeavesThePackageUnchanged()
+        {
+            SiteData site;
+            OMCIPackageUtils utils = new OMCIPackageUtils(Connect(out site));
+            SoftwarePackage package = new SoftwarePackage(MakeArchive("omci.exe", "package.xml", "<Package><SoftwareComponent dellVersion=\"A00\" /></Package>"));
+
+            utils.PopulateInformation(package);
+
+            Assert.Null(package.PackageName);
+            Assert.Null(package.VersionInfo);
+        }
+
+        [Fact]
         public void WorkLaunchesAnArchiveWithoutTheApplyScriptDirectly()
         {
             SiteData site;
