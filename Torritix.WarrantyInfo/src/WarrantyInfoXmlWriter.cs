@@ -35,14 +35,21 @@ namespace Torritix.WarrantyInfo
                 _filePath = fileName == "" ? DefaultFile : fileName;
 
                 StreamWriter file = null;
-                // An existing file is left untouched, so new Assets are appended after whatever it
-                // already holds.
+                // An existing file keeps what it holds, less the closing root tag an earlier Dispose
+                // wrote, so new Assets are appended inside the root element.
                 if (!File.Exists(_filePath))
                 {
                     file = File.AppendText(_filePath);
                     file.WriteLine("<WarrantyInfo>");
                     file.Flush();
                     file.Close();
+                }
+                else
+                {
+                    string text = File.ReadAllText(_filePath);
+                    int rootEnd = text.LastIndexOf("</WarrantyInfo>", StringComparison.Ordinal);
+                    if (rootEnd >= 0)
+                        File.WriteAllText(_filePath, text.Substring(0, rootEnd));
                 }
             }
             catch (Exception e)
