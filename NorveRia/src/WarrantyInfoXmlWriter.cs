@@ -37,6 +37,14 @@ namespace NorveRia
                     sw.Flush();
                     sw.Close();
                 }
+                else
+                {
+                    // Drop the closing root tag an earlier Dispose wrote; Dispose writes it again.
+                    string xmlData = File.ReadAllText(_filePath);
+                    int rootEnd = xmlData.LastIndexOf("</WarrantyInfo>", StringComparison.Ordinal);
+                    if (rootEnd >= 0)
+                        File.WriteAllText(_filePath, xmlData.Substring(0, rootEnd));
+                }
             }
             catch (Exception e)
             {
