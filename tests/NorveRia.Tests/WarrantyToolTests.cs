@@ -108,6 +108,17 @@ namespace NorveRia.Tests
         }
 
         [Fact]
+        public void GetInfoAsXmlTwiceOnADayAddsTheAssetsInsideTheOneRoot()
+        {
+            ProgramRun run = NewRun().Write("tags.csv", Tags).Write("F.txt", "OutputFormat=xml\n")
+                .Run(null, "get_info", "tags.csv", "config_file=F.txt").Run(null, "get_info", "tags.csv", "config_file=F.txt");
+
+            XElement root = XDocument.Load(Path.Combine(run.Folder, run.Find("Warranty_Information_??_??.xml"))).Root;
+            Assert.Equal(new[] { "7QK2M3J", "9XW4B1K", "4HN8C2L", "7QK2M3J", "9XW4B1K", "4HN8C2L" },
+                root.Elements("Asset").Select(a => Value(a, "ServiceTag")));
+        }
+
+        [Fact]
         public void GenerateSrsTemplatesFillsTheThreeReports()
         {
             const string connection = "Provider=SQLOLEDB;Server=db1;Database=SMS_ATX;Integrated Security=SSPI;";
