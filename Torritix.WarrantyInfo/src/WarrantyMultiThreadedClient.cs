@@ -3,7 +3,7 @@
  * locking the queue's SyncRoot. The writer thread enqueues the whole asset array and signals an
  * auto-reset event for each item. The reader thread wakes on that event, dequeues one asset and
  * hands it, with the chosen IWarrantyInfoWriter, to WriteWarrantyInfo. A manual-reset exit event
- * ends both loops once set.
+ * ends the reader's loop once set, and the writer enqueues nothing if it is set already.
  */
 using System.Collections.Generic;
 using System.Threading;
@@ -92,9 +92,9 @@ namespace Torritix.WarrantyInfo
         /// </summary>
         public void ThreadRun()
         {
-            // Checks the exit event without blocking. Each pass enqueues every asset in _assets
-            // while holding the queue lock.
-            while (!_syncEvents.ExitThreadEvent.WaitOne(0, false))
+            // Checks the exit event without blocking. Unless it is set, enqueues every asset in
+            // _assets once while holding the queue lock.
+            if (!_syncEvents.ExitThreadEvent.WaitOne(0, false))
             {
                 lock (((ICollection)_queue).SyncRoot)
                 {
