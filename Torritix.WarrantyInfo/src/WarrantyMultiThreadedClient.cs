@@ -1,8 +1,8 @@
 /*
  * Producer/consumer pair that passes Asset objects through a shared Queue<Asset>, guarded by
  * locking the queue's SyncRoot. The writer thread enqueues the whole asset array and signals an
- * auto-reset event for each item. The reader thread wakes on that event, dequeues one asset and
- * hands it, with the chosen IWarrantyInfoWriter, to WriteWarrantyInfo. A manual-reset exit event
+ * auto-reset event for each item. The reader thread wakes on that event, dequeues each queued asset
+ * and hands it, with the chosen IWarrantyInfoWriter, to WriteWarrantyInfo. A manual-reset exit event
  * ends the reader's loop once set, and the writer enqueues nothing if it is set already.
  */
 using System.Collections.Generic;
@@ -135,10 +135,11 @@ namespace Torritix.WarrantyInfo
             {
                 lock (((ICollection)_queue).SyncRoot)
                 {
+                    while (_queue.Count > 0)
                     {
                         WriteWarrantyInfo _wm = new WriteWarrantyInfo();
-                        // Dequeue throws InvalidOperationException on an empty queue, so every
-                        // wake-up must correspond to at least one queued asset.
+                        // Several Sets can collapse into one wake-up, so each wake-up takes every
+                        // queued asset, and one that finds the queue empty takes none.
                         Asset asset = _queue.Dequeue();
                         // The write runs while the queue lock is held, so the producer cannot
                         // enqueue until it finishes.

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Torritix.WarrantyInfo.com.torritix.xserv;
 using Xunit;
@@ -28,6 +30,29 @@ namespace Torritix.WarrantyInfo.Tests
 
             Assert.True(ended);
             Assert.Equal(_assets, _queue.ToArray());
+        }
+
+        [Fact]
+        public void TheReaderWritesEveryAssetQueuedBeforeItWakes()
+        {
+            new WriteSVCTagsToQueue(_queue, _events, _assets).ThreadRun();
+            // the work is queued, so exit is asked for before the reader runs
+            _events.ExitThreadEvent.Set();
+            TagWriter written = new TagWriter();
+            // the reader logs under TEMP, which only the programs' runs (ProgramRun) are given
+            Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());
+            new ReadSVCTagsFromQueue(_queue, _events, written).ThreadRun();
+
+            Assert.Equal(new[] { "7QK2M3J", "9XW4B1K", "4HN8C2L" }, written.Tags);
+        }
+
+        class TagWriter : IWarrantyInfoWriter
+        {
+            public readonly List<string> Tags = new List<string>();
+            public bool WriteInfo(AssetHeaderData assetHeader, EntitlementData[] entitlements) { Tags.Add(assetHeader.ServiceTag); return true; }
+            public bool Initialize(string fileName) { return true; }
+            public string FileName { get { return ""; } }
+            public bool Dispose() { return true; }
         }
     }
 }
