@@ -289,8 +289,11 @@ namespace Torritix.AMTPlugin.Data.Storage
                         {
                             // The view is dropped before it is created again, since creating it
                             // while it still exists would fail.
+                            dc.Connection.Open();
+                            dc.Transaction = dc.Connection.BeginTransaction();
                             dc.ExecuteCommand(DropSCCMSystemsViewSql);
                             dc.ExecuteCommand(CreateSCCMSystemsViewSql);
+                            dc.Transaction.Commit();
                         }
                     }
                 }
