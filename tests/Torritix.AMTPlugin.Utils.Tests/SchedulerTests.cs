@@ -49,7 +49,7 @@ namespace Torritix.AMTPlugin.Utils.Tests
             Assert.Equal(start.AddSeconds(60 + 3 * 15).ToString("yyyy-MM-dd'T'HH:mm:ss"), trigger.EndBoundary);
             Assert.Equal("PT1M", task.Definition.Settings.DeleteExpiredTaskAfter);
             IExecAction action = task.Definition.Actions.Cast<IExecAction>().Single();
-            Assert.Equal("Torritix.AMTPlugin.Execution.exe", action.Path);
+            Assert.Equal(System.IO.Path.Combine(programFolder, "Torritix.AMTPlugin.Execution.exe"), action.Path);
             Assert.Equal(programFolder, action.WorkingDirectory);
         }
 

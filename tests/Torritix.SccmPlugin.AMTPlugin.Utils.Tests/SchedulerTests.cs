@@ -32,9 +32,9 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Tests
             Assert.Null(trigger.EndBoundary);
             Assert.Null(task.Definition.Settings.DeleteExpiredTaskAfter);
             IExecAction action = task.Definition.Actions.Cast<IExecAction>().Single();
-            Assert.Equal("Torritix.SccmPlugin.AMTPlugin.Execution.exe", action.Path);
             // ExecutionPath "." is the folder of the Utils assembly
             Assert.Equal(System.IO.Path.GetDirectoryName(typeof(Scheduler.Scheduler).Assembly.Location), action.WorkingDirectory);
+            Assert.Equal(System.IO.Path.Combine(action.WorkingDirectory, "Torritix.SccmPlugin.AMTPlugin.Execution.exe"), action.Path);
         }
 
         [Fact]

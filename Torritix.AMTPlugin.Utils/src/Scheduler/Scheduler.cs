@@ -192,8 +192,8 @@ namespace Torritix.AMTPlugin.Utils.Scheduler
          {
             execAction = (IExecAction)taskBuilder.Actions.Create(_TASK_ACTION_TYPE.TASK_ACTION_EXEC);
             execAction.Id = TASK_EXECUTION_MODULE;
-            // A bare file name; it is resolved from the working directory set on the next lines.
-            execAction.Path = TASK_EXECUTION_MODULE;
+            // The full path: the Task Scheduler does not look in the working directory for it.
+            execAction.Path = Path.Combine(SettingsHelper.GetExecutionPath(), TASK_EXECUTION_MODULE);
             execAction.Arguments = "";
             execAction.WorkingDirectory = SettingsHelper.GetExecutionPath();
             // Update-or-create replaces an existing task with the same name; the interactive token

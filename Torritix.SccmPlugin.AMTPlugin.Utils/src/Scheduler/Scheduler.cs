@@ -196,7 +196,7 @@ namespace Torritix.SccmPlugin.AMTPlugin.Utils.Scheduler
             //action
             TaskScheduler.IExecAction action = (TaskScheduler.IExecAction)tsTask.Actions.Create(TaskScheduler._TASK_ACTION_TYPE.TASK_ACTION_EXEC);
             action.Id = TASK_EXECUTION_MODULE;
-            action.Path = TASK_EXECUTION_MODULE;
+            action.Path = Path.Combine(SettingsHelper.GetExecutionPath(), TASK_EXECUTION_MODULE);
             action.Arguments = "";
             action.WorkingDirectory = SettingsHelper.GetExecutionPath();
 
