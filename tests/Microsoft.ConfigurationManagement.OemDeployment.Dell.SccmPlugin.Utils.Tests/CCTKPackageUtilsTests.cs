@@ -34,23 +34,6 @@ namespace SccmPluginUtils.Tests
             return new WqlConnectionManager(site);
         }
 
-        /// <summary>An SCE archive as the vendor ships it: the toolkit, its package description and the apply script.</summary>
-        static string MakeSce(string name, bool withToolkit)
-        {
-            string path = Path.Combine(Root, Guid.NewGuid().ToString("N"), name);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (ZipFile zip = new ZipFile())
-            {
-                if (withToolkit)
-                    zip.AddEntry("x86/cctk.exe", new byte[] { 0x4D, 0x5A });
-                zip.AddEntry("package.xml", "<Package><SoftwareComponent vendorVersion=\"2.1.0\" dellVersion=\"A00\" /></Package>");
-                zip.AddEntry("applyconfig.bat", "cctk.exe -i settings.ini");
-                using (FileStream file = File.Create(path))
-                    zip.Save(file);
-            }
-            return path;
-        }
-
         /// <summary>An archive of the given entries, each name followed by its content.</summary>
         static string MakeArchive(string name, params string[] entries)
         {
@@ -64,6 +47,14 @@ namespace SccmPluginUtils.Tests
                     zip.Save(file);
             }
             return path;
+        }
+
+        /// <summary>An SCE archive as the vendor ships it: the toolkit, its package description and the apply script.</summary>
+        static string MakeSce(string name, bool withToolkit)
+        {
+            string[] entries = { "package.xml", "<Package><SoftwareComponent vendorVersion=\"2.1.0\" dellVersion=\"A00\" /></Package>",
+                "applyconfig.bat", "cctk.exe -i settings.ini" };
+            return MakeArchive(name, withToolkit ? new[] { "x86/cctk.exe", "MZ" }.Concat(entries).ToArray() : entries);
         }
 
         [Fact]
